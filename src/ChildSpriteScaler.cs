@@ -1,0 +1,6 @@
+using UnityEngine;
+using TordeRel;
+using TordeRel.Coroutines.CustomCoroutines;
+
+[ExecuteInEditMode]
+public class ChildSpriteScaler : MonoBehaviour {}

@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Attach this script on all mobile cameras participating in the depth-sorted list for stacking.
+/// </summary>
+public class OnRenderImageAction : MonoBehaviour
+{
+    public event Action<RenderTexture, RenderTexture> onRenderImage;
+
+    Camera camera2;
+
+    // The current target texture accounting for all cameras participating in the stacking.
+    public static RenderTexture targetTexture;
+
+    void Awake()
+    {
+        camera2 = GetComponent<Camera>();
+
+        if (targetTexture == null)
+        {
+            // The first camera to wake creates the shared texture at its own pixel size; every
+            // later camera reuses it.
+            targetTexture = new RenderTexture(camera2.pixelWidth, camera2.pixelHeight, 16, RenderTextureFormat.ARGB32);
+        }
+    }
+
+    public void RegisterOnRenderImage(Action<RenderTexture, RenderTexture> onRender)
+    {
+        onRenderImage += onRender;
+    }
+
+    public void UnregisterOnRenderImage(Action<RenderTexture, RenderTexture> onRender)
+    {
+        onRenderImage -= onRender;
+    }
+
+    public void OnPreRender()
+    {
+        if (onRenderImage == null)
+        {
+            return;
+        }
+
+        // Only cameras without their own target draw into the shared texture, and only while a
+        // handler is registered.
+        if (camera2.targetTexture == null)
+            camera2.targetTexture = targetTexture;
+    }
+
+    public void OnPostRender()
+    {
+        if (onRenderImage == null)
+        {
+            return;
+        }
+
+        RenderTexture src = camera2.targetTexture;
+        // Cleared every frame so OnPreRender assigns it again. Handlers get one texture as both
+        // source and destination, and the null-destination blit then copies it to the screen.
+        camera2.targetTexture = null;
+
+        onRenderImage(src, src);
+        Graphics.Blit(src, null);
+    }
+}

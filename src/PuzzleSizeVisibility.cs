@@ -1,0 +1,27 @@
+using TordeRel;
+using System.Collections;
+
+public class PuzzleSizeVisibility : Visibility
+{
+    public PuzzleTreasure.PuzzleSize size;
+    [Injected]
+    IBinding<PuzzleTreasure> selectedPuzzleBinding;
+
+    protected override IEnumerable AwakeEx()
+    {
+        yield return WaitAll(
+            base.AwakeEx(),
+            GetService(out selectedPuzzleBinding));
+    }
+
+    protected override void OnServiceChanged()
+    {
+        base.OnServiceChanged();
+
+        // Re-evaluated only when the selected puzzle changes; shown just for puzzles of this size.
+        if(HasChanged(selectedPuzzleBinding))
+        {
+            SetVisible(selectedPuzzleBinding.Data.size == size);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using TordeRel;
+
+public class RoundedRectangle : InitializationBehaviour
+{
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SquashKill : LevelStateListeningInitializationBehaviour {
+	private CharacterPhysics charPhysics;
+
+	protected override System.Collections.IEnumerable AwakeEx() {
+		yield return WaitAll(base.AwakeEx(), GetService(out charPhysics));
+
+		charPhysics.OnCharacterSquashing += OnCharacterSquashing;
+	}
+
+	/// <summary>
+	/// Only subscribes; a null list is ignored and a non-null one does nothing either.
+	/// </summary>
+	private void OnCharacterSquashing(List<SquashingVec> points) {
+		if (points == null) {
+			return;
+		}
+	}
+}
