@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The stand-in engine is one static player, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the start program does, in a fresh persistent folder, and captures what it prints.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    private readonly StringWriter log = new StringWriter();
+    private readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Player.Reset();
+        Console.SetOut(log);
+    }
+
+    protected string Output { get { return log.ToString(); } }
+
+    /// <summary>Launches the game and feeds it the typed lines; returns what it printed.</summary>
+    protected string Play(params string[] lines)
+    {
+        Program.Start(persistentDataPath);
+        Program.Run(new StringReader(string.Join("\n", lines)));
+        return Output;
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Player.Reset();
+        if (Directory.Exists(persistentDataPath)) Directory.Delete(persistentDataPath, true);
+    }
+}
