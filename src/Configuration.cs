@@ -191,6 +191,7 @@ public class Configuration : SingletonInitializationBehaviour<Configuration>
             using (var charStream = new StreamReader(byteStream, Encoding.UTF8))
             using (var csvReader = new CsvReader(charStream))
             {
+                if (csvReader.Read()) csvReader.ReadHeader();
                 while (csvReader.Read())
                 {
                     readLine(csvReader);

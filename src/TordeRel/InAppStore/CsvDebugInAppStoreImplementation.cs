@@ -146,6 +146,7 @@ namespace TordeRel.InAppStore
 					using (var streamReader = new StreamReader(stream, Encoding.UTF8))
 					using (var csvReader = new CsvReader(streamReader))
 					{
+						if (csvReader.Read()) csvReader.ReadHeader();
 						while (csvReader.Read())
 						{
 							productInfos.Add(CreateProductInfo(csvReader));
