@@ -3,6 +3,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections;
+using System.Reflection;
+using TordeRel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -91,9 +94,20 @@ public static class Program
     private static void Print(TextWriter output, Transform t, int depth)
     {
         var text = t.GetComponent<Text>()?.text ?? t.GetComponent<TMPro.TextMeshProUGUI>()?.text;
+        var loadingManager = t.GetComponent<LoadingManager>();
         output.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? ": \"" + text.Replace("\n", "\\n") + "\"" : "")
-            + (t.GetComponent<Button>() != null ? " [button]" : ""));
+            + (t.GetComponent<Button>() != null ? " [button]" : "")
+            + (loadingManager != null ? " [" + loadingManager.State + "]" : "")
+            + LayerStates(t.GetComponent<LayerManager>()));
         for (int i = 0; i < t.childCount; i++)
             if (t.GetChild(i).gameObject.activeSelf) Print(output, t.GetChild(i), depth + 1);
+    }
+
+    /// <summary>The layers of a LayerManager as name=state, from its serialized layer definitions.</summary>
+    private static string LayerStates(LayerManager layerManager)
+    {
+        if (layerManager == null) return "";
+        var definitions = (IEnumerable)typeof(LayerManager).GetField("layerDefinitions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layerManager);
+        return " [layers: " + string.Join(", ", definitions.Cast<object>().Select(d => d.GetType().GetField("name").GetValue(d) + "=" + d.GetType().GetField("state").GetValue(d))) + "]";
     }
 }

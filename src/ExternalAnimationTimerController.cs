@@ -29,7 +29,7 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 	private float resetTime;
 
 	override protected IEnumerable AwakeEx() {
-		yield return Base();
+		yield return base.AwakeEx();
 		// Computed once after Base(), so timers registered later do not change the end time.
 		this.resetTime = GetLongestTimerCurveTime();
 	}

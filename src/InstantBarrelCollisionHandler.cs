@@ -1,5 +1,6 @@
 using UnityEngine;
 using TordeRel;
+using Game;
 
 
 

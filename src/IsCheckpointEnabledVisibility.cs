@@ -12,7 +12,7 @@ public class IsCheckpointEnabledVisibility : Visibility {
 	/// The checkpoint handler must be alive before it and the barrier binding are fetched.
 	/// </summary>
 	protected override IEnumerable AwakeEx() {
-		yield return WaitAll(Base(), WaitForServiceAlive<LevelCheckpointHandler>());
+		yield return WaitAll(base.AwakeEx(), WaitForServiceAlive<LevelCheckpointHandler>());
 		yield return WaitAll(GetService(ref levelCheckpointHandler), GetService(ref energyBarrier));
 	}
 

@@ -12,7 +12,7 @@ public class IsCheckpointTriggeredVisibility : Visibility {
 	/// The handler must be alive before it and the barrier binding are requested.
 	/// </summary>
 	protected override IEnumerable AwakeEx() {
-		yield return WaitAll(Base(), WaitForServiceAlive<LevelCheckpointHandler>());
+		yield return WaitAll(base.AwakeEx(), WaitForServiceAlive<LevelCheckpointHandler>());
 		yield return WaitAll(GetService(ref levelCheckpointHandler), GetService(ref energyBarrier));
 	}
 

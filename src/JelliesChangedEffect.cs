@@ -1,4 +1,5 @@
 using System.Collections;
+using TordeRel;
 
 public class JelliesChangedEffect : ValueChangedEffect
 {

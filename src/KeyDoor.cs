@@ -59,7 +59,7 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 	private List<Collider2D> colliders;
 
 	protected override IEnumerable AwakeEx() {
-		yield return WaitAll(Base(), GetService(ref inventory));
+		yield return WaitAll(base.AwakeEx(), GetService(ref inventory));
 
 		IColliderCreator[] collCreators = this.GetComponentsInChildren<IColliderCreator>(true);
 		foreach (int i in Enumerable.Range(0, collCreators.Length)) {

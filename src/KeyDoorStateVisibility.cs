@@ -12,7 +12,7 @@ public class KeyDoorStateVisibility : Visibility {
 	#endregion
 
 	override protected IEnumerable AwakeEx() {
-		yield return WaitAll(Base(), GetService(ref door));
+		yield return WaitAll(base.AwakeEx(), GetService(ref door));
 	}
 
 	/// <summary>

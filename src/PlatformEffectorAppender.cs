@@ -2,7 +2,6 @@ using System.Linq;
 using TordeRel;
 using System.Collections;
 using UnityEngine;
-using TordeRel.Visibility;
 
 /// <summary>
 /// Turns solid child colliders into one-way platforms after every collider creator has finished.

@@ -7,7 +7,7 @@ public class ResetDoor : LevelStateListeningInitializationBehaviour {
 	public Vector3 rot;
 
 	override protected IEnumerable AwakeEx() {
-		yield return Base();
+		yield return base.AwakeEx();
 		// Rotation captured after initialization is what a level reset restores.
 		rot = this.transform.rotation.eulerAngles;
 	}

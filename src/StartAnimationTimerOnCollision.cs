@@ -13,7 +13,7 @@ public class StartAnimationTimerOnCollision : ExternalAnimationTimerController {
 	/// colliders would be missed and get no trigger.
 	/// </summary>
 	override protected IEnumerable AwakeEx() {
-		yield return Base();
+		yield return base.AwakeEx();
 		IColliderCreator[] collCreators = this.GetComponentsInChildren<IColliderCreator>(true);
 		foreach (int i in Enumerable.Range(0, collCreators.Length)) {
 			//wait until CollisionCreator is also initialized.

@@ -16,7 +16,7 @@ public class StartAnimationTimerOnSwitch : ExternalAnimationTimerController {
 
 	protected override IEnumerable AwakeEx() {
 		// The switch system must be available before registering, hence both are awaited together.
-		yield return WaitAll(Base(), GetService(ref switchSystem));
+		yield return WaitAll(base.AwakeEx(), GetService(ref switchSystem));
 		this.switchSystem.RegisterOnSwitch(switchName, OnSwitchTriggered);
 	}
 

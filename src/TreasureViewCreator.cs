@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class TreasureViewCreator : APelvevioLoadingManagerSyncIniBehaviour
+public class TreasureViewCreator : AGundalfLoadingManagerSyncIniBehaviour
 {
 	public int orderPercentageThreshold = 50;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TordeRel;
 using TordeRel.CheatGui;
+using Cursor = TordeRel.CheatGui.Cursor;
 using TordeRel.Math;
 using UnityEngine;
 

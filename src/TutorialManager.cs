@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TordeRel;
 using TordeRel.CheatGui;
+using Cursor = TordeRel.CheatGui.Cursor;
 using UnityEngine;
 
 /// <summary>

@@ -21,12 +21,29 @@ public abstract class GameTest : IDisposable
 
     protected string Output { get { return log.ToString(); } }
 
-    /// <summary>Launches the game and feeds it the typed lines; returns what it printed.</summary>
-    protected string Play(params string[] lines)
+    private bool started;
+
+    /// <summary>Launches the game as the start program does.</summary>
+    protected void Launch()
     {
         Program.Start(persistentDataPath);
+        started = true;
+    }
+
+    /// <summary>Launches the game unless it runs, and feeds it the typed lines; returns what it printed.</summary>
+    protected string Play(params string[] lines)
+    {
+        if (!started) Launch();
         Program.Run(new StringReader(string.Join("\n", lines)));
         return Output;
+    }
+
+    /// <summary>Loads a scene that the build makes, as the start loads scene 0, and runs its first frame.</summary>
+    protected static void Load(Action build)
+    {
+        Player.AddScene("Test", build);
+        Player.Start();
+        Player.Frame();
     }
 
     public void Dispose()

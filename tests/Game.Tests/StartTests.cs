@@ -1,15 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.StandIn;
 using Xunit;
 
 public class StartTests : GameTest
 {
     [Fact]
-    public void TheLoadingScreenAnimatesItsDotsUntilQuit()
+    public void TheStartShowsTheLoaderSceneAndQuits()
     {
-        string output = Play("screen", "wait 0.7", "screen", "wait 0.6", "screen", "quit");
+        string output = Play("screen", "quit");
 
         Assert.Contains("== Loader", output);
         Assert.Contains("LoadingText: \"\"", output);
-        Assert.Contains("LoadingText: \"Loading\\n.. \"", output);
-        Assert.Contains("LoadingText: \"Loading\\n.  \"", output);
+    }
+
+    [Fact]
+    public void TheLoadingTextAddsADotEveryThirdOfASecondUpToThree()
+    {
+        Text text = null;
+        Load(() =>
+        {
+            text = Scenes.Add<Text>("LoadingText");
+            text.gameObject.AddComponent<LoadingTextAnimation>();
+        });
+
+        Player.Run(0.7f);
+        Assert.Equal("Loading\n.. ", text.text);
+        Player.Run(0.6f);
+        Assert.Equal("Loading\n.  ", text.text);
     }
 }

@@ -41,6 +41,9 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Player.FindLive<T>(false).ToArray(); }
 
+        /// <summary>Keeps the root object and its children when another scene loads.</summary>
+        public static void DontDestroyOnLoad(Object target) { Player.KeepOnLoad(target); }
+
         /// <summary>Copies an asset such as a Material; scene objects are not cloned by this stand-in.</summary>
         public static T Instantiate<T>(T original) where T : Object
         {

@@ -31,6 +31,7 @@ namespace UnityEngine.StandIn
         private static readonly Dictionary<(Type, string, int), MethodInfo> messages = new Dictionary<(Type, string, int), MethodInfo>();
         private static bool building;
         private static Scene loadingScene, activeScene;
+        private static readonly Scene keptScene = new Scene("DontDestroyOnLoad", -1, -1);
         private static int sceneHandles;
         private static (int index, AsyncOperation operation, int frame)? pendingLoad;
 
@@ -172,6 +173,13 @@ namespace UnityEngine.StandIn
                 if (go is T t) yield return t;
                 foreach (var c in go.components.OfType<T>()) yield return c;
             }
+        }
+
+        internal static void KeepOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go == null || go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+            foreach (var o in go.Hierarchy()) o.owningScene = keptScene;
         }
 
         internal static void DestroyLater(Object obj) { if (!toDestroy.Contains(obj)) toDestroy.Add(obj); }

@@ -23,9 +23,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        // Copied on write, so a memberwise clone (Object.Instantiate) never shares changes.
+        internal Dictionary<string, float> floats = new Dictionary<string, float>();
         public Color color { get; set; } = Color.white;
-        public void SetFloat(string name, float value) { floats[name] = value; }
+        public void SetFloat(string name, float value) { floats = new Dictionary<string, float>(floats) { [name] = value }; }
     }
 
     public class Renderer : Component

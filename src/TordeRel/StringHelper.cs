@@ -1,0 +1,11 @@
+namespace TordeRel
+{
+    public static class StringHelper
+    {
+        /// <summary>The text in double quotes, for messages.</summary>
+        public static string Quoted(string text)
+        {
+            return "\"" + text + "\"";
+        }
+    }
+}

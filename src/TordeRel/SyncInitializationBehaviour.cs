@@ -1,0 +1,54 @@
+using System.Collections;
+using TordeRel.Coroutines.CustomCoroutines;
+
+namespace TordeRel
+{
+    /// <summary>
+    /// A behaviour that syncs after it has initialised: StartSyncronization runs Sync as a routine, SyncState goes
+    /// Syncing, then Done; disabling or destroying it while it syncs aborts the sync; InterruptAndResetSyncronization
+    /// stops a running pass and returns to NotSynced.
+    /// </summary>
+    public abstract class SyncInitializationBehaviour : InitializationBehaviour
+    {
+        private CoroutineEx syncRoutine;
+
+        public SyncState SyncState { get; private set; }
+
+        protected abstract IEnumerable Sync(SyncMode mode);
+
+        /// <summary>Starts a pass unless one is running, or, with OnlyOnce, one has already finished.</summary>
+        public void StartSyncronization(SyncMode mode = SyncMode.Parallel)
+        {
+            if (SyncState == SyncState.Syncing || (mode == SyncMode.OnlyOnce && SyncState == SyncState.Done))
+                return;
+            SyncState = SyncState.Syncing;
+            StartCoroutine(RunSync(mode), ref syncRoutine);
+        }
+
+        public void InterruptAndResetSyncronization()
+        {
+            if (syncRoutine != null)
+                syncRoutine.Stop();
+            syncRoutine = null;
+            SyncState = SyncState.NotSynced;
+        }
+
+        private IEnumerable RunSync(SyncMode mode)
+        {
+            while (!IsInitialized)
+                yield return null;
+            yield return Sync(mode);
+            SyncState = SyncState.Done;
+            SetChanged();
+        }
+
+        internal override void Disabled()
+        {
+            if (SyncState != SyncState.Syncing)
+                return;
+            if (syncRoutine != null)
+                syncRoutine.Stop();
+            SyncState = SyncState.Aborted;
+        }
+    }
+}

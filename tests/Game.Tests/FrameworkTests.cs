@@ -1,0 +1,175 @@
+using System.Collections;
+using System.Collections.Generic;
+using TordeRel;
+using TordeRel.Coroutines.CustomCoroutines;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class FrameworkTests : GameTest
+{
+    /// <summary>Depends on the LayerManager and notes each OnServiceChanged and what HasChanged said in it.</summary>
+    private class LayerWatcher : InitializationBehaviour
+    {
+        public LayerManager layerManager;
+        public readonly List<bool> changes = new List<bool>();
+
+        protected override IEnumerable AwakeEx()
+        {
+            yield return WaitAll(base.AwakeEx(), GetService(ref layerManager));
+        }
+
+        protected override void OnServiceChanged()
+        {
+            changes.Add(HasChanged(layerManager));
+        }
+    }
+
+    /// <summary>Waits for two timed routines side by side, one of them nested, and notes when each part ended.</summary>
+    private class ParallelWaiter : InitializationBehaviour
+    {
+        public readonly List<string> ended = new List<string>();
+        public float initializedAt = -1f;
+
+        protected override IEnumerable AwakeEx()
+        {
+            yield return WaitAll(base.AwakeEx(), Seconds(0.3f, "long"), Outer());
+            initializedAt = Time.time;
+        }
+
+        private IEnumerable Outer()
+        {
+            yield return Seconds(0.2f, "inner");
+            ended.Add("outer");
+        }
+
+        private IEnumerable Seconds(float seconds, string name)
+        {
+            yield return new WaitForSeconds(seconds);
+            ended.Add(name);
+        }
+    }
+
+    private static LayerManager AddLayerManager()
+    {
+        var layerManager = Scenes.Add<LayerManager>("LayerManager");
+        Scenes.Serialize(layerManager, "layerDefinitions", Scenes.Layer("Screens", "Map"), Scenes.Layer("Windows", ""));
+        return layerManager;
+    }
+
+    [Fact]
+    public void SetChangedRunsOnServiceChangedOfEachDependantAfterTheOneRunWhenAwakeExEnds()
+    {
+        LayerManager layerManager = null;
+        LayerWatcher first = null, second = null;
+        Load(() =>
+        {
+            first = Scenes.Add<LayerWatcher>("First");
+            layerManager = AddLayerManager();
+            second = Scenes.Add<LayerWatcher>("Second");
+        });
+        Player.Run(0.1f);
+
+        Assert.Same(layerManager, first.layerManager);
+        Assert.Equal(new[] { true }, first.changes);
+
+        layerManager.Set("Windows", "CoinsShop");
+        layerManager.Set("Windows", "CoinsShop");
+
+        Assert.Equal(new[] { true, true }, first.changes);
+        Assert.Equal(new[] { true, true }, second.changes);
+    }
+
+    [Fact]
+    public void WaitAllStepsItsRoutinesSideBySideAndNestedRoutinesRunInline()
+    {
+        ParallelWaiter waiter = null;
+        Load(() => waiter = Scenes.Add<ParallelWaiter>("Waiter"));
+
+        Player.Run(0.5f);
+
+        Assert.Equal(new[] { "inner", "outer", "long" }, waiter.ended);
+        Assert.InRange(waiter.initializedAt, 0.3f, 0.35f);
+    }
+
+    [Fact]
+    public void BehavioursWokenUnderTheInitializerLockStartWhenTheLastLockIsDisposed()
+    {
+        Load(() => AddLayerManager());
+        LayerWatcher watcher;
+        using (Initializer.Lock())
+        {
+            using (Initializer.Lock())
+                watcher = new GameObject("Watcher").AddComponent<LayerWatcher>();
+            Assert.Null(watcher.layerManager);
+        }
+        Assert.NotNull(watcher.layerManager);
+    }
+
+    [Fact]
+    public void ASyncGoesSyncingThenDoneWhenTheLoadingManagerHasLoadedWhatWasQueued()
+    {
+        LoadingManager loadingManager = null;
+        WaitForLoadingManager waiter = null;
+        RigidBodyOffset queued = null;
+        Load(() =>
+        {
+            loadingManager = Scenes.Add<LoadingManager>("LoadingManager");
+            waiter = Scenes.Add<WaitForLoadingManager>("Waiter");
+            queued = Scenes.Add<RigidBodyOffset>("Body");
+            Scenes.Add<Rigidbody2D>("Child", queued.transform);
+        });
+        Assert.Equal(SyncState.NotSynced, waiter.SyncState);
+
+        waiter.StartSyncronization();
+        Player.Frame();
+        Assert.Equal(SyncState.Syncing, waiter.SyncState);
+        Assert.Equal(LoadingManager.LoadingState.Unloaded, loadingManager.State);
+
+        Player.Run(0.6f);
+
+        Assert.Equal(LoadingManager.LoadingState.Loaded, loadingManager.State);
+        Assert.Equal(SyncState.Done, queued.SyncState);
+        Assert.NotNull(queued.GetComponent<Rigidbody2D>());
+        Assert.Equal(SyncState.Done, waiter.SyncState);
+    }
+
+    [Fact]
+    public void AnInterruptedSyncStartsOverAndADisabledOneIsAborted()
+    {
+        WaitForLoadingManager waiter = null;
+        Load(() =>
+        {
+            Scenes.Add<LoadingManager>("LoadingManager");
+            waiter = Scenes.Add<WaitForLoadingManager>("Waiter");
+        });
+        waiter.StartSyncronization();
+
+        waiter.InterruptAndResetSyncronization();
+        Assert.Equal(SyncState.NotSynced, waiter.SyncState);
+
+        waiter.StartSyncronization();
+        waiter.enabled = false;
+        Assert.Equal(SyncState.Aborted, waiter.SyncState);
+    }
+
+    [Fact]
+    public void LayerManagerGoesBackThroughItsStack()
+    {
+        LayerManager layerManager = null;
+        Load(() => layerManager = AddLayerManager());
+
+        layerManager.Set("Windows", "CoinsShop", true);
+        layerManager.Set("Windows", "PurchaseInProgressWindow", true);
+        layerManager.Set("Windows", "PurchaseErrorWindow", true);
+        Assert.Equal("PurchaseInProgressWindow", layerManager.TopOfStack("Windows"));
+
+        layerManager.Set("Windows", "CoinsShop", true);
+        Assert.Equal("CoinsShop", layerManager.GetLayerState("Windows"));
+        Assert.Equal("", layerManager.TopOfStack("Windows"));
+
+        layerManager.SetFromStack("Windows");
+        Assert.True(layerManager.IsSet("Windows"));
+        Assert.False(layerManager.HasSomethingOnStack("Windows"));
+    }
+}
