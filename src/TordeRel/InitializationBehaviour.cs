@@ -211,6 +211,24 @@ namespace TordeRel
                     dependant.ServiceChanged(this);
         }
 
+        /// <summary>Runs OnBeforeBindingChanged on each initialised dependant; bindings call it before replacing their Data.</summary>
+        internal void NotifyBeforeBindingChanged()
+        {
+            foreach (var dependant in dependants.ToList())
+            {
+                if (dependant == null || !dependant.IsInitialized)
+                    continue;
+                try
+                {
+                    dependant.OnBeforeBindingChanged();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
+            }
+        }
+
         /// <summary>True if one of the services changed since the last OnServiceChanged, or before the first has run.</summary>
         protected bool HasChanged(params object[] services)
         {
