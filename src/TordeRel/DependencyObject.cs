@@ -13,7 +13,7 @@ namespace TordeRel
     {
         public event Action<IDependencyObject> Changed;
 
-        protected void SetChanged()
+        public void SetChanged()
         {
             if (Changed != null) Changed(this);
         }

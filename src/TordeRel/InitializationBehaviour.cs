@@ -202,7 +202,7 @@ namespace TordeRel
         #region change notification
 
         /// <summary>Raises Changed and runs OnServiceChanged on each dependant.</summary>
-        protected void SetChanged()
+        public void SetChanged()
         {
             if (Changed != null)
                 Changed(this);
