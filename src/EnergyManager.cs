@@ -3,6 +3,7 @@
  **/
 using System;
 using TordeRel;
+using CheatGui = TordeRel.CheatGui;
 using Assets.Code;
 using UnityEngine;
 using Gameplay;

@@ -62,7 +62,7 @@ namespace UnityEngine.StandIn
             foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); routines.Clear(); toDestroy.Clear(); scenes.Clear(); messages.Clear();
             pendingLoad = null; activeScene = default; QuitRequested = false; FrameStep = 0.02f;
-            SceneManager.ClearEvents(); Input.Clear(); Time.Reset(); PlayerPrefs.Unload();
+            SceneManager.ClearEvents(); Input.Clear(); GuiFrame.Clear(); Time.Reset(); PlayerPrefs.Unload();
         }
 
         public static IEnumerable<GameObject> Objects { get { return objects.Where(go => !go.destroyed); } }
@@ -93,7 +93,9 @@ namespace UnityEngine.StandIn
             Resume(Phase.Update);
             Broadcast("LateUpdate");
             DestroyPending();
+            GuiFrame.BeginPass();
             Broadcast("OnGUI");
+            GuiFrame.EndPass();
             Resume(Phase.EndOfFrame);
             DestroyPending();
             if (pendingLoad.HasValue && (pendingLoad.Value.operation == null || pendingLoad.Value.frame < Time.frameCount))
@@ -106,6 +108,16 @@ namespace UnityEngine.StandIn
 
         /// <summary>Runs in each fixed step after FixedUpdate, where physics steps.</summary>
         public static event Action FixedStep;
+
+        /// <summary>What GUI.Label, Button, Toggle and TextField drew in the last OnGUI pass, one "Kind: text" line each
+        /// (toggles as "Toggle [x]" or "Toggle [ ]", text fields as "TextField name" when GUI.SetNextControlName named them).</summary>
+        public static IReadOnlyList<string> GuiLines { get { return GuiFrame.lines; } }
+
+        /// <summary>In the next frame's OnGUI pass, the first GUI.Button with this text returns true (a GUI.Toggle with it flips).</summary>
+        public static void ClickGuiButton(string text) { GuiFrame.QueueClick(text); }
+
+        /// <summary>In the next frame's OnGUI pass, the GUI.TextField named controlName (GUI.SetNextControlName) returns text.</summary>
+        public static void TypeGuiText(string controlName, string text) { GuiFrame.QueueTyping(controlName, text); }
 
         /// <summary>Sends OnApplicationQuit to the active behaviours.</summary>
         public static void Quit() { Broadcast("OnApplicationQuit"); }
