@@ -7,7 +7,7 @@ using ProtoBuf;
 [SerializeWithLevel]
 public class AdjustCollisionLayer : LevelStateListeningInitializationBehaviour
 {
-    [SerializeFieldWithLevel()]
+    [SerializeFieldWithLevel(0)]
     public string layerName = "default";
 
     protected override System.Collections.IEnumerable AwakeEx()

@@ -18,6 +18,6 @@ public class CloseStoryButton : CSButton {
     {
         // The story is marked done before the selected package moves to its next level.
         storyBinding.Data.SetDone();
-        SingletonInitializationBehaviour<LevelPackages>.instance.SelectedLevelPackage.SelectNextLevel();
+        SingletonInitializationBehaviour<LevelPackages>.instance.SelectedLevelPackage.SelectNextLevel(false);
     }
 }

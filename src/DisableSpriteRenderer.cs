@@ -4,7 +4,7 @@ using TordeRel;
 [SerializeWithLevel]
 public class DisableSpriteRenderer : InitializationBehaviour
 {
-    [SerializeFieldWithLevel]
+    [SerializeFieldWithLevel(0)]
     public bool disable;
 
     protected override IEnumerable AwakeEx()

@@ -6,7 +6,7 @@ using UnityEngine;
 [SerializeWithLevel]
 public class EnergyBarrier : ASerializeWithLevelBase, IBinding<EnergyBarrier> {
 	#region LevelData
-	[SerializeFieldWithLevel] public int id = 1;
+	[SerializeFieldWithLevel(0)] public int id = 1;
 	#endregion
 
 	public GameObject characterPrefafab;

@@ -22,7 +22,7 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 	}
 
 	#region LevelData
-	[SerializeFieldWithLevel] public RunType controlType = RunType.OnceAndClampOnEndOfAnim;
+	[SerializeFieldWithLevel(0)] public RunType controlType = RunType.OnceAndClampOnEndOfAnim;
 	#endregion
 
 	private List<AnimationTimer> timers = new List<AnimationTimer>();

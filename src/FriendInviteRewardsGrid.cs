@@ -27,7 +27,7 @@ public class FriendInviteRewardsGrid : InitializationBehaviour
                 var binding = obj.GetComponent<FriendInviteRewardConfigurationBinding>();
                 // The prefab needs a FriendInviteRewardConfigurationBinding, because the row is
                 // bound right after instantiation.
-                binding.Set(configs[i]);
+                binding.SetImmediate(configs[i]);
             }
         }
     }

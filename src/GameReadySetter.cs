@@ -65,7 +65,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour
         yield return new WaitForEndOfFrame(); //wait one more frame before starting animations
 
         // switch behavior between level start and restart
-        if (levelStateManager.LevelResetMode == LevelResetMode.LevelStart)
+        if (levelStateManager.LevelResetMode == LevelStateManager.LevelResetModeEnum.FromStartWithStartScreen)
         {
             levelStateManager.StartScreen();
         }

@@ -23,7 +23,7 @@ public class IsCharacterRespawningOnRespawnVisibility : Visibility
 		{
 			// Visible while building, or when restarting from the checkpoint that belongs to this
 			// respawn barrier.
-			SetVisible(levelStateManager.State == LevelState.Building ||
+			SetVisible(levelStateManager.State == LevelStateManager.LevelState.Unloaded ||
 				(checkpointHandler.restartingFromCheckpoint && (LevelCheckpointHandler.lastTriggeredRespawnableCheckpoint == respawn)));
 		}
 	}

@@ -23,7 +23,7 @@ public class IsPuzzleTilePartOfRewardVisibility : Visibility
 
 		// Rewards that are not puzzle tiles always hide, so the cast below only sees PuzzleTile
 		// configs.
-		if(rewardBinding.Data.GetRewardType() != RewardConfigEntry.RewardType.PuzzleTile)
+		if(rewardBinding.Data.GetRewardType() != Reward.RewardType.PuzzleTile)
 		{
 			SetVisible(false);
 			return;

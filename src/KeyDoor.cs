@@ -15,8 +15,8 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 	}
 
 	#region LevelData
-	[SerializeFieldWithLevel] public string doorKeyName = "<Enter_Key_Name_Here>";
-	[SerializeFieldWithLevel] public DoorState startState = DoorState.CLOSED;
+	[SerializeFieldWithLevel(0)] public string doorKeyName = "<Enter_Key_Name_Here>";
+	[SerializeFieldWithLevel(1)] public DoorState startState = DoorState.CLOSED;
 	#endregion
 
 	private DoorState _curDoorState;
@@ -64,7 +64,7 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		IColliderCreator[] collCreators = this.GetComponentsInChildren<IColliderCreator>(true);
 		foreach (int i in Enumerable.Range(0, collCreators.Length)) {
 			//wait until CollisionCreator is also initialized.
-			yield return WaitForServiceSync(collCreators[i]);
+			yield return WaitForServiceSync((SyncInitializationBehaviour)collCreators[i]);
 		}
 		this.colliders = this.GetComponentsInChildren<Collider2D>(true).ToList();
 		// The key is consumed only after the state changes to OPEN; OPEN disables the colliders so

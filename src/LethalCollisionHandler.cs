@@ -37,7 +37,7 @@ public class LethalCollisionHandler : AbstractCollisionHandler
             IDeath death = collision.incomingCollider.GetComponent<IDeath>();
             levelStateManager.CharacterDied(
                 new CharacterDeathInformation(
-                    death == null ? CharacterDeathInformation.TypeOfDeath.FALL
+                    death == null ? CharacterDeathInformation.TypeOfDeath.Default
                                   : death.getTypeOfDeath(),
                     collision.position,
                     collision.normal));

@@ -73,7 +73,7 @@ public class LevelStatisticsUpdater : InitializationBehaviour
         // Only Regular and Special trophies are counted; any other class is ignored.
         for (int i = 0; i < obj.Count; i++)
         {
-            if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Regular)
+            if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Normal)
             {
                 statisticsProfile.trophies++;
             }

@@ -382,13 +382,13 @@ public class LevelTargetInfo : TargetInfo
         if (trophies != null)
         {
             //Add trophies to profile
-            List<ATrophy> gatheredTrophies = trophies.ToList().FindAll(x => x != null && x.getTrophyClass() == (WasSpecialTrophyUnlockedOnLevelstart() ? ATrophy.TrophyClass.Special : ATrophy.TrophyClass.Basic) && !SingletonInitializationBehaviour<TargetProfile>.instance.IsTrophyCollected(this, x) && x.GetTrophyGoalReached(-1));
+            List<ATrophy> gatheredTrophies = trophies.ToList().FindAll(x => x != null && x.getTrophyClass() == (WasSpecialTrophyUnlockedOnLevelstart() ? ATrophy.TrophyClass.Special : ATrophy.TrophyClass.Normal) && !SingletonInitializationBehaviour<TargetProfile>.instance.IsTrophyCollected(this, x) && x.GetTrophyGoalReached(-1));
             for (int i = 0; i < gatheredTrophies.Count; i++)
             {
                 SingletonInitializationBehaviour<TargetProfile>.instance.SetTrophyCollected(this, gatheredTrophies[i]);
 			    // Each newly gathered trophy also grants a key reward, a different key for Basic
 			    // and for Special.
-			    new Reward((gatheredTrophies[i].getTrophyClass() == ATrophy.TrophyClass.Basic ? "KEY_1": "KEY_3")).Collect(RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.FirstTimeLevelTrophy, SerializedUngatheredReward.CollectionRequirementType.NONE, true);
+			    new Reward((gatheredTrophies[i].getTrophyClass() == ATrophy.TrophyClass.Normal ? "KEY_1": "KEY_3")).Collect(RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.FirstTimeLevelTrophy, SerializedUngatheredReward.CollectionRequirementType.None, true);
             }
 
             if (gatheredTrophies.Count != 0)

@@ -24,7 +24,7 @@ using TordeRel;
             {
                 // Coming from the intro, the first sub-item starts at its beginning rather than a
                 // random position. The flag stays false for the rest of the session.
-                if (sceneState.previousState == SceneState.State.Intro)
+                if (sceneState.previousState == SceneState.State.LoadingScene)
                 {
                     AudioController.GetAudioItem("menu_music").subItems[0].RandomStartPosition = false;
                 }

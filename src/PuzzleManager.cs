@@ -80,7 +80,7 @@ public class PuzzleManager : SingletonInitializationBehaviour<PuzzleManager>
                 {
                     foreach(KeyValuePair<int, Reward> reward in levelInfo.rewards)
                     {
-                        if (reward.Value.GetRewardType() == RewardType.PuzzleTile)
+                        if (reward.Value.GetRewardType() == Reward.RewardType.PuzzleTile)
                         {
                             PuzzleTileRewardConfigEntry puzzleReward = reward.Value.config as PuzzleTileRewardConfigEntry;
 
@@ -94,7 +94,7 @@ public class PuzzleManager : SingletonInitializationBehaviour<PuzzleManager>
                 {
                     RewardTargetInfo rewardInfo = targetInfo as RewardTargetInfo;
 
-                    if (rewardInfo != null && rewardInfo.reward.GetRewardType() == RewardType.PuzzleTile)
+                    if (rewardInfo != null && rewardInfo.reward.GetRewardType() == Reward.RewardType.PuzzleTile)
                     {
                         PuzzleTileRewardConfigEntry puzzleReward = rewardInfo.reward.config as PuzzleTileRewardConfigEntry;
 

@@ -62,6 +62,6 @@ public class ResetLevelButton : CSButton
 				layerManager.Set("Windows", "CoinsShop", true);
 			}
 		}
-		else levelStateManager.ResetLevelAndSetToDelay(quickReset ? LevelStateManager.LevelResetModeEnum.Quick : LevelStateManager.LevelResetModeEnum.Full);
+		else levelStateManager.ResetLevelAndSetToDelay(quickReset ? LevelStateManager.LevelResetModeEnum.FromStartQuick : LevelStateManager.LevelResetModeEnum.FromStartWithStartScreen);
 	}
 }

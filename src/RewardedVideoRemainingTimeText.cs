@@ -67,7 +67,7 @@ public class RewardedVideoRemainingTimeText : InitializationBehaviour
             {
                 garbageFreeStringBuilder.Append(remainingTimeText);
                 garbageFreeStringBuilder.Append("\n");
-                garbageFreeStringBuilder.Append(StringFormatFunctions.getTimeStringForce0Values(timeTillNext * 1000, 2, false,isHour:true,showSeconds:true,showMinSecon:false,secondsHasSeperator:false,showCentiSecon:true));
+                garbageFreeStringBuilder.Append(StringFormatFunctions.getTimeStringForce0Values(timeTillNext * 1000, 2, false,hours:true));
             }
         }
         else

@@ -17,7 +17,7 @@ public class StartAnimationTimerOnCollision : ExternalAnimationTimerController {
 		IColliderCreator[] collCreators = this.GetComponentsInChildren<IColliderCreator>(true);
 		foreach (int i in Enumerable.Range(0, collCreators.Length)) {
 			//wait until CollisionCreator is also initialized.
-			yield return WaitForServiceSync(collCreators[i]);
+			yield return WaitForServiceSync((SyncInitializationBehaviour)collCreators[i]);
 		}
 		var colliders = this.GetComponentsInChildren<Collider2D>(true).ToList();
 		// Entering starts the animations; leaving applies the AsLongAs behaviour of controlType.

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 public class StartAnimationTimerOnSwitch : ExternalAnimationTimerController {
 
 	#region LevelData
-	[SerializeFieldWithLevel] public SwitchSystem.SwitchName switchName;
+	[SerializeFieldWithLevel(1)] public SwitchSystem.SwitchName switchName;
 	#endregion
 	#region DependencyServices
 	private SwitchSystem switchSystem;

@@ -329,7 +329,7 @@ public class StatisticsProfile : SingletonInitializationBehaviour<StatisticsProf
     void OnIapPackagePurchased(IAPPackageConfiguration coinPackageConfiguration, bool restorePurchase, int revenueInCents, string itemId, string receipt, string signature) {
         // Only consumable packages are counted. Restored purchases are skipped so that restoring
         // does not add coins again.
-        if (coinPackageConfiguration.iapPackageType == ProductType.Consumable) {
+        if (coinPackageConfiguration.iapPackageType == IAPPackageConfiguration.IAPPackageType.COINS) {
             if (restorePurchase == false) {
                 coinsPurchased += coinPackageConfiguration.amount;
                 coinPackagesPurchased++;

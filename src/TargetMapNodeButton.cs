@@ -45,7 +45,7 @@ public class TargetMapNodeButton : CSButton
 	protected override void OnClicked()
 	{
 		// The node is selected first for every type; level nodes do nothing else.
-		manager.SetSelectedTarget(binding.Data);
+		manager.SetSelectedTarget(binding.Data, true);
 		switch (binding.Data.GetTargetType())
 		{
 			case TargetInfo.TargetType.STORY:

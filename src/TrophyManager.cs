@@ -169,7 +169,7 @@ public class TrophyManager : SingletonInitializationBehaviour<TrophyManager> {
 			cursor.Indent(10);
 
 			//Trophies only belong to levels, no further actions for other target types
-			if (target.GetTargetType() == Target.Type.Level) {
+			if (target.GetTargetType() == TargetInfo.TargetType.LEVEL) {
 				//Display trophies
 				LevelTargetInfo level = (LevelTargetInfo) target;
 				foreach (ATrophy trophy in level.trophies) {

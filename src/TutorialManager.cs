@@ -106,7 +106,7 @@ public class TutorialManager : SingletonInitializationBehaviour<TutorialManager>
     public bool IsPlayerInLevel(int level) {
         // Compares the target info string with the number written as text, e.g. level 3 matches
         // "3".
-        return targetManager.SelectedTarget.GetTargetType() == Target.Type.Level && targetManager.SelectedTarget.targetInfo == level.ToString();
+        return targetManager.SelectedTarget.GetTargetType() == TargetInfo.TargetType.LEVEL && targetManager.SelectedTarget.targetInfo == level.ToString();
     }
 	
     public bool HasPlayerFinishedLevel(int level) {
@@ -127,7 +127,7 @@ public class TutorialManager : SingletonInitializationBehaviour<TutorialManager>
 		
         var numberOfHatchedCharacters = 0;
         foreach(var character in characters) {
-            if(character.CharacterState != Character.State.Locked) {
+            if(character.CharacterState != SerializedCharacter.CharacterState.Locked) {
                 numberOfHatchedCharacters++;
             }
         }

@@ -5,7 +5,7 @@ using System.Collections;
 [SerializeWithLevel]
 public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
 {
-	[SerializeFieldWithLevel()]
+	[SerializeFieldWithLevel(0)]
 	public AnimationCurve fadeAlpha;
 	
 	/// <summary>

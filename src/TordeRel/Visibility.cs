@@ -42,9 +42,9 @@ namespace TordeRel
         /// still under way and shows or hides the content:
         /// hiding plays the VanishVisibilityAnimator, if any, and deactivates the children as it finishes;
         /// showing waits for a vanish animation still playing and for servicesToWaitForBeforeEmerging, then
-        /// activates the children and plays the EmergeVisibilityAnimator, if any.
+        /// activates the children and plays the EmergeVisibilityAnimator, if any. Null counts as hidden.
         /// </summary>
-        protected void SetVisible(bool visible)
+        protected void SetVisible(bool? visible)
         {
             if (IsVisible == visible)
                 return;
@@ -54,7 +54,7 @@ namespace TordeRel
                 waitBeforeEmerging.Stop();
             waitBeforeEmerging = null;
             pendingContent = null;
-            if (visible != invert)
+            if ((visible == true) != invert)
                 Emerge();
             else
                 Vanish(current);

@@ -15,11 +15,14 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, typeof(Transform)) { }
+
+        /// <summary>Stand-in: an object whose transform is of the given kind (Transform or RectTransform), for clones.</summary>
+        internal GameObject(string name, Type transformType)
         {
             this.name = name;
             Player.Register(this);
-            AddComponent<Transform>();
+            AddComponent(transformType);
         }
 
         public Transform transform { get { return (Transform)components[0]; } }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Object: names, destruction ("destroyed equals null") and the scene-wide finds.
+// Stand-in for Unity's UnityEngine.Object: names, destruction ("destroyed equals null"), the scene-wide finds and Instantiate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,13 +44,34 @@ namespace UnityEngine
         /// <summary>Keeps the root object and its children when another scene loads.</summary>
         public static void DontDestroyOnLoad(Object target) { Player.KeepOnLoad(target); }
 
-        /// <summary>Copies an asset such as a Material; scene objects are not cloned by this stand-in.</summary>
+        /// <summary>
+        /// Copies a GameObject or a component with its GameObject's whole hierarchy (see Cloner), or an asset such as
+        /// a Material. The copy is named after the original with "(Clone)"; copied behaviours wake at once if active.
+        /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is GameObject || original is Component) throw new NotSupportedException("Instantiate of scene objects");
+            if (original is GameObject || original is Component) return (T)Cloner.CloneSceneObject(original, null, null, null);
             var copy = (T)original.MemberwiseClone();
             copy.name = original.name + "(Clone)";
             return copy;
+        }
+
+        /// <summary>A copy under parent, keeping the original's local position, rotation and scale.</summary>
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.CloneSceneObject(original, parent, null, null);
+        }
+
+        /// <summary>A copy at the given world position and rotation.</summary>
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Cloner.CloneSceneObject(original, null, position, rotation);
+        }
+
+        /// <summary>A copy under parent, at the given world position and rotation.</summary>
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Cloner.CloneSceneObject(original, parent, position, rotation);
         }
     }
 

@@ -31,6 +31,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
+        public static void SetString(string key, string value) { Set(key, value); }
 
         private static void Set(string key, string value)
         {

@@ -3,6 +3,11 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
+    public class Canvas : Behaviour
+    {
+        public float planeDistance { get; set; } = 100f;
+    }
+
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
@@ -75,11 +80,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public virtual string text { get; set; } = "";
-    }
-
-    public class Canvas : Behaviour
-    {
-        public float planeDistance { get; set; } = 100f;
     }
 
     public class CanvasScaler : Behaviour
