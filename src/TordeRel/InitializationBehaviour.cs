@@ -60,6 +60,7 @@ namespace TordeRel
         {
             yield return AwakeEx();
             IsInitialized = true;
+            Initialized();
             if (enabled && gameObject.activeInHierarchy)
                 OnEnableEx();
             RunServiceChanged();
@@ -85,6 +86,9 @@ namespace TordeRel
             if (initializationStarted)
                 OnDestroyEx();
         }
+
+        /// <summary>Runs once AwakeEx has ended, before OnEnableEx and the first OnServiceChanged, for the bases in this namespace.</summary>
+        internal virtual void Initialized() { }
 
         /// <summary>Runs on every OnDisable, for the bases in this namespace.</summary>
         internal virtual void Disabled() { }

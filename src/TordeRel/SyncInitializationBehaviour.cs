@@ -5,12 +5,13 @@ namespace TordeRel
 {
     /// <summary>
     /// A behaviour that syncs after it has initialised: StartSyncronization runs Sync as a routine, SyncState goes
-    /// Syncing, then Done; disabling or destroying it while it syncs aborts the sync; InterruptAndResetSyncronization
+    /// Syncing, then Done (a pass asked for before the behaviour has initialised starts as soon as it has); disabling or destroying it while it syncs aborts the sync; InterruptAndResetSyncronization
     /// stops a running pass and returns to NotSynced.
     /// </summary>
     public abstract class SyncInitializationBehaviour : InitializationBehaviour
     {
         private CoroutineEx syncRoutine;
+        private SyncMode pendingMode;
 
         public SyncState SyncState { get; private set; }
 
@@ -22,7 +23,15 @@ namespace TordeRel
             if (SyncState == SyncState.Syncing || (mode == SyncMode.OnlyOnce && SyncState == SyncState.Done))
                 return;
             SyncState = SyncState.Syncing;
-            StartCoroutine(RunSync(mode), ref syncRoutine);
+            pendingMode = mode;
+            if (IsInitialized)
+                StartCoroutine(RunSync(mode), ref syncRoutine);
+        }
+
+        internal override void Initialized()
+        {
+            if (SyncState == SyncState.Syncing && syncRoutine == null)
+                StartCoroutine(RunSync(pendingMode), ref syncRoutine);
         }
 
         public void InterruptAndResetSyncronization()
@@ -35,8 +44,6 @@ namespace TordeRel
 
         private IEnumerable RunSync(SyncMode mode)
         {
-            while (!IsInitialized)
-                yield return null;
             yield return Sync(mode);
             SyncState = SyncState.Done;
             SetChanged();

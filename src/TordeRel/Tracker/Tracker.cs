@@ -4,7 +4,8 @@ namespace TordeRel.Tracker
 {
 	/// <summary>
 	/// Sends the game's analytics to every ITrackerImplementation component on this game object. They
-	/// are initialised in Start, after all components here woke; from then on isInitialized is true.
+	/// are initialised when the Tracker wakes, so they must come before it on the object; from then on
+	/// isInitialized is true.
 	/// Without a Tracker in the scene nothing is sent.
 	/// </summary>
 	public class Tracker : SingletonMonoBehaviour<Tracker>
@@ -13,7 +14,7 @@ namespace TordeRel.Tracker
 
 		public bool isInitialized { get; private set; }
 
-		/// <summary>Read when first needed, so the statics work before this object's Start.</summary>
+		/// <summary>Read when first needed, so the statics work before this object wakes.</summary>
 		private ITrackerImplementation[] implementations
 		{
 			get
@@ -26,8 +27,9 @@ namespace TordeRel.Tracker
 			}
 		}
 
-		private void Start()
+		protected override void Awake()
 		{
+			base.Awake();
 			foreach (var implementation in implementations)
 			{
 				implementation.Initialize();

@@ -37,6 +37,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var component = (Component)Activator.CreateInstance(type, true);
+            if (component is MonoBehaviour) SerializedDefaults.Fill(component);
             component.gameObject = this;
             components.Add(component);
             Player.Added(component);
