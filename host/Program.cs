@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string Usage = "tap | key NAME | click NAME | wait SECONDS | screen | quit";
+    public const string Usage = "tap | key NAME | click NAME | wait SECONDS | pause | resume | screen | quit";
 
     public static void Main(string[] args)
     {
@@ -59,6 +59,11 @@ public static class Program
                 case "wait":
                     if (float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds)) Player.Run(seconds);
                     else Console.WriteLine("wait takes seconds, e.g. wait 1.5");
+                    break;
+                case "pause":
+                case "resume":
+                    Player.Pause(words[0].ToLowerInvariant() == "pause");
+                    Player.Frame();
                     break;
                 case "screen":
                     PrintScreen(Console.Out);

@@ -127,7 +127,8 @@ public class SerializedStatistics
 public class SerializedPlayerLevel
 {
     [ProtoMember(1)] public SerializedValue<int> collectedExpInLevel = new SerializedValue<int>();
-    [ProtoMember(2)] public SerializedValue<int> playerLevel = new SerializedValue<int>();
+    // Player levels start at 1 (PlayerLevelManager).
+    [ProtoMember(2)] public SerializedValue<int> playerLevel = new SerializedValue<int>(1);
 }
 
 [ProtoContract]

@@ -38,6 +38,15 @@ public abstract class GameTest : IDisposable
         return Output;
     }
 
+    /// <summary>Quits the running game and starts it again on the same saved data.</summary>
+    protected void Restart()
+    {
+        Player.Quit();
+        Player.Reset();
+        started = false;
+        Launch();
+    }
+
     /// <summary>Loads a scene that the build makes, as the start loads scene 0, and runs its first frame.</summary>
     protected static void Load(Action build)
     {

@@ -122,6 +122,9 @@ namespace UnityEngine.StandIn
         /// <summary>Sends OnApplicationQuit to the active behaviours.</summary>
         public static void Quit() { Broadcast("OnApplicationQuit"); }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to the active behaviours.</summary>
+        public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused); }
+
         /// <summary>Sends a message to the active, enabled behaviours of an object, as Unity's physics and input do.</summary>
         public static void SendMessage(GameObject go, string message, params object[] args)
         {
@@ -243,25 +246,29 @@ namespace UnityEngine.StandIn
             }
         }
 
-        private static void Broadcast(string message)
+        private static void Broadcast(string message, params object[] args)
         {
             foreach (var mb in behaviours.ToList())
-                if ((mb.started || message == "OnApplicationQuit") && mb.enableSent && !mb.destroyed) Send(mb, message);
+                if ((mb.started || message.StartsWith("OnApplication")) && mb.enableSent && !mb.destroyed) Send(mb, message, args);
         }
 
-        /// <summary>Calls the most derived method of that name and arity, private ones included, as Unity's messages do.</summary>
+        /// <summary>
+        /// Calls the most derived method of that name, private ones included, as Unity's messages do: one taking the
+        /// message's arguments, or else one taking none.
+        /// </summary>
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
             var key = (mb.GetType(), message, args.Length);
             if (!messages.TryGetValue(key, out var method))
             {
-                for (var t = mb.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
+                foreach (int arity in args.Length > 0 ? new[] { args.Length, 0 } : new[] { 0 })
+                    for (var t = mb.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                        method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                            .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == arity);
                 messages[key] = method;
             }
             if (method == null) return;
-            try { method.Invoke(mb, args); }
+            try { method.Invoke(mb, method.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
