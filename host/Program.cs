@@ -13,11 +13,20 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string Usage = "tap | key NAME | click NAME | wait SECONDS | pause | resume | screen | quit";
+    public const string Usage = "tap | key NAME | click NAME | slide NAME VALUE | wait SECONDS | pause | resume | screen | quit";
 
+    /// <summary>Arguments: [persistent-data-folder] [--cheats] [--locale LOCALE], e.g. --locale de_DE for a phone set to German.</summary>
     public static void Main(string[] args)
     {
-        Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "persistent-data"));
+        var arguments = args.ToList();
+        Scenes.TesterBuild = arguments.Remove("--cheats");
+        int locale = arguments.IndexOf("--locale");
+        if (locale >= 0 && locale + 1 < arguments.Count)
+        {
+            AndroidPhone.Locale = arguments[locale + 1];
+            arguments.RemoveRange(locale, 2);
+        }
+        Start(arguments.Count > 0 ? arguments[0] : Path.Combine(Directory.GetCurrentDirectory(), "persistent-data"));
         Console.WriteLine("Type: " + Usage);
         Run(Console.In);
     }
@@ -56,6 +65,9 @@ public static class Program
                 case "click":
                     Click(argument);
                     break;
+                case "slide":
+                    Slide(argument);
+                    break;
                 case "wait":
                     if (float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds)) Player.Run(seconds);
                     else Console.WriteLine("wait takes seconds, e.g. wait 1.5");
@@ -79,13 +91,42 @@ public static class Program
         Player.Quit();
     }
 
-    /// <summary>Presses the button of the active object with that name, then runs a frame.</summary>
+    private static GameObject Active(string name)
+    {
+        return Player.Objects.FirstOrDefault(go => go.activeInHierarchy && go.name == name);
+    }
+
+    /// <summary>
+    /// Presses the button, or flips the toggle, of the active object with that name, else the IMGUI button with that
+    /// label (pressed in the next OnGUI pass); then runs the frames that show the result.
+    /// </summary>
     private static void Click(string name)
     {
-        var button = Player.Objects.Where(go => go.activeInHierarchy && go.name == name).Select(go => go.GetComponent<Button>()).FirstOrDefault(b => b != null);
-        if (button == null) { Console.WriteLine("No active button named '" + name + "'"); return; }
-        if (button.enabled && button.interactable) button.onClick.Invoke();
-        else Console.WriteLine("'" + name + "' is not interactable");
+        var target = Active(name);
+        var button = target == null ? null : target.GetComponent<Button>();
+        var toggle = target == null ? null : target.GetComponent<Toggle>();
+        if (button == null && toggle == null)
+        {
+            Player.ClickGuiButton(name);
+            Player.Frame();
+        }
+        else if (!(button ?? (Selectable)toggle).interactable) Console.WriteLine("'" + name + "' is not interactable");
+        else if (button != null) button.onClick.Invoke();
+        else toggle.isOn = !toggle.isOn;
+        Player.Frame();
+    }
+
+    /// <summary>Moves the slider of the active object with that name to the value ("NAME VALUE"), then runs a frame.</summary>
+    private static void Slide(string argument)
+    {
+        var parts = argument.Split(' ');
+        var slider = parts.Length == 2 ? Active(parts[0])?.GetComponent<Slider>() : null;
+        if (slider == null || !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
+        {
+            Console.WriteLine("slide takes the name of an active slider and a value, e.g. slide MusicVolumeSlider 0.5");
+            return;
+        }
+        slider.value = value;
         Player.Frame();
     }
 
@@ -94,6 +135,7 @@ public static class Program
     {
         output.WriteLine("== " + SceneManager.GetActiveScene().name + " (time " + Time.time.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + "s)");
         foreach (var root in Player.Objects.Where(go => go.transform.parent == null && go.activeSelf)) Print(output, root.transform, 0);
+        foreach (var line in Player.GuiLines) output.WriteLine("GUI " + line);
     }
 
     private static void Print(TextWriter output, Transform t, int depth)
@@ -102,6 +144,8 @@ public static class Program
         var loadingManager = t.GetComponent<LoadingManager>();
         output.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? ": \"" + text.Replace("\n", "\\n") + "\"" : "")
             + (t.GetComponent<Button>() != null ? " [button]" : "")
+            + (t.GetComponent<Toggle>() != null ? (t.GetComponent<Toggle>().isOn ? " [on]" : " [off]") : "")
+            + (t.GetComponent<Slider>() != null ? " [" + t.GetComponent<Slider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]" : "")
             + (loadingManager != null ? " [" + loadingManager.State + "]" : "")
             + LayerStates(t.GetComponent<LayerManager>()));
         for (int i = 0; i < t.childCount; i++)
