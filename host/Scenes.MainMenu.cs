@@ -1,0 +1,56 @@
+// Scene 1 (the main menu), made in code from the project's own components, as its scene file would make it.
+using System;
+using System.Linq;
+using System.Reflection;
+using TordeRel;
+using TordeRel.AdProvider;
+using TordeRel.CheatGui;
+using TordeRel.CloudStorage;
+using TordeRel.GamersNetwork;
+using TordeRel.InAppStore;
+using TordeRel.Tracker;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// <summary>Scene 1: the main menu and its layers.</summary>
+    private static void BuildMainMenu()
+    {
+        var layerManager = Add<LayerManager>("LayerManager");
+        Serialize(layerManager, "layerDefinitions", Layer("Screens", "Map"), Layer("Windows", ""), Layer("LoadingScreen", ""));
+        Add<SceneStateSetter>("SceneStateSetter").state = SceneState.State.MainMenu;
+        var canvas = Add<Canvas>("Canvas").transform;
+        Label<CurPremiumText>(canvas);
+        Label<CurKeysCountText>(canvas);
+        Label<CurEnergyText>(canvas);
+        Label<EnergyTimerText>(canvas);
+        Button<BuyKeysButton>(canvas);
+        Button<RefillEnergyButton>(canvas);
+        Text("CoinsHeader", "LC_GemsBigHeader", canvas);
+        Text("KeysHeader", "LC_KeysBigHeader", canvas);
+        Text("EnergyHeader", "LC_EnergyBigHeader", canvas);
+        Add<Slider>("MusicVolumeSlider", canvas).gameObject.AddComponent<MusicVolumeSlider>();
+        Add<Slider>("EffectVolumeSlider", canvas).gameObject.AddComponent<EffectVolumeSlider>();
+        Add<Toggle>("ShowNotificationsToggle", canvas).gameObject.AddComponent<ShowNotificationsToggle>();
+        Button<CheatGuiButton>(Add<IsCheatGuiAllowedVisibility>("CheatGuiAllowed", canvas).transform);
+        AddStoreAndServicesUi(canvas);
+        AddMapAndDomainUi(canvas);
+    }
+
+    /// <summary>The coins shop, the ads, gamers network, invite and rating parts of the main menu.</summary>
+    static partial void AddStoreAndServicesUi(Transform canvas);
+
+    /// <summary>The map with its target nodes and the treasure, character, minigame and tips screens.</summary>
+    static partial void AddMapAndDomainUi(Transform canvas);
+
+
+    /// <summary>A text in the current language, by its key.</summary>
+    private static void Text(string name, string key, Transform parent)
+    {
+        var text = Add<TMPro.TextMeshProUGUI>(name, parent).gameObject.AddComponent<LocalizedText>();
+        Serialize(text, "key", key);
+    }
+}
