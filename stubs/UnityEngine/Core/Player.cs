@@ -62,7 +62,7 @@ namespace UnityEngine.StandIn
             foreach (var go in objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); routines.Clear(); toDestroy.Clear(); scenes.Clear(); messages.Clear();
             pendingLoad = null; activeScene = default; QuitRequested = false; FrameStep = 0.02f;
-            SceneManager.ClearEvents(); Input.Clear(); GuiFrame.Clear(); Time.Reset(); PlayerPrefs.Unload();
+            SceneManager.ClearEvents(); Input.Clear(); GuiFrame.Clear(); Time.Reset(); PlayerPrefs.Unload(); Physics2D.Clear();
         }
 
         public static IEnumerable<GameObject> Objects { get { return objects.Where(go => !go.destroyed); } }
@@ -84,7 +84,7 @@ namespace UnityEngine.StandIn
                 inFixedUpdate = true;
                 SendStarts();
                 Broadcast("FixedUpdate");
-                FixedStep?.Invoke();
+                Physics2D.Simulate(Time.fixedDeltaTime);
                 Resume(Phase.FixedUpdate);
                 inFixedUpdate = false;
             }
@@ -105,9 +105,6 @@ namespace UnityEngine.StandIn
                 Load(load.index, load.operation);
             }
         }
-
-        /// <summary>Runs in each fixed step after FixedUpdate, where physics steps.</summary>
-        public static event Action FixedStep;
 
         /// <summary>What GUI.Label, Button, Toggle and TextField drew in the last OnGUI pass, one "Kind: text" line each
         /// (toggles as "Toggle [x]" or "Toggle [ ]", text fields as "TextField name" when GUI.SetNextControlName named them).</summary>
