@@ -18,6 +18,7 @@ public static class Program
     /// <summary>Arguments: [persistent-data-folder] [--cheats] [--locale LOCALE], e.g. --locale de_DE for a phone set to German.</summary>
     public static void Main(string[] args)
     {
+        if (args.Length == 2 && args[0] == "--write-levels") { LevelWriter.Write(args[1]); return; }
         var arguments = args.ToList();
         Scenes.TesterBuild = arguments.Remove("--cheats");
         int locale = arguments.IndexOf("--locale");

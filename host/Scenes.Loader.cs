@@ -50,10 +50,16 @@ public static partial class Scenes
         Services(services, typeof(TargetManager), typeof(SelectedTargetBinding), typeof(SelectedLevelBinding), typeof(SelectedStoryBinding),
             typeof(SelectedBarrierBinding), typeof(Purchaser), typeof(StatisticsProfile));
         var tracker = Add<GameAnalyticsTrackerImplementation>("Tracker", services).gameObject;
-        tracker.AddComponent<FlurryTrackerImplementation>();
+        tracker.AddComponent<FlurryTrackerImplementation>().appId = "stand-in-flurry-app";
+        var analyticsSettings = GameAnalyticsSDK.GameAnalytics.SettingsGA;
+        analyticsSettings.SetGameKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-game-key");
+        analyticsSettings.SetSecretKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-secret-key");
         tracker.AddComponent<Tracker>();
         tracker.AddComponent<GameTracker>();
-        tracker.AddComponent<PiracyTrackingRouter>();
+        var piracyRouter = tracker.AddComponent<PiracyTrackingRouter>();
+        piracyRouter.pirateGameAnalyticsGameKey = "stand-in-pirate-game-key";
+        piracyRouter.pirateGameAnalyticsSecretKey = "stand-in-pirate-secret-key";
+        piracyRouter.pirateFlurryAppId = "stand-in-pirate-flurry-app";
         Services(services, typeof(PremiumProfile), typeof(KeysProfile), typeof(EnergyProfile), Type.GetType("PlayerProfile, Game"), typeof(TargetProfile),
             typeof(OptionsProfile), typeof(TutorialProfile), typeof(TipsProfile), typeof(CharacterProfile), typeof(TreasureProfile), typeof(PuzzleProfile),
             typeof(MiniGameProfile), typeof(RewardProfile), typeof(EnergyManager), typeof(AutoEnergyProfileWriter), typeof(PlayerLevelManager),
@@ -65,12 +71,14 @@ public static partial class Scenes
         store.googleBillingKey = "stand-in-key";
         store.products = new[] { Product("coins_100", true), Product("menergyboost", false), Product("unlimited_checkpoints", false) };
         store.gameObject.AddComponent<GoogleInAppStoreImplementation>();
+        Serialize(Add<AdProvider>("AdProvider", services).gameObject.AddComponent<AdNetworkImplementation>(), "appKey", "stand-in-app-key");
         Services(services, typeof(GundalfInAppStoreListener), typeof(RewardManager), typeof(RewardedVideoManager));
-        Add<AdProvider>("AdProvider", services).gameObject.AddComponent<AdNetworkImplementation>();
         var gamersNetwork = Add<AndroidGamersNetworkImplementation>("GamersNetwork", services);
         gamersNetwork.gameObject.AddComponent<GameGamersNetwork.GameGamersNetwork>().androidImplementation = gamersNetwork;
         Services(services, typeof(AdBannerEnabler), typeof(GamersNetworkInitializer), typeof(Game.NotificationScheduler), typeof(SetAppIDForUnlockCodeSystem),
-            typeof(Cheat), typeof(CheatGui), typeof(AppStoreLink), typeof(FacebookAuthorizerController));
+            typeof(Cheat), typeof(CheatGui), typeof(AppStoreLink), typeof(FacebookAuthorizerController), typeof(Rating));
+        Serialize(services.Find("Rating").GetComponent<Rating>(), "occurrances", "Level_02", "Level_04");
+        services.Find("AppStoreLink").GetComponent<AppStoreLink>().appId = AndroidPhone.PackageName;
         Serialize(services.Find("Cheat").GetComponent<Cheat>(), "_allowGui", TesterBuild);
         AddDomainData(services);
 

@@ -36,6 +36,7 @@ public static partial class Scenes
         Add<Slider>("EffectVolumeSlider", canvas).gameObject.AddComponent<EffectVolumeSlider>();
         Add<Toggle>("ShowNotificationsToggle", canvas).gameObject.AddComponent<ShowNotificationsToggle>();
         Button<CheatGuiButton>(Add<IsCheatGuiAllowedVisibility>("CheatGuiAllowed", canvas).transform);
+        Button<ExitGameButton>(LayerContent("Windows", "ExitConfirmation", canvas));
         AddStoreAndServicesUi(canvas);
         AddMapAndDomainUi(canvas);
     }

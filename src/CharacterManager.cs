@@ -43,12 +43,16 @@ public class CharacterManager : SingletonInitializationBehaviour<CharacterManage
         }
 
         // The start character is owned from the beginning; on the first run it goes through unlock and hatch like a
-        // rewarded one (the tracker sends no unlock event for it).
+        // rewarded one (the tracker sends no unlock event for it). It is not new to the player.
         Character startCharacter = GetCharacter(startCharacterId);
         if (startCharacter != null)
         {
             startCharacter.UnlockCharacter();
             startCharacter.HatchCharacter();
+            if (characterProfile.IsNewAndUnvisited(startCharacterId))
+            {
+                characterProfile.SetNewVisitedFlag(startCharacterId);
+            }
         }
     }
 

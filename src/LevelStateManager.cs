@@ -174,6 +174,19 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
     }
 
     /// <summary>
+    /// The first jump press after the start animations begins play; only the plain TapToStart
+    /// costs a retry. Late in the frame, so that the press that starts play is not also a jump.
+    /// </summary>
+    private void LateUpdate()
+    {
+        if ((State == LevelState.TapToStart || State == LevelState.TapToStartWithoutRetryCost) && JumpPressed())
+        {
+            if (State == LevelState.TapToStart) GetService<LevelRetries>().Retry();
+            Play();
+        }
+    }
+
+    /// <summary>
     /// J counts as a jump; a tap or click counts only when no UI element under the pointer is hit
     /// by the raycast.
     /// </summary>

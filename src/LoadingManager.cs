@@ -43,6 +43,7 @@ public class LoadingManager : InitializationBehaviour {
 
     private List<SyncInitializationBehaviour> toStartWhenReady = new List<SyncInitializationBehaviour>();
     private List<SyncInitializationBehaviour> toLoad = new List<SyncInitializationBehaviour>();
+    private TordeRel.Coroutines.CustomCoroutines.CoroutineEx loadChecker;
 
     protected override IEnumerable AwakeEx() {
         yield return base.AwakeEx();
@@ -54,7 +55,12 @@ public class LoadingManager : InitializationBehaviour {
     }
 
     private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1) {
-        StartCoroutine(LoadChecker());
+        // The checker of the scene before stops, so that it neither sets Ready after this scene's syncs ended nor
+        // shares the queue with this one.
+        if (loadChecker != null) {
+            loadChecker.Stop();
+        }
+        StartCoroutine(LoadChecker(), ref loadChecker);
     }
 
     public void StartSyncBehaviourWithLoadingScreen(SyncInitializationBehaviour toWaitFor) {

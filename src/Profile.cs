@@ -44,6 +44,10 @@ public class Profile : SingletonInitializationBehaviour<Profile>
 			if (value != _premiumUpgradePurchased)
 			{
 				_premiumUpgradePurchased = value;
+				if (value && PremiumVersionUnlocked != null)
+				{
+					PremiumVersionUnlocked();
+				}
 			}
 
 			SetChanged();

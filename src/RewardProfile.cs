@@ -50,9 +50,14 @@ public class RewardProfile : SingletonInitializationBehaviour<RewardProfile> {
         requirementMet.Sort((RewardCollectionRequirement x, RewardCollectionRequirement y) => {
             return x.reward.timestamp.CompareTo(y.reward.timestamp);
         });
-        RewardManager.instance.CollectReward(requirementMet[0].reward);
-        RemoveCachedReward(requirementMet[0].reward);
+        // Reports made while the oldest is collected count (the others check again then); the oldest stays listed
+        // meanwhile, so that its own late reports are ignored.
+        RewardCollectionRequirement oldest = requirementMet[0];
         requirementMet.Clear();
+        requirementMet.Add(oldest);
+        RewardManager.instance.CollectReward(oldest.reward);
+        RemoveCachedReward(oldest.reward);
+        requirementMet.Remove(oldest);
     }
 
     public void CreateCachedRewardFromGameData(SerializedUngatheredReward.CollectionRequirementType requirementType, Reward reward) {

@@ -44,14 +44,16 @@ public class TargetMapNodeButton : CSButton
 
 	protected override void OnClicked()
 	{
-		// The node is selected first for every type; level nodes do nothing else.
+		// A story is handed over before the selection, which can open the story window at once.
+		if (binding.Data.GetTargetType() == TargetInfo.TargetType.STORY)
+		{
+			SingletonInitializationBehaviour<StoryManager>.instance.story =
+				binding.Data as StoryTargetInfo;
+		}
+		// Then the node is selected, for every type; level nodes do nothing else.
 		manager.SetSelectedTarget(binding.Data, true);
 		switch (binding.Data.GetTargetType())
 		{
-			case TargetInfo.TargetType.STORY:
-				SingletonInitializationBehaviour<StoryManager>.instance.story =
-					binding.Data as StoryTargetInfo;
-				break;
 			// Barrier and reward nodes are marked done before the next level is selected. The
 			// barrier path also passes .5f and plays the unlock sound.
 			case TargetInfo.TargetType.BARRIER:

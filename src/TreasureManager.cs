@@ -68,6 +68,22 @@ public class TreasureManager : SingletonInitializationBehaviour<TreasureManager>
 
     private void OnTreasureChanged(IDependencyObject treasure)
     {
+        CollectRewardIfDue((Treasure)treasure);
         SetChanged();
+    }
+
+    /// <summary>
+    /// A complete treasure whose unlock the player has confirmed grants its reward, once; the reward waits for the
+    /// main menu, where complete treasures are shown.
+    /// </summary>
+    private void CollectRewardIfDue(Treasure treasure)
+    {
+        if (!treasure.IsComplete() || !treasure.unlockConfirmed || treasure.IsRewardCollected())
+        {
+            return;
+        }
+        SingletonInitializationBehaviour<TreasureProfile>.instance.SetRewardCollected(treasure);
+        treasure.reward.Collect(RewardManager.RewardContainerType.Puzzle, GameTracker.ResourceLocation.TreasureReward,
+            SerializedUngatheredReward.CollectionRequirementType.ContainerOpening);
     }
 }

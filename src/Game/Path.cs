@@ -10,6 +10,7 @@ namespace Game
     /// </summary>
     public class Path : InitializationBehaviour
     {
+        [SerializeField]
         private List<PathPoint2D> _nodes = new List<PathPoint2D>();
 
         /// <summary>

@@ -39,6 +39,8 @@ namespace TordeRel
         private bool allServicesChanged = true;
         private bool inServiceChanged;
         private bool initializationStarted;
+        /// <summary>OnEnableEx has run and OnDisableEx not since; an AwakeEx that ends within Awake must not enable twice.</summary>
+        private bool enabledEx;
 
         internal bool IsInitialized { get; private set; }
 
@@ -62,20 +64,31 @@ namespace TordeRel
             IsInitialized = true;
             Initialized();
             if (enabled && gameObject.activeInHierarchy)
-                OnEnableEx();
+                EnableEx();
             RunServiceChanged();
         }
 
         private void OnEnable()
         {
             if (IsInitialized)
-                OnEnableEx();
+                EnableEx();
+        }
+
+        private void EnableEx()
+        {
+            if (enabledEx)
+                return;
+            enabledEx = true;
+            OnEnableEx();
         }
 
         private void OnDisable()
         {
-            if (IsInitialized)
+            if (enabledEx)
+            {
+                enabledEx = false;
                 OnDisableEx();
+            }
             Disabled();
         }
 

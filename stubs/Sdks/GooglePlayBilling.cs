@@ -1,8 +1,11 @@
-// Stand-in for Google Play in-app billing on an Android phone: a small API of its own, answering products from its own table and every purchase as cancelled unless a test called PayNextPurchase().
+// Stand-in for Google Play in-app billing on an Android phone: a small API of its own, answering products from its own table and every purchase, half a second after the payment sheet opens, as cancelled unless a test called PayNextPurchase().
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using UnityEngine;
 
 namespace GooglePlayBilling
 {
@@ -45,6 +48,11 @@ namespace GooglePlayBilling
         private static bool payNext;
         private static int orderCount;
 
+        /// <summary>Runs the answers of the payment sheet, as the billing client's listener does.</summary>
+        private class CallbackRunner : MonoBehaviour { }
+
+        private static CallbackRunner runner;
+
         public static bool IsConnected { get; private set; }
 
         public static void Connect() { IsConnected = true; }
@@ -57,20 +65,41 @@ namespace GooglePlayBilling
             return table.Where(p => ids.Contains(p.Id)).ToArray();
         }
 
-        /// <summary>Shows the payment sheet. The stand-in's player closes it unpaid, unless PayNextPurchase was called.</summary>
-        public static PlayAnswer Buy(string productId, out PlayOrder order, out string error)
+        /// <summary>
+        /// Shows the payment sheet; onDone gets the answer with the order when paid, else with the error. A product that
+        /// can not be bought is refused at once; otherwise the stand-in's player closes the sheet half a second later,
+        /// unpaid unless PayNextPurchase was called.
+        /// </summary>
+        public static void Buy(string productId, Action<PlayAnswer, PlayOrder, string> onDone)
         {
-            order = null;
-            error = null;
-            if (!IsConnected) { error = "Billing service not connected"; return PlayAnswer.Failed; }
-            if (!table.Any(p => p.Id == productId)) { error = "Item unavailable"; return PlayAnswer.Failed; }
-            if (owned.Any(o => o.ProductId == productId)) { error = "Item already owned"; return PlayAnswer.Failed; }
-            if (!payNext) { error = "User cancelled"; return PlayAnswer.Cancelled; }
+            if (!IsConnected) { onDone(PlayAnswer.Failed, null, "Billing service not connected"); return; }
+            if (!table.Any(p => p.Id == productId)) { onDone(PlayAnswer.Failed, null, "Item unavailable"); return; }
+            if (owned.Any(o => o.ProductId == productId)) { onDone(PlayAnswer.Failed, null, "Item already owned"); return; }
+
+            if (runner == null)
+            {
+                var go = new GameObject("PlayBilling");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                runner = go.AddComponent<CallbackRunner>();
+            }
+            Debug.Log("[PlayBilling] payment sheet shown for " + productId);
+            runner.StartCoroutine(CloseSheetLater(productId, onDone));
+        }
+
+        private static IEnumerator CloseSheetLater(string productId, Action<PlayAnswer, PlayOrder, string> onDone)
+        {
+            yield return new WaitForSecondsRealtime(0.5f);
+            if (!payNext)
+            {
+                Debug.Log("[PlayBilling] payment sheet for " + productId + " closed unpaid");
+                onDone(PlayAnswer.Cancelled, null, "User cancelled");
+                yield break;
+            }
 
             payNext = false;
             orderCount++;
             var signedData = "{\"orderId\":\"GPA.STANDIN-" + orderCount + "\",\"productId\":\"" + productId + "\",\"purchaseToken\":\"token-" + orderCount + "\"}";
-            order = new PlayOrder
+            var order = new PlayOrder
             {
                 ProductId = productId,
                 OrderId = "GPA.STANDIN-" + orderCount,
@@ -79,7 +108,8 @@ namespace GooglePlayBilling
                 Signature = Sign(signedData),
             };
             owned.Add(order);
-            return PlayAnswer.Paid;
+            Debug.Log("[PlayBilling] " + productId + " paid, order " + order.OrderId);
+            onDone(PlayAnswer.Paid, order, null);
         }
 
         /// <summary>Uses up a paid order, so its product can be bought again.</summary>

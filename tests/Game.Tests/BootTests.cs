@@ -13,7 +13,7 @@ public class BootTests : GameTest
         string output = Play("wait 1", "screen", "quit");
 
         Assert.Contains("== MainMenu", output);
-        Assert.Contains("LoadingManager [Ready]", output);
+        Assert.Contains("LoadingManager [Loaded]", output);
         Assert.Contains("LayerManager [layers: Screens=Map, Windows=, LoadingScreen=]", output);
         Assert.Same(loadingManager, Object.FindObjectOfType<LoadingManager>());
         Assert.Null(Object.FindObjectOfType<MainMenuLoader>());

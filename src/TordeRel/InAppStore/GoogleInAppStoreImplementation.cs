@@ -85,16 +85,18 @@ namespace TordeRel.InAppStore
 				return;
 			}
 
-			PlayOrder order;
-			string error;
-			if (PlayBilling.Buy(product.productID, out order, out error) == PlayAnswer.Paid)
+			// The payment sheet answers later, when the player closes it.
+			PlayBilling.Buy(product.productID, (answer, order, error) =>
 			{
-				Deliver(product, order, false);
-			}
-			else
-			{
-				InAppStore.FireProductPurchaseFailed(product, error);
-			}
+				if (answer == PlayAnswer.Paid)
+				{
+					Deliver(product, order, false);
+				}
+				else
+				{
+					InAppStore.FireProductPurchaseFailed(product, error);
+				}
+			});
 		}
 
 		public void ShowGeneralTermsAndConditions()

@@ -4,6 +4,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    /// <summary>How a collider's surface answers a contact: a bounciness of 1 sends a body back as fast as it came.</summary>
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness { get; set; }
+    }
+
     public class Collider2D : Behaviour
     {
         private static int count;
@@ -16,6 +22,7 @@ namespace UnityEngine
         public Collider2D() { Physics2D.made.Add(this); }
 
         public bool isTrigger { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
         public bool usedByEffector { get; set; }
         public Vector2 offset { get; set; }
 

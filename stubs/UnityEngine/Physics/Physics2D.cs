@@ -281,7 +281,12 @@ namespace UnityEngine
             return touched[key] = enabled;
         }
 
-        /// <summary>Pushes the dynamic side(s) out along the normal and removes their velocity into each other.</summary>
+        private static float Bounciness(Collider2D collider) { return collider.sharedMaterial == null ? 0f : collider.sharedMaterial.bounciness; }
+
+        /// <summary>
+        /// Pushes the dynamic side(s) out along the normal and removes their velocity into each other, or turns it back
+        /// by the larger bounciness of the two colliders' materials.
+        /// </summary>
         private static void Resolve(Contact pair, Dictionary<long, bool> touched, Dictionary<Rigidbody2D, List<Collider2D>> attached)
         {
             if (!pair.a.shape.Near(pair.b.shape, ContactOffset) || !pair.a.shape.Contact(pair.b.shape, out float sep, out var n, out _) || sep >= ContactOffset) return;
@@ -299,6 +304,7 @@ namespace UnityEngine
             var vb = b == null ? Vector2.zero : b.isKinematic ? b.stepVelocity : b.velocity;
             float into = Shape.Dot(va - vb, n);
             if (into >= 0f) return;
+            into *= 1f + Mathf.Max(Bounciness(pair.a), Bounciness(pair.b));
             if (wa > 0f) a.velocity -= n * (into * wa / (wa + wb));
             if (wb > 0f) b.velocity += n * (into * wb / (wa + wb));
         }

@@ -1,0 +1,42 @@
+using Xunit;
+
+public class CharacterTests : DomainTest
+{
+    [Fact]
+    public void ACharacterRewardUnlocksAndHatchesItItIsNewUntilSeenAndSwappingSelectsItForGood()
+    {
+        Play("wait 1");
+        new Reward("CHAR_2").Collect(RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.RewardTarget);
+        string output = Next("wait 0.5", "screen");
+
+        Assert.Equal(SerializedCharacter.CharacterState.Unlocked, CharacterManager.instance.GetCharacter(2).CharacterState);
+        Assert.Contains("RewardHeaderText: \"New character!\"", output);
+        Assert.Contains("RewardTextSetter: \"Rocky\"", output);
+        Assert.Contains("NewCharacter: \"new\"", output);
+
+        output = Next("click CloseRewardWindowButton", "click CharacterButton", "click CompleteTutorialButton", "screen");
+        Assert.Contains("NewCharacter: \"new character\"", output);
+
+        output = Next("click SwapToRocky", "screen");
+        Assert.Contains("RockyArt(Clone)", output);
+        Assert.Equal(2, CharacterProfile.instance.GetSelectedCharacterId());
+
+        output = Next("click BackToMapButton", "screen");
+        Assert.DoesNotContain("NewCharacter", output);
+
+        Restart();
+        Play("wait 1");
+        Assert.Same(CharacterManager.instance.GetCharacter(2), CharacterManager.instance.SelectedCharacter);
+    }
+
+    [Fact]
+    public void SwappingToALockedCharacterShowsItButKeepsTheSelection()
+    {
+        string output = Next("wait 1", "click CharacterButton", "click CompleteTutorialButton", "click SwapToFizz", "screen");
+
+        Assert.Contains("FizzArt(Clone)", output);
+        Assert.DoesNotContain("BlazeArt(Clone)", output);
+        Assert.Equal(1, CharacterProfile.instance.GetSelectedCharacterId());
+        Assert.Equal(3, CharacterViewManager.FindObjectOfType<CharacterViewManager>().CurrentlyViewedCharacterId);
+    }
+}

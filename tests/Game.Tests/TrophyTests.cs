@@ -1,0 +1,72 @@
+using Xunit;
+
+// Levels are not playable from the start yet: a finish is played out through LevelTargetInfo as the level's
+// LevelInformer calls it (see Domain.FinishLevel).
+public class TrophyTests : DomainTest
+{
+    [Fact]
+    public void FinishingALevelCollectsTheTrophiesWhoseGoalIsMetWithAKeyEach()
+    {
+        Play("wait 1");
+
+        // Level_01: finish, 20 jellies, 45 s; the run takes 50 s and gathers 25 jellies.
+        Domain.FinishLevel("Level_01", timeMs: 50000, jellies: 25, jelliesInLevel: 30, jumps: 10);
+        string output = Next("wait 0.5", "screen");
+
+        var level = Domain.Level("Level_01");
+        Assert.True(level.IsLevelTrophyCollected(1));
+        Assert.True(level.IsLevelTrophyCollected(2));
+        Assert.False(level.IsLevelTrophyCollected(3));
+        Assert.False(level.IsLevelTrophyCollected(4));
+        Assert.Contains("CurTrophiesCountText: \"2\"", output);
+        Assert.Contains("CurKeysCountText: \"2\"", output);
+        Assert.Contains("Windows=,", output);
+        Assert.True(MiniGameManager.instance.showMinigameScreenOnNextMainMenuSceneLoad);
+    }
+
+    [Fact]
+    public void TrophyGoalsCountTimeInHundredthsAllJelliesForMinusOneAndJumpsAsALimit()
+    {
+        Play("wait 1");
+
+        // Level_01's time trophy: 45 s, 45.009 s still counts; Level_02's jumps trophy: 25 jumps at most;
+        // Level_02's lums trophy (-1): every jelly of the level.
+        Domain.MarkDone("Intro", "Level_01");
+        Domain.FinishLevel("Level_01", timeMs: 45009, jellies: 0, jelliesInLevel: 30, jumps: 0);
+        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 39, jelliesInLevel: 40, jumps: 26);
+        Assert.True(Domain.Level("Level_01").IsLevelTrophyCollected(3));
+        Assert.False(Domain.Level("Level_02").IsLevelTrophyCollected(2));
+        Assert.False(Domain.Level("Level_02").IsLevelTrophyCollected(3));
+
+        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 40, jelliesInLevel: 40, jumps: 25);
+        Assert.True(Domain.Level("Level_02").IsLevelTrophyCollected(2));
+        Assert.True(Domain.Level("Level_02").IsLevelTrophyCollected(3));
+        Assert.Equal(0, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Special));
+    }
+
+    [Fact]
+    public void SpecialTrophiesUnlockAfterTheConfiguredLevelAndCountOnlyInRunsThatStartWithTheThreeOthers()
+    {
+        Play("wait 1");
+        Assert.Equal(3, Configuration.instance.specialTrophyUnlockLevelThreshold);
+
+        Domain.FinishLevelWithAllTrophies("Level_01");
+        Domain.FinishLevelWithAllTrophies("Level_02");
+        Assert.False(StatisticsProfile.instance.specialTrophyUnlocked);
+        Assert.False(Domain.Level("Level_01").IsLevelTrophyCollected(4));
+
+        // The third level of the main path, won with its three trophies, unlocks the crown challenges.
+        Domain.FinishLevelWithAllTrophies("Level_03");
+        Assert.True(StatisticsProfile.instance.specialTrophyUnlocked);
+        Assert.False(Domain.Level("Level_03").IsLevelTrophyCollected(4));
+
+        Domain.FinishLevelWithAllTrophies("Level_01");
+        Assert.True(Domain.Level("Level_01").IsLevelTrophyCollected(4));
+        Assert.Equal(1, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Special));
+        Assert.Equal(9, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Normal));
+
+        // A normal trophy is worth a key, the special one three.
+        Play("wait 1");
+        Assert.Equal(9 + 3, KeysProfile.instance.keys);
+    }
+}
