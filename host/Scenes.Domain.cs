@@ -26,7 +26,8 @@ public static partial class Scenes
         var storyManager = services.Find("StoryManager").GetComponent<StoryManager>();
         Serialize(storyManager, "storyPrefabs", new List<GameObject> { Placeholder("Intro", storyManager.transform), Placeholder("Bonus_Intro", storyManager.transform) });
 
-        // A tip for everyone from the start, the others once their requirement holds.
+        // A tip for everyone from the start, the others once their requirement holds. The manager adds a tip per
+        // character not yet unlocked and one for the next player level itself.
         var proTipManager = services.Find("ProTipManager").GetComponent<ProTipManager>();
         var afterSecondLevel = Add<LevelUnlockedProTipRequirement>("LevelUnlockedProTipRequirement", proTipManager.transform);
         afterSecondLevel.minLevel = 3;
@@ -36,6 +37,7 @@ public static partial class Scenes
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_TrophiesKeysTutorial", requirement = afterSecondLevel });
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_PuzzleKeyGameText", requirement = Add<PuzzleTileUnlockedProTipRequirement>("PuzzleTileUnlockedProTipRequirement", proTipManager.transform) });
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_CharScreenTutorial", requirement = secondCharacter });
+        proTipManager.proTips.Add(new TextProTip { proTipString = "LC_CrownProTip", requirement = Add<CrownCollectedProTipRequirement>("CrownCollectedProTipRequirement", proTipManager.transform) });
 
         // The crown challenges (special trophies) open once the third level of the main path is won with all three
         // trophies; the table has four main levels, fewer than the default 15.

@@ -18,13 +18,31 @@ public static partial class Scenes
 
     /// <summary>
     /// Between the menu and a level, both ways: it loads the scene the scene state does not name once its own fader
-    /// has faded in (the fader goes with the scene, and with it the call it makes).
+    /// has faded in (the fader goes with the scene, and with it the call it makes). Meanwhile it shows a pro tip, new
+    /// each time: a text, the jellies to the next player level, or the puzzle pieces a character still needs.
     /// </summary>
     private static void BuildQuickLoadingScene()
     {
         var go = Add<CanvasGroup>("QuickLoadingScene").gameObject;
         go.AddComponent<SceneFader>();
         go.AddComponent<QuickLoadingScene>();
+
+        var proTip = Add<RandomProTipBinding>("ProTip", Add<Canvas>("Canvas").transform).transform;
+        var text = Add<IsTextProTipVisibility>("TextProTip", proTip);
+        text.gameObject.AddComponent<ProTipToTextProTipBinding>();
+        Label<TextProTipLocalizedText>(text.transform);
+        var xpLevel = Add<IsXpLevelProTipVisibility>("XpLevelProTip", proTip);
+        Serialize(Label<XpLevelProTipText>(xpLevel.transform), "key", "LC_XpLevelProTip");
+        // The tip's character, its puzzle treasure, and the pieces of it still to find.
+        var character = Add<IsCharacterProTipVisibility>("CharacterProTip", proTip);
+        character.gameObject.AddComponent<ProTipToCharacterProTipBinding>();
+        character.gameObject.AddComponent<CharacterProTipToCharacterBinding>();
+        character.gameObject.AddComponent<CharacterToTreasureBinding>();
+        character.gameObject.AddComponent<SelectedPuzzleBinding>();
+        var characterText = Label<CharacterProTipText>(character.transform);
+        Serialize(characterText, "key", "LC_CharacterProTip");
+        Serialize(characterText, "collectKey", "LC_CharacterProTipCollected");
+        foreach (var shown in new Component[] { text, xpLevel, character }) LevelScreenHidden(shown.transform);
     }
 
     /// <summary>The level: its state and loading, the camera, the analytics and the screens of each state.</summary>

@@ -221,6 +221,7 @@ public static partial class Scenes
         var screen = LayerContent("Screens", "Tips", canvas);
         StaticText("NewTips", "new tips", Add<TipNotificationVisibility>("TipNotification", screen).transform);
         Button<SetAllTipsReadButton>(screen);
+        AddTipList(screen);
         ScreenButton("BackToMapButton", "Map", screen);
         HideContent(screen);
     }

@@ -12,8 +12,9 @@ public class TipTests : DomainTest
         Assert.Contains("NewTips: \"new\"", output);
         Assert.True(tips().HasUnreadTips());
 
-        output = Next("click TipsButton", "click SetAllTipsReadButton", "click BackToMapButton", "screen");
-        Assert.DoesNotContain("NewTips", output);
+        output = Next("click TipsButton", "screen", "click SetAllTipsReadButton", "click BackToMapButton", "screen");
+        Assert.Contains("SetTipText: \"Invite your friends and earn gems!\"", output);
+        Assert.DoesNotContain("NewTips", output.Substring(output.LastIndexOf("== ")));
         Assert.False(tips().HasUnreadTips());
 
         // Once a puzzle is unlocked, and once the second level is won, their pro tips come as new tips.
@@ -25,5 +26,19 @@ public class TipTests : DomainTest
 
         StatisticsProfile.instance.highestSucceededLevel = 2;
         Assert.Contains(tips().AllTips, t => t.lokaID == "LC_TrophiesKeysTutorial" && !t.read);
+    }
+
+    /// <summary>The seed picks the tip: a text tip, the next player level, or the puzzle of a character not yet unlocked.</summary>
+    [Theory]
+    [InlineData(14, "TextProTipLocalizedText: \"Invite your friends and earn gems!\"")]
+    [InlineData(6, "XpLevelProTipText: \"Collect 50 jellies to reach player level 2!\"")]
+    [InlineData(0, "CharacterProTipText: \"Find 3 more puzzle pieces to unlock Pip!\"")]
+    public void AProTipShowsWhileALevelLoads(int seed, string tip)
+    {
+        Next("wait 2", "click Intro", "wait 1", "click CloseStoryButton", "wait 2", "click Level_01", "wait 1");
+        Random.InitState(seed);
+        string output = Next("click CanvasEnterLevelButton", "wait 0.3", "screen");
+        Assert.StartsWith("== QuickLoadingScene", output.Substring(output.LastIndexOf("== ")));
+        Assert.Contains(tip, output);
     }
 }
