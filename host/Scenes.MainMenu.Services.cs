@@ -12,7 +12,8 @@ public static partial class Scenes
         // The back key of the phone: closes the open window, and confirms a purchase error.
         Add<AndroidBackButton>("AndroidBackButton");
 
-        // One entry per package of the configuration, each bound to its package by index (counting from 1).
+        // One entry per package of the configuration, each bound to its package by index (counting from 1); its buy
+        // button is named by the package's id (BuyIAPPackageButton_coins_100), so that each can be clicked.
         var coinsShop = LayerContent("Windows", "CoinsShop", canvas);
         for (int index = 1; index <= Configuration.instance.iAPPackageConfigurations.Count; index++)
         {
@@ -20,7 +21,9 @@ public static partial class Scenes
             Serialize(package, "index", index);
             Label<IAPPackageAmountText>(package.transform);
             Label<IAPPackageCostText>(package.transform);
-            Button<BuyIAPPackageButton>(package.transform);
+            var configuration = Configuration.instance.iAPPackageConfigurations[index - 1];
+            Button<BuyIAPPackageButton>(package.transform).name += "_" + configuration.id;
+            PackageBoughtMark(configuration.iapPackageType, package.transform);
         }
         Add<PurchaseInProgressWindowLayerSetter>("PurchaseInProgressWindowLayerSetter");
         Add<PurchaseErrorWindowLayerSetter>("PurchaseErrorWindowLayerSetter");
@@ -39,14 +42,46 @@ public static partial class Scenes
         var signedIn = Add<IsGamersNetworkLoggedInVisibility>("GamersNetworkSignedIn", android.transform);
         Button<GamersNetworkLogOutButton>(signedIn.transform);
         Button<AchievementsButton>(signedIn.transform);
-        Button<LeaderboardsButton>(signedIn.transform);
+        Button<LeaderboardsButton>(signedIn.transform).gameObject.AddComponent<Leaderboards>();
+        signedIn.transform.Find("AchievementsButton").gameObject.AddComponent<Achievements>();
+        // The other platforms' networks, hidden on Android.
+        var ios = Add<IsIosGamersNetworkVisibility>("IosGamersNetwork", gamersNetwork.transform).transform;
+        StaticText("GameCenter", "Game Center", ios);
+        HideContent(ios);
+        var xbox = Add<IsXBoxLiveGamersNetworkVisibility>("XBoxLiveGamersNetwork", gamersNetwork.transform).transform;
+        StaticText("XboxLive", "Xbox Live", xbox);
+        HideContent(xbox);
 
         Label<FriendInvitesRewardInfoText>(canvas);
         Label<FacebookInvitedFriendsInfoText>(canvas);
+        Label<facebookInvitedFriendsText>(canvas);
+        // A reward per row of the invite table: the friends it needs, and a mark once they are invited.
+        var inviteReward = Add<FriendInviteRewardConfigurationBinding>("FriendInviteReward", null).gameObject;
+        inviteReward.SetActive(false);
+        Label<FriendInviteRewardConfigurationFriendsText>(inviteReward.transform);
+        StaticText("Unlocked", "unlocked", Add<FriendInviteRewardIsUnlockedVisibility>("RewardUnlocked", inviteReward.transform).transform);
+        HideContent(inviteReward.transform);
+        Serialize(Add<FriendInviteRewardsGrid>("FriendInviteRewardsGrid", canvas), "itemPrefab", inviteReward);
         Label<FacebookRemainingLumsText>(canvas);
         Button<FriendInviteOpenNativeInviteDialogButton>(canvas);
 
         // Opened by the Rating service of scene 0 when the menu comes back after a newly finished level.
         Button<RateButton>(LayerContent("Windows", "RatingWindow", canvas));
+    }
+
+    /// <summary>The energy boost's package shows what it adds; it and the unlimited checkpoints are marked once bought.</summary>
+    private static void PackageBoughtMark(IAPPackageConfiguration.IAPPackageType type, Transform package)
+    {
+        Visibility bought = null;
+        if (type == IAPPackageConfiguration.IAPPackageType.MENERGYBOOST)
+        {
+            Label<MaxEnergyBonusShopPackageAmountText>(package);
+            bought = Add<IsMaxEnergyBonusShopPackageBoughtVisibility>("Bought", package);
+        }
+        else if (type == IAPPackageConfiguration.IAPPackageType.UNLIMITED_CHECKPOINTS)
+            bought = Add<IsUnlimitedCheckpointsShopPackageBoughtVisibility>("Bought", package);
+        if (bought == null) return;
+        StaticText("BoughtText", "bought", bought.transform);
+        HideContent(bought.transform);
     }
 }

@@ -23,12 +23,25 @@ public static partial class Scenes
         Serialize(layerManager, "layerDefinitions", Layer("Screens", "Map"), Layer("Windows", ""), Layer("LoadingScreen", ""));
         Add<SceneStateSetter>("SceneStateSetter").state = SceneState.State.MainMenu;
         var canvas = Add<Canvas>("Canvas").transform;
-        Label<CurPremiumText>(canvas);
-        Label<CurKeysCountText>(canvas);
-        Label<CurEnergyText>(canvas);
+        // Each counter spawns the change of its value; the keys button shows what it buys and for how much.
+        var valueChange = ValueChangePrefab();
+        ChangeEffect<PremiumChangedEffect>(Label<CurPremiumText>(canvas), valueChange);
+        ChangeEffect<KeysChangedEffect>(Label<CurKeysCountText>(canvas), valueChange);
+        ChangeEffect<EnergyChangedEffect>(Label<CurEnergyText>(canvas), valueChange);
         Label<EnergyTimerText>(canvas);
-        Button<BuyKeysButton>(canvas);
-        Button<RefillEnergyButton>(canvas);
+        AddEnergyDisplay(canvas);
+        var buyKeys = Button<BuyKeysButton>(canvas);
+        Label<BuyKeysAmountText>(buyKeys.transform);
+        Label<BuyKeysCostsText>(buyKeys.transform);
+        // While there is no key: when the next video for a key may be watched.
+        var noKey = Add<Min1KeyVisibility>("NoKey", canvas);
+        Serialize(noKey, "invert", true);
+        Label<RewardedVideoRemainingTimeText>(noKey.transform).playVideoFor = RewardedVideoManager.PlayVideoFor.Key;
+        HideContent(noKey.transform);
+        var refill = Button<RefillEnergyButton>(canvas);
+        Label<RefillEnergyCostText>(refill.transform);
+        refill.gameObject.AddComponent<CanvasGroup>();
+        refill.gameObject.AddComponent<Interactability>();
         Text("CoinsHeader", "LC_GemsBigHeader", canvas);
         Text("KeysHeader", "LC_KeysBigHeader", canvas);
         Text("EnergyHeader", "LC_EnergyBigHeader", canvas);
@@ -39,6 +52,7 @@ public static partial class Scenes
         Button<ExitGameButton>(LayerContent("Windows", "ExitConfirmation", canvas));
         AddStoreAndServicesUi(canvas);
         AddMapAndDomainUi(canvas);
+        AddLevelEnergyCheck(canvas.Find("LevelInfoWindow"));
     }
 
     /// <summary>The coins shop, the ads, gamers network, invite and rating parts of the main menu.</summary>

@@ -13,10 +13,12 @@ public class StoreTests : GameTest
     private string[] Screens { get { return Output.Split("== MainMenu").Skip(1).ToArray(); } }
 
     [Fact]
-    public void TheCoinsShopListsThePackagesAndAnUnpaidPurchaseEndsInTheErrorWindowWithoutGrants()
+    public void TheCoinsShopListsThePackagesAndEachUnpaidPurchaseEndsInTheErrorWindowWithoutGrants()
     {
-        Play("wait 1", "click BuyKeysButton", "screen", "click BuyIAPPackageButton", "screen", "wait 1", "screen",
-            "click PurchaserConfirmErrorMessageButton", "screen");
+        Play("wait 1", "click BuyKeysButton", "screen", "click BuyIAPPackageButton_coins_100", "screen", "wait 1", "screen",
+            "click PurchaserConfirmErrorMessageButton", "screen",
+            "click BuyKeysButton", "click BuyIAPPackageButton_menergyboost", "wait 1", "click PurchaserConfirmErrorMessageButton",
+            "click BuyKeysButton", "click BuyIAPPackageButton_unlimited_checkpoints", "wait 1", "click PurchaserConfirmErrorMessageButton");
 
         var screens = Screens;
         Assert.Contains("Windows=CoinsShop", screens[0]);
@@ -24,12 +26,17 @@ public class StoreTests : GameTest
         Assert.Contains("IAPPackageCostText: \"1,99 €\"", screens[0]);
         Assert.Contains("IAPPackageCostText: \"2,99 €\"", screens[0]);
         Assert.Contains("IAPPackageCostText: \"3,99 €\"", screens[0]);
+        Assert.Contains("MaxEnergyBonusShopPackageAmountText: \"+30 MAX\"", screens[0]);
         Assert.Contains("Windows=PurchaseInProgressWindow", screens[1]);
         Assert.Contains("Windows=PurchaseErrorWindow", screens[2]);
         Assert.Contains("PurchaserConfirmErrorMessageButton [button]", screens[2]);
         Assert.Contains("Windows=,", screens[3]);
         Assert.Contains("CurPremiumText: \"10\"", screens[3]);
         Assert.Contains("Purchase of coins_100 failed: User cancelled", Output);
+        Assert.Contains("Purchase of menergyboost failed: User cancelled", Output);
+        Assert.Contains("Purchase of unlimited_checkpoints failed: User cancelled", Output);
+        Assert.False(EnergyManager.instance.IsMaxEnergyBonusShopPackageBought());
+        Assert.False(Profile.instance.unlimitedCheckpointsShopPackageBought);
         Assert.DoesNotContain("[GameAnalytics] purchase", Output);
     }
 
