@@ -41,9 +41,8 @@ public static partial class Scenes
         Button<GamersNetworkLogInButton>(signedOut.transform);
         var signedIn = Add<IsGamersNetworkLoggedInVisibility>("GamersNetworkSignedIn", android.transform);
         Button<GamersNetworkLogOutButton>(signedIn.transform);
-        Button<AchievementsButton>(signedIn.transform);
+        Button<AchievementsButton>(signedIn.transform).gameObject.AddComponent<Achievements>();
         Button<LeaderboardsButton>(signedIn.transform).gameObject.AddComponent<Leaderboards>();
-        signedIn.transform.Find("AchievementsButton").gameObject.AddComponent<Achievements>();
         // The other platforms' networks, hidden on Android.
         var ios = Add<IsIosGamersNetworkVisibility>("IosGamersNetwork", gamersNetwork.transform).transform;
         StaticText("GameCenter", "Game Center", ios);
