@@ -67,6 +67,8 @@ public static partial class Scenes
             typeof(SelectedTreasureBinding), typeof(PuzzleManager), typeof(SelectedPuzzleTileBinding), typeof(StoryManager), typeof(TipManager),
             typeof(TutorialManager), typeof(MiniGameManager), typeof(ProTipManager), typeof(OptionsManager), typeof(StatisticsUpdater),
             typeof(FriendInvites));
+        Serialize(services.Find("OptionsManager").GetComponent<OptionsManager>(), "musicCategories", "Music");
+        Serialize(services.Find("OptionsManager").GetComponent<OptionsManager>(), "effectCategories", "SFX");
         var store = Add<GameInAppStore>("GameInAppStore", services);
         store.googleBillingKey = "stand-in-key";
         store.products = new[] { Product("coins_100", true), Product("menergyboost", false), Product("unlimited_checkpoints", false) };

@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit's AudioController: keeps category volumes and audio items, plays nothing.
+// Stand-in for the ClockStone Audio Toolkit's AudioController: keeps category volumes (printing each one given) and audio items, plays nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,6 +34,7 @@ public static class AudioController
     public static void SetCategoryVolume(string category, float volume)
     {
         categoryVolumes[category] = volume;
+        Debug.Log("[Audio] category " + category + " volume " + volume.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public static AudioItem GetAudioItem(string audioID)

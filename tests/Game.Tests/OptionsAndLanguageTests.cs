@@ -10,9 +10,12 @@ public class OptionsAndLanguageTests : GameTest
         Assert.Equal(0.3f, OptionsProfile.instance.musicVolume);
         Assert.False(OptionsProfile.instance.showNotifications);
 
+        int from = Output.Length;
         Restart();
-        string output = Play("wait 1", "screen");
+        string output = Play("wait 1", "screen").Substring(from);
 
+        Assert.Contains("[Audio] category Music volume 0.3", output);
+        Assert.Contains("[Audio] category SFX volume 0.6", output);
         Assert.Contains("MusicVolumeSlider [0.3]", output);
         Assert.Contains("EffectVolumeSlider [0.6]", output);
         Assert.Contains("ShowNotificationsToggle [off]", output);

@@ -48,10 +48,13 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         private float _value;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        /// <summary>Kept within minValue..maxValue, as Unity's slider does.</summary>
         public float value
         {
             get => _value;
-            set { if (_value == value) return; _value = value; onValueChanged.Invoke(value); }
+            set { value = Mathf.Clamp(value, minValue, maxValue); if (_value == value) return; _value = value; onValueChanged.Invoke(value); }
         }
     }
 
