@@ -54,12 +54,13 @@ public static partial class Scenes
         var analyticsSettings = GameAnalyticsSDK.GameAnalytics.SettingsGA;
         analyticsSettings.SetGameKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-game-key");
         analyticsSettings.SetSecretKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-secret-key");
-        tracker.AddComponent<Tracker>();
-        tracker.AddComponent<GameTracker>();
+        // The router before the Tracker: the Tracker starts the sessions once it has set the keys.
         var piracyRouter = tracker.AddComponent<PiracyTrackingRouter>();
         piracyRouter.pirateGameAnalyticsGameKey = "stand-in-pirate-game-key";
         piracyRouter.pirateGameAnalyticsSecretKey = "stand-in-pirate-secret-key";
         piracyRouter.pirateFlurryAppId = "stand-in-pirate-flurry-app";
+        tracker.AddComponent<Tracker>();
+        tracker.AddComponent<GameTracker>();
         Services(services, typeof(PremiumProfile), typeof(KeysProfile), typeof(EnergyProfile), Type.GetType("PlayerProfile, Game"), typeof(TargetProfile),
             typeof(OptionsProfile), typeof(TutorialProfile), typeof(TipsProfile), typeof(CharacterProfile), typeof(TreasureProfile), typeof(PuzzleProfile),
             typeof(MiniGameProfile), typeof(RewardProfile), typeof(EnergyManager), typeof(AutoEnergyProfileWriter), typeof(PlayerLevelManager),

@@ -118,11 +118,17 @@ public class ServicesTests : GameTest
             Assert.Contains("[GameAnalytics] session started, game key pirate-game, secret key pirate-secret", output);
             Assert.Contains("[Flurry] session started for app pirate-app", output);
 
+            // The next start sends every event with the pirate keys of the start.
+            before = Output.Length;
             Restart();
             output = Play("wait 1");
             Assert.Equal(2, Count(output, "[GameAnalytics] event AppInfo"));
             Assert.Equal(1, Count(output, "[GameAnalytics] event FirstAppLaunch"));
             Assert.Equal(1, Count(output, "[GameAnalytics] event Pirate"));
+            output = output.Substring(before);
+            Assert.DoesNotContain("game key stand-in-game-key", output);
+            Assert.InRange(output.IndexOf("[GameAnalytics] session started, game key stand-in-pirate-game-key"), 0, output.IndexOf("[GameAnalytics] event AppInfo"));
+            Assert.InRange(output.IndexOf("[Flurry] session started for app stand-in-pirate-flurry-app"), 0, output.IndexOf("[Flurry] AppInfo"));
         }
         finally
         {

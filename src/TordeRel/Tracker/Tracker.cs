@@ -1,11 +1,15 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 
 namespace TordeRel.Tracker
 {
 	/// <summary>
 	/// Sends the game's analytics to every ITrackerImplementation component on this game object. They
-	/// are initialised when the Tracker wakes, so they must come before it on the object; from then on
-	/// isInitialized is true.
+	/// are initialised once the InitializationBehaviours before the Tracker on the object are, since
+	/// these may set their keys first (PiracyTrackingRouter); from then on isInitialized is true.
 	/// Without a Tracker in the scene nothing is sent.
 	/// </summary>
 	public class Tracker : SingletonMonoBehaviour<Tracker>
@@ -30,6 +34,19 @@ namespace TordeRel.Tracker
 		protected override void Awake()
 		{
 			base.Awake();
+			StartCoroutine(Initialize());
+		}
+
+		private IEnumerator Initialize()
+		{
+			var components = GetComponents<MonoBehaviour>();
+			foreach (var before in components.Take(Array.IndexOf(components, this)).OfType<InitializationBehaviour>())
+			{
+				while (!before.IsInitialized)
+				{
+					yield return null;
+				}
+			}
 			foreach (var implementation in implementations)
 			{
 				implementation.Initialize();
