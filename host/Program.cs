@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string Usage = "tap | key NAME | click NAME | slide NAME VALUE | wait SECONDS | pause | resume | screen | quit";
+    public const string Usage = "tap | key NAME | click NAME | slide NAME VALUE | type CONTROL TEXT | wait SECONDS | pause | resume | screen | quit";
 
     /// <summary>Arguments: [persistent-data-folder] [--cheats] [--locale LOCALE], e.g. --locale de_DE for a phone set to German.</summary>
     public static void Main(string[] args)
@@ -68,6 +68,9 @@ public static class Program
                     break;
                 case "slide":
                     Slide(argument);
+                    break;
+                case "type":
+                    Type(argument);
                     break;
                 case "wait":
                     if (float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var seconds)) Player.Run(seconds);
@@ -128,6 +131,19 @@ public static class Program
             return;
         }
         slider.value = value;
+        Player.Frame();
+    }
+
+    /// <summary>Types the text into the IMGUI text field named CONTROL ("CONTROL TEXT", as the cheat panel names its fields), then runs a frame.</summary>
+    private static void Type(string argument)
+    {
+        var parts = argument.Split(new[] { ' ' }, 2);
+        if (parts.Length < 2)
+        {
+            Console.WriteLine("type takes the name of a text field and the text, e.g. type FriendInvites.InviteFriends.count 2");
+            return;
+        }
+        Player.TypeGuiText(parts[0], parts[1]);
         Player.Frame();
     }
 

@@ -83,6 +83,7 @@ public static partial class Scenes
         Serialize(services.Find("Rating").GetComponent<Rating>(), "occurrances", "Level_02", "Level_04");
         services.Find("AppStoreLink").GetComponent<AppStoreLink>().appId = AndroidPhone.PackageName;
         Serialize(services.Find("Cheat").GetComponent<Cheat>(), "_allowGui", TesterBuild);
+        Serialize(Add<CheatSavegames>("CheatSavegames", services), "savegames", new System.Collections.Generic.List<TextAsset> { Data("Savegames/NewPlayer.bytes"), Data("Savegames/FirstLevelWon.bytes") });
         AddDomainData(services);
 
         Add<MainMenuLoader>("MainMenuLoader");

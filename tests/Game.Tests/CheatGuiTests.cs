@@ -23,6 +23,47 @@ public class CheatGuiTests : GameTest
     }
 
     [Fact]
+    public void TypedValuesSetTheGemsAndAnEnergyTimestamp11MinutesBackRegainsTwoEnergy()
+    {
+        Scenes.TesterBuild = true;
+        try
+        {
+            Play("wait 1", "click CheatGuiButton", "click PremiumProfile", "type PremiumProfile.premium1 777",
+                "click EnergyManager", "click -10", "click -10", "click EnergyProfile");
+            Assert.Equal(777, PremiumProfile.instance.premium1);
+            Assert.Equal(10, EnergyManager.instance.energy);
+
+            Play("type EnergyProfile.energyTimestamp " + System.DateTime.UtcNow.AddMinutes(-11).ToString("o"), "wait 0.5");
+            Assert.Equal(12, EnergyManager.instance.energy);
+        }
+        finally
+        {
+            Scenes.TesterBuild = false;
+        }
+    }
+
+    [Fact]
+    public void ASavegameChosenInThePanelRestartsSceneZeroWithItAndTheShopStaysValid()
+    {
+        Scenes.TesterBuild = true;
+        try
+        {
+            string output = Play("wait 1", "click CheatGuiButton", "click CheatSavegames", "click FirstLevelWon", "wait 2",
+                "click BuyKeysButton", "screen");
+            Assert.Contains("CurKeysCountText: \"2\"", output);
+            Assert.Contains("IAPPackageCostText: \"1,99 €\"", output);
+            Assert.DoesNotContain("IAP", output.Substring(0, output.IndexOf("IAPPackage")));
+
+            output = Play("key Escape", "click CheatGuiButton", "click CheatSavegames", "click NewPlayer", "wait 2", "screen");
+            Assert.Contains("CurKeysCountText: \"0\"", output.Substring(output.LastIndexOf("== MainMenu")));
+        }
+        finally
+        {
+            Scenes.TesterBuild = false;
+        }
+    }
+
+    [Fact]
     public void InAPlayersBuildThereIsNoPanel()
     {
         string output = Play("wait 1", "click CheatGuiButton", "screen");

@@ -169,13 +169,11 @@ public class ServicesTests : GameTest
         Assert.Equal(10, PremiumProfile.instance.premium1);
 
         // Thresholds: 1 friend 5 gems, 2 friends 10, 3 friends 20.
-        Player.TypeGuiText("FriendInvites.InviteFriends.count", "2");
-        output = Play("click InviteFriends", "screen");
+        output = Play("type FriendInvites.InviteFriends.count 2", "click InviteFriends", "screen");
         Assert.Equal(25, PremiumProfile.instance.premium1);
         Assert.Contains("FacebookRemainingLumsText: \"20\"", output.Substring(output.LastIndexOf("== MainMenu")));
 
-        Player.TypeGuiText("FriendInvites.InviteFriends.count", "5");
-        output = Play("click InviteFriends", "key Escape", "screen");
+        output = Play("type FriendInvites.InviteFriends.count 5", "click InviteFriends", "key Escape", "screen");
         Assert.Equal(45, PremiumProfile.instance.premium1);
         Assert.Equal(3, FriendInvites.instance.invitedFriends);
         Assert.Contains("FacebookRemainingLumsText: \"0\"", output.Substring(output.LastIndexOf("== MainMenu")));

@@ -155,7 +155,7 @@ namespace TordeRel.CheatGui
 
         /// <summary>
         /// One row: "name: value", or for an editable member a toggle (bool) or the name and a text field. A property
-        /// is editable only with a public setter.
+        /// is editable only with a setter (a private one too).
         /// </summary>
         private Cursor DrawValue(Cursor cursor, MonoBehaviour component, MemberInfo member)
         {
@@ -171,7 +171,7 @@ namespace TordeRel.CheatGui
             }
 
             bool isEditable = ((CheatGuiDisplayableAttribute)Attribute.GetCustomAttribute(member, typeof(CheatGuiDisplayableAttribute))).isEditable
-                && (field != null ? !field.IsInitOnly : property.GetSetMethod() != null);
+                && (field != null ? !field.IsInitOnly : property.SetMethod != null);
             if (!isEditable)
             {
                 GUI.Label(row, member.Name + ": " + Format(value), labelStyle);

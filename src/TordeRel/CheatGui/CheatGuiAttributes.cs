@@ -11,7 +11,7 @@ namespace TordeRel.CheatGui
             this.initEditOnly = initEditOnly;
         }
 
-        /// <summary>A displayed field, or property with a public setter, can be changed from the panel. Methods ignore it.</summary>
+        /// <summary>A displayed field, or property with a setter (a private one too), can be changed from the panel. Methods ignore it.</summary>
         public bool isEditable { get; set; }
 
         /// <summary>

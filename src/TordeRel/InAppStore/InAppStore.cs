@@ -98,6 +98,15 @@ namespace TordeRel.InAppStore
 			successfulProductPurchases.Clear();
 		}
 
+		/// <summary>
+		/// A store destroyed with its scene (scene 0 loaded again) lets go of its implementation, so that the store of
+		/// the new scene starts without the old one's product infos and purchases.
+		/// </summary>
+		protected virtual void OnDestroy()
+		{
+			DeInitialize();
+		}
+
 		public void UpdateProductInfos()
 		{
 			if (_implementation != null)
