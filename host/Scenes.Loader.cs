@@ -23,7 +23,7 @@ public static partial class Scenes
         Add<LoadingManager>("LoadingManager", services);
         Add<SceneState>("SceneState", services);
         Add<CanvasGroup>("SceneFader", services).gameObject.AddComponent<SceneFader>();
-        Add<EventSystem>("EventSystem", services);
+        Add<EventSystem>("EventSystem", services).gameObject.AddComponent<EventSystemPixelDragThresholdSetter>();
         Add<CloudStorageConfiguration>("CloudStorageConfiguration", services);
         Add<CloudStorageInstantiator>("CloudStorageInstantiator", services);
         Add<CloudStorage>("CloudStorage", services);
@@ -84,6 +84,7 @@ public static partial class Scenes
         services.Find("AppStoreLink").GetComponent<AppStoreLink>().appId = AndroidPhone.PackageName;
         Serialize(services.Find("Cheat").GetComponent<Cheat>(), "_allowGui", TesterBuild);
         Serialize(Add<CheatSavegames>("CheatSavegames", services), "savegames", new System.Collections.Generic.List<TextAsset> { Data("Savegames/NewPlayer.bytes"), Data("Savegames/FirstLevelWon.bytes") });
+        Services(services, typeof(WaitForLoadingManager), typeof(MonoHttpsWorkaround));
         AddDomainData(services);
 
         Add<MainMenuLoader>("MainMenuLoader");

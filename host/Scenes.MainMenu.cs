@@ -39,6 +39,18 @@ public static partial class Scenes
         Button<ExitGameButton>(LayerContent("Windows", "ExitConfirmation", canvas));
         AddStoreAndServicesUi(canvas);
         AddMapAndDomainUi(canvas);
+
+        // The music, sounds and version label; behind the open cheat panel a backdrop (once loading is done) that
+        // keeps clicks from the menu, with the panel's sound.
+        Add<MenuMusic>("MenuMusic");
+        canvas.Find("CurPremiumText").gameObject.AddComponent<PremiumChangedSound>();
+        Serialize(canvas.Find("BuyKeysButton").gameObject.AddComponent<PlaySoundButton>(), "soundName", "button_click");
+        Label<VersionLabel>(canvas);
+        var cheatGuiActive = Add<IsCheatGuiActiveVisibility>("CheatGuiActive", canvas);
+        cheatGuiActive.servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = UnityEngine.Object.FindObjectOfType<WaitForLoadingManager>(), resetAndStart = true });
+        var backdrop = Add<Image>("CheatGuiBackdrop", cheatGuiActive.transform);
+        Serialize(backdrop.gameObject.AddComponent<PlaySound>(), "soundName", "window_open");
+        backdrop.gameObject.SetActive(false);
     }
 
     /// <summary>The coins shop, the ads, gamers network, invite and rating parts of the main menu.</summary>
