@@ -23,7 +23,7 @@ public static partial class Scenes
         Add<LoadingManager>("LoadingManager", services);
         Add<SceneState>("SceneState", services);
         Add<CanvasGroup>("SceneFader", services).gameObject.AddComponent<SceneFader>();
-        Add<EventSystem>("EventSystem", services);
+        Add<EventSystem>("EventSystem", services).gameObject.AddComponent<EventSystemPixelDragThresholdSetter>();
         Add<CloudStorageConfiguration>("CloudStorageConfiguration", services);
         Add<CloudStorageInstantiator>("CloudStorageInstantiator", services);
         Add<CloudStorage>("CloudStorage", services);
@@ -54,12 +54,13 @@ public static partial class Scenes
         var analyticsSettings = GameAnalyticsSDK.GameAnalytics.SettingsGA;
         analyticsSettings.SetGameKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-game-key");
         analyticsSettings.SetSecretKey(Array.IndexOf(analyticsSettings.GetAvailablePlatforms(), "Android"), "stand-in-secret-key");
-        tracker.AddComponent<Tracker>();
-        tracker.AddComponent<GameTracker>();
+        // The router before the Tracker: the Tracker starts the sessions once it has set the keys.
         var piracyRouter = tracker.AddComponent<PiracyTrackingRouter>();
         piracyRouter.pirateGameAnalyticsGameKey = "stand-in-pirate-game-key";
         piracyRouter.pirateGameAnalyticsSecretKey = "stand-in-pirate-secret-key";
         piracyRouter.pirateFlurryAppId = "stand-in-pirate-flurry-app";
+        tracker.AddComponent<Tracker>();
+        tracker.AddComponent<GameTracker>();
         Services(services, typeof(PremiumProfile), typeof(KeysProfile), typeof(EnergyProfile), Type.GetType("PlayerProfile, Game"), typeof(TargetProfile),
             typeof(OptionsProfile), typeof(TutorialProfile), typeof(TipsProfile), typeof(CharacterProfile), typeof(TreasureProfile), typeof(PuzzleProfile),
             typeof(MiniGameProfile), typeof(RewardProfile), typeof(EnergyManager), typeof(AutoEnergyProfileWriter), typeof(PlayerLevelManager),
@@ -67,6 +68,8 @@ public static partial class Scenes
             typeof(SelectedTreasureBinding), typeof(PuzzleManager), typeof(SelectedPuzzleTileBinding), typeof(StoryManager), typeof(TipManager),
             typeof(TutorialManager), typeof(MiniGameManager), typeof(ProTipManager), typeof(OptionsManager), typeof(StatisticsUpdater),
             typeof(FriendInvites));
+        Serialize(services.Find("OptionsManager").GetComponent<OptionsManager>(), "musicCategories", "Music");
+        Serialize(services.Find("OptionsManager").GetComponent<OptionsManager>(), "effectCategories", "SFX");
         var store = Add<GameInAppStore>("GameInAppStore", services);
         store.googleBillingKey = "stand-in-key";
         store.products = new[] { Product("coins_100", true), Product("menergyboost", false), Product("unlimited_checkpoints", false) };
@@ -80,6 +83,8 @@ public static partial class Scenes
         Serialize(services.Find("Rating").GetComponent<Rating>(), "occurrances", "Level_02", "Level_04");
         services.Find("AppStoreLink").GetComponent<AppStoreLink>().appId = AndroidPhone.PackageName;
         Serialize(services.Find("Cheat").GetComponent<Cheat>(), "_allowGui", TesterBuild);
+        Serialize(Add<CheatSavegames>("CheatSavegames", services), "savegames", new System.Collections.Generic.List<TextAsset> { Data("Savegames/NewPlayer.bytes"), Data("Savegames/FirstLevelWon.bytes") });
+        Services(services, typeof(WaitForLoadingManager), typeof(MonoHttpsWorkaround));
         AddDomainData(services);
 
         Add<MainMenuLoader>("MainMenuLoader");
