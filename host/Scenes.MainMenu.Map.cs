@@ -18,7 +18,7 @@ public static partial class Scenes
     {
         // On coming back to the menu: the minigame after a level won trophies (with enough keys), the treasures when
         // one is complete and not paid out.
-        Add<LayerManagerPreloader>("LayerManagerPreloader").layersToSet = new List<LayerState>();
+        Add<LayerManagerPreloader>("LayerManagerPreloader").layersToSet = new List<LayerState> { new LayerState("LoadingScreen", "") };
         AddMap(canvas);
         AddLevelInfoWindow(canvas);
         AddStoryWindow(canvas);
@@ -67,6 +67,7 @@ public static partial class Scenes
         scroll.levelState = new LayerState("Windows", "LevelInfoWindow");
         scroll.storyState = new LayerState("Windows", "StoryWindow");
         map.gameObject.AddComponent<MapTutorialChecker>();
+        Add<FirstStoryAutoStarter>("FirstStoryAutoStarter", AfterLoading(map, buttonsCreator)).firstStoryName = "Intro";
 
         var marker = UiObject("MapMarker", content).gameObject.AddComponent<BlazeMapMover>();
         marker.blazeStartPosFirstTime = UiObject("BlazeStart", content);
@@ -84,6 +85,19 @@ public static partial class Scenes
         var tipsButton = ScreenButton("TipsButton", "Tips", map);
         StaticText("NewTips", "new", Add<TipNotificationVisibility>("TipNotification", tipsButton.transform).transform);
         HideContent(map, rootShown: true);
+    }
+
+    /// <summary>
+    /// A part of the map that wakes once no loading screen is up, loading is Loaded and the map's nodes are placed: the
+    /// scroll to a target selected while loading jumps and opens no window.
+    /// </summary>
+    private static Transform AfterLoading(Transform map, LevelButtonsCreator buttonsCreator)
+    {
+        var visibility = Add<LayerVisibility>("AfterLoading", map);
+        Serialize(visibility, "layersOR", new List<LayerState> { new LayerState("LoadingScreen", "") });
+        visibility.servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = visibility.gameObject.AddComponent<WaitForLoadingManager>(), resetAndStart = true });
+        visibility.servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = buttonsCreator });
+        return visibility.transform;
     }
 
     /// <summary>The window of the selected level: its title, start costs and trophies, and the button that enters it.</summary>
@@ -110,6 +124,11 @@ public static partial class Scenes
     private static void AddStoryWindow(Transform canvas)
     {
         var window = LayerContent("Windows", "StoryWindow", canvas);
+        // It emerges a moment after it is set, so that a story handed over right after the selection (as
+        // FirstStoryAutoStarter does) is the one it shows.
+        var delayer = window.gameObject.AddComponent<VisibilityDelayer>();
+        delayer.delay = 0.1f;
+        window.GetComponent<LayerVisibility>().servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = delayer, resetAndStart = true });
         window.gameObject.AddComponent<SelectedTargetBinding>();
         window.gameObject.AddComponent<SelectedStoryBinding>();
         Label<LevelInfoSetter>(window).toSet = LevelInfoSetter.TargetInfoToSet.NAME;

@@ -10,7 +10,7 @@ public class BootTests : GameTest
         Launch();
         var loadingManager = Object.FindObjectOfType<LoadingManager>();
 
-        string output = Play("wait 1", "screen", "quit");
+        string output = Play("wait 1", "click CloseStoryButton", "screen", "quit");
 
         Assert.Contains("== MainMenu", output);
         Assert.Contains("LoadingManager [Loaded]", output);

@@ -5,7 +5,7 @@ public class CharacterTests : DomainTest
     [Fact]
     public void ACharacterRewardUnlocksAndHatchesItItIsNewUntilSeenAndSwappingSelectsItForGood()
     {
-        Play("wait 1");
+        Play("wait 1", "click CloseStoryButton");
         new Reward("CHAR_2").Collect(RewardManager.RewardContainerType.MapTreasure, GameTracker.ResourceLocation.RewardTarget);
         string output = Next("wait 0.5", "screen");
 

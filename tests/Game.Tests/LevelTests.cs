@@ -188,7 +188,7 @@ public class LevelTests : LevelTest
     [Fact]
     public void InTheMenuTheBackKeyAsksToExitAndExitQuits()
     {
-        string output = LastScreen(Play("wait 1", "key Escape", "screen"));
+        string output = LastScreen(Play("wait 1", "click CloseStoryButton", "key Escape", "screen"));
         Assert.Contains("Windows=ExitConfirmation", output);
         Assert.Contains("ExitGameButton [button]", output);
 

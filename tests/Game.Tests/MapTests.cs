@@ -5,8 +5,7 @@ public class MapTests : DomainTest
     [Fact]
     public void SelectingAnUnlockedLevelNodeSelectsItAndOpensItsWindow()
     {
-        Play("wait 1");
-        Domain.MarkDone("Intro");
+        Play("wait 1", "click CloseStoryButton");
 
         string output = Next("click Level_01", "wait 1", "screen");
 
@@ -65,7 +64,7 @@ public class MapTests : DomainTest
     [Fact]
     public void ALockedLevelRefusesToStart()
     {
-        string output = Next("wait 1", "click Level_02");
+        string output = Next("wait 1", "click CloseStoryButton", "click Level_02");
         Assert.Contains("'Level_02' is not interactable", output);
 
         // Selected anyway (as the cheat panel or a deep link could), its window's enter button refuses it.

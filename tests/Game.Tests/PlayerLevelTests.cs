@@ -5,7 +5,7 @@ public class PlayerLevelTests : DomainTest
     [Fact]
     public void JelliesAddExperienceAndTheLevelRisesAtTheTablesThresholdGrantingItsReward()
     {
-        Play("wait 1");
+        Play("wait 1", "click CloseStoryButton");
         var xp = PlayerLevelManager.instance;
 
         xp.AddJellies(49);

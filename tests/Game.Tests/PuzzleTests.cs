@@ -15,7 +15,7 @@ public class PuzzleTests : DomainTest
     [Fact]
     public void APuzzleTileRewardFindsItsTileAndOpensTheTreasures()
     {
-        string output = Next("wait 1", "screen");
+        string output = Next("wait 1", "click CloseStoryButton", "screen");
         Assert.DoesNotContain("TreasureButton", output);
 
         Collect("PT_1_2");

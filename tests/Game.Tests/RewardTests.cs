@@ -13,7 +13,7 @@ public class RewardTests : DomainTest
     [Fact]
     public void AMapRewardWaitsUngatheredOffTheMapAndIsGrantedAndShownBackOnIt()
     {
-        Play("wait 1", "click TipsButton");
+        Play("wait 1", "click CloseStoryButton", "click TipsButton");
 
         Collect("KEY_3", Requirement.LayerMap);
         string output = Next("wait 0.5", "screen");

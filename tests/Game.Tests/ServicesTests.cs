@@ -190,7 +190,7 @@ public class ServicesTests : GameTest
         // Scene 0 does not hold the rating service yet (see the report); until it does, it is put there as scene 0 would.
         var rating = UnityEngine.Object.FindObjectOfType<Rating>();
         Scenes.Serialize(rating, "occurrances", "Level_02", "Level_04");
-        Play("wait 1");
+        Play("wait 1", "click CloseStoryButton");
 
         FinishLevelAndLeave(rating, "Level_01");
         string output = Play("wait 3", "screen");

@@ -15,7 +15,7 @@ public class StoreTests : GameTest
     [Fact]
     public void TheCoinsShopListsThePackagesAndAnUnpaidPurchaseEndsInTheErrorWindowWithoutGrants()
     {
-        Play("wait 1", "click BuyKeysButton", "screen", "click BuyIAPPackageButton", "screen", "wait 1", "screen",
+        Play("wait 1", "click CloseStoryButton", "click BuyKeysButton", "screen", "click BuyIAPPackageButton", "screen", "wait 1", "screen",
             "click PurchaserConfirmErrorMessageButton", "screen");
 
         var screens = Screens;

@@ -3,9 +3,9 @@ using Xunit;
 public class StoryTests : DomainTest
 {
     [Fact]
-    public void AStoryTargetShowsItsStoryAndClosingItMarksItReadAndSelectsTheNextTarget()
+    public void TheFirstStartShowsTheFirstStoryByItselfAndClosingItMarksItReadAndSelectsTheNextTarget()
     {
-        string output = Next("wait 1", "click Intro", "wait 1", "screen");
+        string output = Next("wait 1", "screen");
 
         Assert.Contains("Windows=StoryWindow", output);
         Assert.Contains("LevelInfoSetter: \"Intro\"", output);

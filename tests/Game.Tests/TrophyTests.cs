@@ -7,7 +7,7 @@ public class TrophyTests : DomainTest
     [Fact]
     public void FinishingALevelCollectsTheTrophiesWhoseGoalIsMetWithAKeyEach()
     {
-        Play("wait 1");
+        Play("wait 1", "click CloseStoryButton");
 
         // Level_01: finish, 20 jellies, 45 s; the run takes 50 s and gathers 25 jellies.
         Domain.FinishLevel("Level_01", timeMs: 50000, jellies: 25, jelliesInLevel: 30, jumps: 10);

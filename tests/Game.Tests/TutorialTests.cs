@@ -5,7 +5,7 @@ public class TutorialTests : DomainTest
     [Fact]
     public void EachTutorialShowsOnceWhereItsCheckerCallsItAndIsRememberedWhenCompleted()
     {
-        string output = Next("wait 1", "click CharacterButton", "screen");
+        string output = Next("wait 1", "click CloseStoryButton", "click CharacterButton", "screen");
         Assert.Equal("CharScreen", TutorialManager.instance.tutorial);
         Assert.Contains("TutorialText: \"Choose the character you want to jump with.", output);
 
