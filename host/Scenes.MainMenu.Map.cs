@@ -217,7 +217,10 @@ public static partial class Scenes
         HideContent(screen);
     }
 
-    /// <summary>Three chests; opening one costs a key and shows the reward it grants. When all are open they close again.</summary>
+    /// <summary>
+    /// Three chests; the button of a closed one opens it, which costs a key and shows the reward it grants. When all
+    /// are open they close again.
+    /// </summary>
     private static void AddMiniGameScreen(Transform canvas)
     {
         var screen = LayerContent("Screens", "MiniGame", canvas);
@@ -225,7 +228,9 @@ public static partial class Scenes
         for (int i = 1; i <= 3; i++)
         {
             var chest = Add<MenuRewardRootBinding>("Chest" + i, chests.transform).gameObject.AddComponent<MiniGameChest>();
-            chest.gameObject.AddComponent<Button>().onClick.AddListener(chest.OpenChest);
+            var closed = Add<IsMiniGameChestOpenVisibility>("ChestClosed", chest.transform);
+            Serialize(closed, "invert", true);
+            Add<Button>("OpenChest" + i, closed.transform).onClick.AddListener(chest.OpenChest);
             var opened = Add<IsMiniGameChestOpenVisibility>("ChestOpened", chest.transform);
             Label<RewardHeaderText>(opened.transform);
             Label<RewardTextSetter>(opened.transform);

@@ -5,25 +5,25 @@ using Xunit;
 public class MiniGameTests : DomainTest
 {
     [Fact]
-    public void OpeningAChestCostsAKeyAndTheThirdOpeningGivesTheScriptedReward()
+    public void OpeningAChestCostsAKeyAnOpenChestCannotBeOpenedAgainAndTheThirdOpeningGivesTheScriptedReward()
     {
         Play("wait 1");
         UnityEngine.Random.InitState(1);
         KeysProfile.instance.IncreaseKeys(3, GameTracker.ResourceLocation.CheatGuiSource);
 
-        string output = Next("click MiniGameButton", "click Chest1", "wait 0.5", "screen");
+        string output = Next("click MiniGameButton", "click OpenChest1", "wait 0.5", "click OpenChest1", "screen");
         Assert.Contains("CurKeysCountText: \"2\"", output);
         Assert.Contains("ChestOpened", output);
         Assert.DoesNotContain("Error:", output);
         Assert.Equal(1, MiniGameProfile.instance.GetPlayCount());
 
-        output = Next("click CloseRewardWindowButton", "click Chest2", "wait 0.3", "click CloseRewardWindowButton", "click Chest3", "wait 0.5", "screen");
+        output = Next("click CloseRewardWindowButton", "click OpenChest2", "wait 0.3", "click CloseRewardWindowButton", "click OpenChest3", "wait 0.5", "screen");
         Assert.True(PuzzleManager.instance.getPuzzle(5).IsPuzzleTileFound(2));
         Assert.Contains("RewardTextSetter: \"Puzzle 5\"", output);
         Assert.Contains("CurKeysCountText: \"0\"", output);
 
         // Without a key a chest stays shut.
-        Next("click CloseRewardWindowButton", "wait 1.5", "click Chest1", "wait 0.5");
+        Next("click CloseRewardWindowButton", "wait 1.5", "click OpenChest1", "wait 0.5");
         Assert.Equal(3, MiniGameProfile.instance.GetPlayCount());
         Assert.Equal(0, KeysProfile.instance.keys);
         Assert.Empty(Profile.instance.serializedProfile.ungatheredRewards);
