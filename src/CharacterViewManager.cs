@@ -2,8 +2,9 @@ using System.Collections;
 using TordeRel;
 
 /// <summary>
-/// Remembers which character the character screen shows. It starts on the character the CharacterManager suggests
-/// (a new one if there is one, else the selected one). Swapping to an unlocked character selects it.
+/// Remembers which character the character screen shows. It turns to the character the CharacterManager suggests
+/// (a new one if there is one, else the selected one) whenever the characters change. Swapping to an unlocked
+/// character selects it.
 /// </summary>
 public class CharacterViewManager : InitializationBehaviour
 {
@@ -15,8 +16,21 @@ public class CharacterViewManager : InitializationBehaviour
     protected override IEnumerable AwakeEx()
     {
         yield return WaitAll(base.AwakeEx(), GetService(ref characterManager), GetService(ref characterProfile));
+    }
 
-        CurrentlyViewedCharacterId = characterManager.DeterminedCharacterToView();
+    /// <summary>
+    /// On every change of the characters (one unlocked, selected or seen) the screen turns to the one the
+    /// CharacterManager suggests; a swap sets its own view right after the selection it makes.
+    /// </summary>
+    protected override void OnServiceChanged()
+    {
+        base.OnServiceChanged();
+        int suggested = characterManager.DeterminedCharacterToView();
+        if (HasChanged(characterManager) && suggested != CurrentlyViewedCharacterId)
+        {
+            CurrentlyViewedCharacterId = suggested;
+            SetChanged();
+        }
     }
 
     /// <summary>

@@ -16,6 +16,7 @@ public class CharacterTests : DomainTest
 
         output = Next("click CloseRewardWindowButton", "click CharacterButton", "click CompleteTutorialButton", "screen");
         Assert.Contains("NewCharacter: \"new character\"", output);
+        Assert.Contains("RockyArt(Clone)", output);
 
         output = Next("click SwapToRocky", "screen");
         Assert.Contains("RockyArt(Clone)", output);
