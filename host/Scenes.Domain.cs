@@ -8,7 +8,7 @@ public static partial class Scenes
     /// <summary>
     /// The characters (as rewards name them: CHAR_1 to CHAR_5; 1 is the one the player starts with), the puzzles whose
     /// tiles the tables give (PT_1_x by levels, PT_2_x by a level and the minigame, PT_5_3 by the minigame's third
-    /// play), the story art, the pro tips and the settings the domain needs.
+    /// play), the story art, the pro tips, the trophies' art and the settings the domain needs.
     /// </summary>
     static partial void AddDomainData(Transform services)
     {
@@ -36,6 +36,12 @@ public static partial class Scenes
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_TrophiesKeysTutorial", requirement = afterSecondLevel });
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_PuzzleKeyGameText", requirement = Add<PuzzleTileUnlockedProTipRequirement>("PuzzleTileUnlockedProTipRequirement", proTipManager.transform) });
         proTipManager.proTips.Add(new TextProTip { proTipString = "LC_CharScreenTutorial", requirement = secondCharacter });
+
+        // Each trophy type's art, gathered and not, that SetTrophySprite shows.
+        var trophyManager = services.Find("TrophyManager").GetComponent<TrophyManager>();
+        trophyManager.trophySprites = new List<TrophySpriteMapping>();
+        foreach (ATrophy.TrophyType type in System.Enum.GetValues(typeof(ATrophy.TrophyType)))
+            trophyManager.trophySprites.Add(new TrophySpriteMapping { trophyType = type, gatheredPrefab = Placeholder(type + "Gathered", trophyManager.transform), ungatheredPrefab = Placeholder(type + "Ungathered", trophyManager.transform) });
 
         // The crown challenges (special trophies) open once the third level of the main path is won with all three
         // trophies; the table has four main levels, fewer than the default 15.

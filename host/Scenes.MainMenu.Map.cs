@@ -28,6 +28,24 @@ public static partial class Scenes
         AddCharacterScreen(canvas);
         AddMiniGameScreen(canvas);
         AddTipsScreen(canvas);
+        AddMenuCamera(canvas);
+    }
+
+    /// <summary>
+    /// The menu's camera: a fixed width of view, the first of the stacked cameras (it makes the texture they draw to,
+    /// which the canvas's raw image shows); the canvas scales by its pixel rect.
+    /// </summary>
+    private static void AddMenuCamera(Transform canvas)
+    {
+        var camera = Add<Camera>("MenuCamera");
+        camera.orthographic = true;
+        camera.gameObject.AddComponent<CameraSize>();
+        camera.gameObject.AddComponent<OnRenderImageAction>();
+        camera.gameObject.AddComponent<SingleGameObjectWithName>();
+        canvas.gameObject.AddComponent<CameraSizeCanvasScaler>();
+        var stackImage = Add<RawImage>("CameraStackImage", canvas);
+        stackImage.enabled = false;
+        stackImage.gameObject.AddComponent<SetRawRenderImage>();
     }
 
     /// <summary>
@@ -41,6 +59,7 @@ public static partial class Scenes
         var map = LayerContent("Screens", "Map", canvas);
         var view = UiObject("MapScrollView", map);
         view.gameObject.AddComponent<ScrollRect>();
+        view.gameObject.AddComponent<MapScrollingFramerateSetter>();
         view.sizeDelta = new Vector2(600f, 1000f);
         var content = UiObject("MapContent", view);
         content.sizeDelta = new Vector2(600f, 2400f);
@@ -73,10 +92,16 @@ public static partial class Scenes
         marker.blazeStartPosFirstTime = UiObject("BlazeStart", content);
         marker.blazeEndPosition = UiObject("BlazeEnd", content);
         marker.blazeEndPosition.anchoredPosition = new Vector2(200f, 2100f);
+        marker.gameObject.AddComponent<ChildSpriteScaler>();
+        // The selected character's node: it vanishes on a new selection and shows again at the selected target.
+        var characterNode = UiObject("CharacterMapNode", content);
+        characterNode.gameObject.AddComponent<VanishVisibilityAnimator>();
+        StaticText("Character", "character", characterNode.gameObject.AddComponent<CharacterMapNodeVisibility>().transform);
 
         Label<CurTrophiesCountText>(map);
         Label<PlayerLevelText>(map);
         Label<PlayerJelliesText>(map);
+        AddPlayerLevelBar(map);
         var treasures = Add<IsOneTreasureUnlockedVisibility>("TreasuresUnlocked", map);
         ScreenButton("TreasureButton", "Treasure", treasures.transform);
         var characterButton = ScreenButton("CharacterButton", "Character", map);
@@ -85,6 +110,24 @@ public static partial class Scenes
         var tipsButton = ScreenButton("TipsButton", "Tips", map);
         StaticText("NewTips", "new", Add<TipNotificationVisibility>("TipNotification", tipsButton.transform).transform);
         HideContent(map, rootShown: true);
+    }
+
+    /// <summary>
+    /// The XP level in the menu: the bar filling towards the next level, what is still needed, the reward of the next
+    /// level, a mark at the last level, and an effect for each gain of jellies.
+    /// </summary>
+    private static void AddPlayerLevelBar(Transform map)
+    {
+        var bar = Add<SceneStateVisibility>("PlayerLevelBar", map);
+        Serialize(bar, "state", SceneState.State.MainMenu);
+        Add<Image>("PlayerLevelBarImage", bar.transform).gameObject.AddComponent<PlayerLevelBarPercentage>();
+        Serialize(Label<PlayerLevelInfoText>(bar.transform), "key", "LC_PlayerLevelInfo");
+        var nextReward = Add<NextLevelRewardBinding>("NextLevelReward", bar.transform);
+        Label<RewardHeaderText>(nextReward.transform).name = "NextRewardHeaderText";
+        Label<RewardTextSetter>(nextReward.transform).name = "NextRewardText";
+        StaticText("MaxLevel", "max level", Add<IsMaxLevelVisibility>("MaxLevelReached", bar.transform).transform);
+        var jelliesEffect = Add<JelliesChangedEffect>("JelliesChangedEffect", bar.transform);
+        Serialize(jelliesEffect, "prefab", Placeholder("JelliesGathered", jelliesEffect.transform));
     }
 
     /// <summary>
@@ -106,13 +149,28 @@ public static partial class Scenes
         var window = LayerContent("Windows", "LevelInfoWindow", canvas);
         window.gameObject.AddComponent<SelectedTargetBinding>();
         window.gameObject.AddComponent<SelectedLevelBinding>();
-        Label<LevelInfoSetter>(window);
+        // The window's panel: rounded, taking the touches behind it, opaque again each time it shows.
+        var panel = Add<CanvasGroup>("Panel", window);
+        panel.gameObject.AddComponent<ResetCanvasGroupAlphaOnEnable>();
+        panel.gameObject.AddComponent<RoundedRectangle>();
+        panel.gameObject.AddComponent<EmptyGraphic>();
+        Label<LevelInfoSetter>(window).gameObject.AddComponent<VertexAttributeModifierUpdater>();
         Label<LevelStartEnergyText>(window);
+        // The level's rewards (secrets): found of all, and the marks once all are found and the level is done to 100 %.
+        Label<LevelSecretCounterText>(window);
+        var rewards = Add<DoesLevelHaveRewardsDefinedVisibility>("LevelHasRewards", window);
+        StaticText("AllItemsFound", "all items found", Add<AllItemsInLevelFoundVisibility>("AllItemsFound", rewards.transform).transform);
+        StaticText("AllRewardsGathered", "all rewards gathered", Add<AllLevelRewardsGatheredVisibility>("AllRewardsGathered", rewards.transform).transform);
+        StaticText("Done100Percent", "100 %", Add<IsLevelDone100PercentVisibility>("LevelDone100Percent", window).transform);
         for (int id = 1; id <= 3; id++)
         {
             var trophy = Add<TrophyRootBinding>("Trophy" + id, window);
             trophy.trophyId = id;
             Label<SetTrophyText>(trophy.transform);
+            Add<SetTrophySprite>("TrophySprite", trophy.transform);
+            var timeTrophy = Add<IsTrophyOfTypeVisibility>("TimeTrophy", trophy.transform);
+            timeTrophy.trophyTypeToCheck = ATrophy.TrophyType.TIME;
+            StaticText("Stopwatch", "stopwatch", timeTrophy.transform);
             StaticText("Gathered", "gathered", Add<IsTrophyGatheredVisibility>("TrophyGathered", trophy.transform).transform);
         }
         Button<CanvasEnterLevelButton>(window);
@@ -143,6 +201,15 @@ public static partial class Scenes
     {
         var window = LayerContent("Windows", "RewardWindow", canvas);
         window.gameObject.AddComponent<SelectedRewardBinding>();
+        // Shown again, with its animation, for each reward; a glow shown whenever the window wakes.
+        var shown = Add<OnRewardChangedVisibility>("RewardShown", window);
+        shown.gameObject.AddComponent<EmergeVisibilityAnimator>();
+        StaticText("RewardArt", "reward", shown.transform);
+        StaticText("Glow", "glow", Add<OnEnableVisibility>("RewardGlow", window).transform);
+        // The puzzle a tile reward belongs to (the reward manager selects it), with the tile it grants marked.
+        var puzzle = Add<SelectedTreasureBinding>("RewardPuzzle", window);
+        puzzle.gameObject.AddComponent<SelectedPuzzleBinding>();
+        Add<HintListManager>("RewardPuzzleTiles", puzzle.transform).hintPrefab = RewardTilePrefab();
         Label<RewardHeaderText>(window);
         Label<RewardTextSetter>(window);
         Label<PlayerLevelFromRewardDataText>(window);
@@ -178,6 +245,15 @@ public static partial class Scenes
         var selected = Add<SelectedTreasureBinding>("SelectedPuzzle", screen);
         selected.gameObject.AddComponent<SelectedPuzzleBinding>();
         Label<PuzzleNameSetter>(selected.transform);
+        // The puzzle's picture in the frame of its size, where the puzzles' tile locations are drawn.
+        var tileLocations = Add<PuzzleTreasureTileLocationsVisibility>("PuzzleTileLocations", selected.transform);
+        tileLocations.visibleOnPuzzleIds = new List<int> { 1, 2, 5 };
+        foreach (PuzzleTreasure.PuzzleSize size in Enum.GetValues(typeof(PuzzleTreasure.PuzzleSize)))
+        {
+            var frame = Add<PuzzleSizeVisibility>(size + "PuzzleFrame", tileLocations.transform);
+            frame.size = size;
+            Add<Image>("PuzzleImage", frame.transform).gameObject.AddComponent<PuzzleImageSetter>();
+        }
         StaticText("Complete", "complete", Add<TreasureCompleteVisibility>("PuzzleComplete", selected.transform).transform);
         var hintsAvailable = Add<PuzzleHintsAvailableVisibility>("HintsAvailable", selected.transform);
         Button<UnlockRandomPuzzleTileHint>(hintsAvailable.transform);
@@ -212,6 +288,10 @@ public static partial class Scenes
             StaticText("Locked", "locked", locked.transform);
             var shown = Add<IsCharacterShownInCharacterScreenVisibility>("CharacterShown", entry.transform);
             Add<InstantiateCharacterPrefab>("InstantiateCharacterPrefab", shown.transform).prefabType = InstantiateCharacterPrefab.PrefabTypeEnum.Icon;
+            // The puzzle that wins this character, if one does: how to win its pieces, and how far it is.
+            var puzzle = Add<CharacterToTreasureBinding>("CharacterPuzzle", entry.transform).gameObject.AddComponent<IsTreasureRewardTeaseredVisibility>();
+            Serialize(Label<TreasureInfoText>(puzzle.transform), "key", "LC_PuzzleKeyGameText");
+            Add<Image>("PuzzleCompletion", puzzle.transform).gameObject.AddComponent<TreasureCompletionPercentImageFillRate>();
         }
         ScreenButton("BackToMapButton", "Map", screen).gameObject.AddComponent<SetCharactersViewedButton>();
         HideContent(screen);
@@ -245,6 +325,9 @@ public static partial class Scenes
         var screen = LayerContent("Screens", "Tips", canvas);
         StaticText("NewTips", "new tips", Add<TipNotificationVisibility>("TipNotification", screen).transform);
         Button<SetAllTipsReadButton>(screen);
+        var tutorialButton = Button<ShowTutorialButton>(screen);
+        tutorialButton.tutorialID = "TrophiesKeys";
+        tutorialButton.tutorialLokaString = "LC_TrophiesKeysTutorial";
         ScreenButton("BackToMapButton", "Map", screen);
         HideContent(screen);
     }
@@ -255,6 +338,8 @@ public static partial class Scenes
         var node = NodePrefabRoot("LevelNode");
         node.AddComponent<LevelRootBinding>();
         node.AddComponent<Button>();
+        node.AddComponent<Animator>();
+        node.AddComponent<RandomAnimationStart>();
         node.AddComponent<TargetMapNodeButton>();
         Label<LevelInfoSetter>(node.transform).toSet = LevelInfoSetter.TargetInfoToSet.TARGETINFO;
         NodeMarks(node.transform, "done");
@@ -329,6 +414,11 @@ public static partial class Scenes
     {
         var path = Add<Game.Path>(name, content);
         path.nodes = new List<PathPoint2D> { new PathPoint2D(from, 0f), new PathPoint2D(to, 0f) };
+        // Its line, and the line of its dots drawn along it.
+        path.gameObject.AddComponent<LineRenderer>();
+        path.gameObject.AddComponent<Game.LineRendererFeeder>();
+        var dots = Add<LineRenderer>("PathDots", path.transform).gameObject.AddComponent<SplineLineRenderer>();
+        dots.path = path;
         return path;
     }
 
@@ -359,9 +449,20 @@ public static partial class Scenes
         var hint = Add<PuzzleTileInfoBindingByTileIdOfSelected>("Hint", null).gameObject;
         hint.SetActive(false);
         Label<PuzzleHintTextSetter>(Add<IsHintUnlockedVisibility>("HintUnlocked", hint.transform).transform);
+        StaticText("HintAvailable", "hint available", Add<IsTileHintAvailableVisibility>("TileHintAvailable", hint.transform).transform);
         StaticText("Found", "found", Add<PuzzleTileUnlockedVisibility>("TileFound", hint.transform).transform);
         HideContent(hint.transform);
         return hint;
+    }
+
+    /// <summary>One tile of the reward's puzzle, marked if it is the tile the reward grants.</summary>
+    private static GameObject RewardTilePrefab()
+    {
+        var tile = Add<PuzzleTileInfoBindingByTileIdOfSelected>("RewardTile", null).gameObject;
+        tile.SetActive(false);
+        StaticText("Won", "won", Add<IsPuzzleTilePartOfRewardVisibility>("TileOfReward", tile.transform).transform);
+        HideContent(tile.transform);
+        return tile;
     }
 
     /// <summary>A button that sets a layer (the Screens layer unless given) to the state.</summary>

@@ -14,6 +14,7 @@ public class MapTests : DomainTest
         Assert.Contains("LevelInfoSetter: \"Level 1\"", output);
         Assert.Contains("LevelStartEnergyText: \"2\"", output);
         Assert.Contains("SetTrophyText: \"45.00s\"", output);
+        Assert.Contains("LevelSecretCounterText: \"0/1\"", output);
     }
 
     [Fact]
