@@ -16,8 +16,9 @@ public static partial class Scenes
     /// </summary>
     static partial void AddMapAndDomainUi(Transform canvas)
     {
-        // On coming back to the menu: the minigame after a level won trophies (with enough keys), the treasures when
-        // one is complete and not paid out.
+        // At the end of loading the loading screen layer is cleared (rewards wait for that); on coming back to the menu
+        // it opens the minigame after a level won trophies (with enough keys), the treasures when one is complete and
+        // not paid out.
         Add<LayerManagerPreloader>("LayerManagerPreloader").layersToSet = new List<LayerState> { new LayerState("LoadingScreen", "") };
         AddMap(canvas);
         AddLevelInfoWindow(canvas);
@@ -131,8 +132,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A part of the map that wakes once no loading screen is up, loading is Loaded and the map's nodes are placed: the
-    /// scroll to a target selected while loading jumps and opens no window.
+    /// A part of the map that wakes once no loading screen is up, loading is Loaded and the map's nodes are placed, for
+    /// what selects a target to open its window: the scroll to a target selected while loading only jumps.
     /// </summary>
     private static Transform AfterLoading(Transform map, LevelButtonsCreator buttonsCreator)
     {
