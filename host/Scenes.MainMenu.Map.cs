@@ -16,9 +16,10 @@ public static partial class Scenes
     /// </summary>
     static partial void AddMapAndDomainUi(Transform canvas)
     {
-        // On coming back to the menu: the minigame after a level won trophies (with enough keys), the treasures when
-        // one is complete and not paid out.
-        Add<LayerManagerPreloader>("LayerManagerPreloader").layersToSet = new List<LayerState>();
+        // At the end of loading the loading screen layer is cleared (rewards wait for that); on coming back to the menu
+        // it opens the minigame after a level won trophies (with enough keys), the treasures when one is complete and
+        // not paid out.
+        Add<LayerManagerPreloader>("LayerManagerPreloader").layersToSet = new List<LayerState> { new LayerState("LoadingScreen", "") };
         AddMap(canvas);
         AddLevelInfoWindow(canvas);
         AddStoryWindow(canvas);
@@ -28,6 +29,24 @@ public static partial class Scenes
         AddCharacterScreen(canvas);
         AddMiniGameScreen(canvas);
         AddTipsScreen(canvas);
+        AddMenuCamera(canvas);
+    }
+
+    /// <summary>
+    /// The menu's camera: a fixed width of view, the first of the stacked cameras (it makes the texture they draw to,
+    /// which the canvas's raw image shows); the canvas scales by its pixel rect.
+    /// </summary>
+    private static void AddMenuCamera(Transform canvas)
+    {
+        var camera = Add<Camera>("MenuCamera");
+        camera.orthographic = true;
+        camera.gameObject.AddComponent<CameraSize>();
+        camera.gameObject.AddComponent<OnRenderImageAction>();
+        camera.gameObject.AddComponent<SingleGameObjectWithName>();
+        canvas.gameObject.AddComponent<CameraSizeCanvasScaler>();
+        var stackImage = Add<RawImage>("CameraStackImage", canvas);
+        stackImage.enabled = false;
+        stackImage.gameObject.AddComponent<SetRawRenderImage>();
     }
 
     /// <summary>
@@ -41,6 +60,7 @@ public static partial class Scenes
         var map = LayerContent("Screens", "Map", canvas);
         var view = UiObject("MapScrollView", map);
         view.gameObject.AddComponent<ScrollRect>();
+        view.gameObject.AddComponent<MapScrollingFramerateSetter>();
         view.sizeDelta = new Vector2(600f, 1000f);
         var content = UiObject("MapContent", view);
         content.sizeDelta = new Vector2(600f, 2400f);
@@ -67,15 +87,22 @@ public static partial class Scenes
         scroll.levelState = new LayerState("Windows", "LevelInfoWindow");
         scroll.storyState = new LayerState("Windows", "StoryWindow");
         map.gameObject.AddComponent<MapTutorialChecker>();
+        Add<FirstStoryAutoStarter>("FirstStoryAutoStarter", AfterLoading(map, buttonsCreator)).firstStoryName = "Intro";
 
         var marker = UiObject("MapMarker", content).gameObject.AddComponent<BlazeMapMover>();
         marker.blazeStartPosFirstTime = UiObject("BlazeStart", content);
         marker.blazeEndPosition = UiObject("BlazeEnd", content);
         marker.blazeEndPosition.anchoredPosition = new Vector2(200f, 2100f);
+        marker.gameObject.AddComponent<ChildSpriteScaler>();
+        // The selected character's node: it vanishes on a new selection and shows again at the selected target.
+        var characterNode = UiObject("CharacterMapNode", content);
+        characterNode.gameObject.AddComponent<VanishVisibilityAnimator>();
+        StaticText("Character", "character", characterNode.gameObject.AddComponent<CharacterMapNodeVisibility>().transform);
 
         Label<CurTrophiesCountText>(map);
         Label<PlayerLevelText>(map);
         Label<PlayerJelliesText>(map);
+        AddPlayerLevelBar(map);
         var treasures = Add<IsOneTreasureUnlockedVisibility>("TreasuresUnlocked", map);
         ScreenButton("TreasureButton", "Treasure", treasures.transform);
         var characterButton = ScreenButton("CharacterButton", "Character", map);
@@ -86,19 +113,65 @@ public static partial class Scenes
         HideContent(map, rootShown: true);
     }
 
+    /// <summary>
+    /// The XP level in the menu: the bar filling towards the next level, what is still needed, the reward of the next
+    /// level, a mark at the last level, and an effect for each gain of jellies.
+    /// </summary>
+    private static void AddPlayerLevelBar(Transform map)
+    {
+        var bar = Add<SceneStateVisibility>("PlayerLevelBar", map);
+        Serialize(bar, "state", SceneState.State.MainMenu);
+        Add<Image>("PlayerLevelBarImage", bar.transform).gameObject.AddComponent<PlayerLevelBarPercentage>();
+        Serialize(Label<PlayerLevelInfoText>(bar.transform), "key", "LC_PlayerLevelInfo");
+        var nextReward = Add<NextLevelRewardBinding>("NextLevelReward", bar.transform);
+        Label<RewardHeaderText>(nextReward.transform).name = "NextRewardHeaderText";
+        Label<RewardTextSetter>(nextReward.transform).name = "NextRewardText";
+        StaticText("MaxLevel", "max level", Add<IsMaxLevelVisibility>("MaxLevelReached", bar.transform).transform);
+        var jelliesEffect = Add<JelliesChangedEffect>("JelliesChangedEffect", bar.transform);
+        Serialize(jelliesEffect, "prefab", Placeholder("JelliesGathered", jelliesEffect.transform));
+    }
+
+    /// <summary>
+    /// A part of the map that wakes once no loading screen is up, loading is Loaded and the map's nodes are placed, for
+    /// what selects a target to open its window: the scroll to a target selected while loading only jumps.
+    /// </summary>
+    private static Transform AfterLoading(Transform map, LevelButtonsCreator buttonsCreator)
+    {
+        var visibility = Add<LayerVisibility>("AfterLoading", map);
+        Serialize(visibility, "layersOR", new List<LayerState> { new LayerState("LoadingScreen", "") });
+        visibility.servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = visibility.gameObject.AddComponent<WaitForLoadingManager>(), resetAndStart = true });
+        visibility.servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = buttonsCreator });
+        return visibility.transform;
+    }
+
     /// <summary>The window of the selected level: its title, start costs and trophies, and the button that enters it.</summary>
     private static void AddLevelInfoWindow(Transform canvas)
     {
         var window = LayerContent("Windows", "LevelInfoWindow", canvas);
         window.gameObject.AddComponent<SelectedTargetBinding>();
         window.gameObject.AddComponent<SelectedLevelBinding>();
-        Label<LevelInfoSetter>(window);
+        // The window's panel: rounded, taking the touches behind it, opaque again each time it shows.
+        var panel = Add<CanvasGroup>("Panel", window);
+        panel.gameObject.AddComponent<ResetCanvasGroupAlphaOnEnable>();
+        panel.gameObject.AddComponent<RoundedRectangle>();
+        panel.gameObject.AddComponent<EmptyGraphic>();
+        Label<LevelInfoSetter>(window).gameObject.AddComponent<VertexAttributeModifierUpdater>();
         Label<LevelStartEnergyText>(window);
+        // The level's rewards (secrets): found of all, and the marks once all are found and the level is done to 100 %.
+        Label<LevelSecretCounterText>(window);
+        var rewards = Add<DoesLevelHaveRewardsDefinedVisibility>("LevelHasRewards", window);
+        StaticText("AllItemsFound", "all items found", Add<AllItemsInLevelFoundVisibility>("AllItemsFound", rewards.transform).transform);
+        StaticText("AllRewardsGathered", "all rewards gathered", Add<AllLevelRewardsGatheredVisibility>("AllRewardsGathered", rewards.transform).transform);
+        StaticText("Done100Percent", "100 %", Add<IsLevelDone100PercentVisibility>("LevelDone100Percent", window).transform);
         for (int id = 1; id <= 3; id++)
         {
             var trophy = Add<TrophyRootBinding>("Trophy" + id, window);
             trophy.trophyId = id;
             Label<SetTrophyText>(trophy.transform);
+            Add<SetTrophySprite>("TrophySprite", trophy.transform);
+            var timeTrophy = Add<IsTrophyOfTypeVisibility>("TimeTrophy", trophy.transform);
+            timeTrophy.trophyTypeToCheck = ATrophy.TrophyType.TIME;
+            StaticText("Stopwatch", "stopwatch", timeTrophy.transform);
             StaticText("Gathered", "gathered", Add<IsTrophyGatheredVisibility>("TrophyGathered", trophy.transform).transform);
         }
         Button<CanvasEnterLevelButton>(window);
@@ -110,6 +183,11 @@ public static partial class Scenes
     private static void AddStoryWindow(Transform canvas)
     {
         var window = LayerContent("Windows", "StoryWindow", canvas);
+        // It emerges a moment after it is set, so that a story handed over right after the selection (as
+        // FirstStoryAutoStarter does) is the one it shows.
+        var delayer = window.gameObject.AddComponent<VisibilityDelayer>();
+        delayer.delay = 0.1f;
+        window.GetComponent<LayerVisibility>().servicesToWaitForBeforeEmerging.Add(new SyncIniResetSruct { behaviour = delayer, resetAndStart = true });
         window.gameObject.AddComponent<SelectedTargetBinding>();
         window.gameObject.AddComponent<SelectedStoryBinding>();
         Label<LevelInfoSetter>(window).toSet = LevelInfoSetter.TargetInfoToSet.NAME;
@@ -124,6 +202,15 @@ public static partial class Scenes
     {
         var window = LayerContent("Windows", "RewardWindow", canvas);
         window.gameObject.AddComponent<SelectedRewardBinding>();
+        // Shown again, with its animation, for each reward; a glow shown whenever the window wakes.
+        var shown = Add<OnRewardChangedVisibility>("RewardShown", window);
+        shown.gameObject.AddComponent<EmergeVisibilityAnimator>();
+        StaticText("RewardArt", "reward", shown.transform);
+        StaticText("Glow", "glow", Add<OnEnableVisibility>("RewardGlow", window).transform);
+        // The puzzle a tile reward belongs to (the reward manager selects it), with the tile it grants marked.
+        var puzzle = Add<SelectedTreasureBinding>("RewardPuzzle", window);
+        puzzle.gameObject.AddComponent<SelectedPuzzleBinding>();
+        Add<HintListManager>("RewardPuzzleTiles", puzzle.transform).hintPrefab = RewardTilePrefab();
         Label<RewardHeaderText>(window);
         Label<RewardTextSetter>(window);
         Label<PlayerLevelFromRewardDataText>(window);
@@ -159,6 +246,15 @@ public static partial class Scenes
         var selected = Add<SelectedTreasureBinding>("SelectedPuzzle", screen);
         selected.gameObject.AddComponent<SelectedPuzzleBinding>();
         Label<PuzzleNameSetter>(selected.transform);
+        // The puzzle's picture in the frame of its size, where the puzzles' tile locations are drawn.
+        var tileLocations = Add<PuzzleTreasureTileLocationsVisibility>("PuzzleTileLocations", selected.transform);
+        tileLocations.visibleOnPuzzleIds = new List<int> { 1, 2, 5 };
+        foreach (PuzzleTreasure.PuzzleSize size in Enum.GetValues(typeof(PuzzleTreasure.PuzzleSize)))
+        {
+            var frame = Add<PuzzleSizeVisibility>(size + "PuzzleFrame", tileLocations.transform);
+            frame.size = size;
+            Add<Image>("PuzzleImage", frame.transform).gameObject.AddComponent<PuzzleImageSetter>();
+        }
         StaticText("Complete", "complete", Add<TreasureCompleteVisibility>("PuzzleComplete", selected.transform).transform);
         var hintsAvailable = Add<PuzzleHintsAvailableVisibility>("HintsAvailable", selected.transform);
         Button<UnlockRandomPuzzleTileHint>(hintsAvailable.transform);
@@ -193,12 +289,19 @@ public static partial class Scenes
             StaticText("Locked", "locked", locked.transform);
             var shown = Add<IsCharacterShownInCharacterScreenVisibility>("CharacterShown", entry.transform);
             Add<InstantiateCharacterPrefab>("InstantiateCharacterPrefab", shown.transform).prefabType = InstantiateCharacterPrefab.PrefabTypeEnum.Icon;
+            // The puzzle that wins this character, if one does: how to win its pieces, and how far it is.
+            var puzzle = Add<CharacterToTreasureBinding>("CharacterPuzzle", entry.transform).gameObject.AddComponent<IsTreasureRewardTeaseredVisibility>();
+            Serialize(Label<TreasureInfoText>(puzzle.transform), "key", "LC_PuzzleKeyGameText");
+            Add<Image>("PuzzleCompletion", puzzle.transform).gameObject.AddComponent<TreasureCompletionPercentImageFillRate>();
         }
         ScreenButton("BackToMapButton", "Map", screen).gameObject.AddComponent<SetCharactersViewedButton>();
         HideContent(screen);
     }
 
-    /// <summary>Three chests; opening one costs a key and shows the reward it grants. When all are open they close again.</summary>
+    /// <summary>
+    /// Three chests; the button of a closed one opens it, which costs a key and shows the reward it grants. When all
+    /// are open they close again.
+    /// </summary>
     private static void AddMiniGameScreen(Transform canvas)
     {
         var screen = LayerContent("Screens", "MiniGame", canvas);
@@ -206,7 +309,9 @@ public static partial class Scenes
         for (int i = 1; i <= 3; i++)
         {
             var chest = Add<MenuRewardRootBinding>("Chest" + i, chests.transform).gameObject.AddComponent<MiniGameChest>();
-            chest.gameObject.AddComponent<Button>().onClick.AddListener(chest.OpenChest);
+            var closed = Add<IsMiniGameChestOpenVisibility>("ChestClosed", chest.transform);
+            Serialize(closed, "invert", true);
+            Add<Button>("OpenChest" + i, closed.transform).onClick.AddListener(chest.OpenChest);
             var opened = Add<IsMiniGameChestOpenVisibility>("ChestOpened", chest.transform);
             Label<RewardHeaderText>(opened.transform);
             Label<RewardTextSetter>(opened.transform);
@@ -222,6 +327,9 @@ public static partial class Scenes
         StaticText("NewTips", "new tips", Add<TipNotificationVisibility>("TipNotification", screen).transform);
         Button<SetAllTipsReadButton>(screen);
         AddTipList(screen);
+        var tutorialButton = Button<ShowTutorialButton>(screen);
+        tutorialButton.tutorialID = "TrophiesKeys";
+        tutorialButton.tutorialLokaString = "LC_TrophiesKeysTutorial";
         ScreenButton("BackToMapButton", "Map", screen);
         HideContent(screen);
     }
@@ -232,6 +340,8 @@ public static partial class Scenes
         var node = NodePrefabRoot("LevelNode");
         node.AddComponent<LevelRootBinding>();
         node.AddComponent<Button>();
+        node.AddComponent<Animator>();
+        node.AddComponent<RandomAnimationStart>();
         node.AddComponent<TargetMapNodeButton>();
         Label<LevelInfoSetter>(node.transform).toSet = LevelInfoSetter.TargetInfoToSet.TARGETINFO;
         NodeMarks(node.transform, "done");
@@ -306,6 +416,11 @@ public static partial class Scenes
     {
         var path = Add<Game.Path>(name, content);
         path.nodes = new List<PathPoint2D> { new PathPoint2D(from, 0f), new PathPoint2D(to, 0f) };
+        // Its line, and the line of its dots drawn along it.
+        path.gameObject.AddComponent<LineRenderer>();
+        path.gameObject.AddComponent<Game.LineRendererFeeder>();
+        var dots = Add<LineRenderer>("PathDots", path.transform).gameObject.AddComponent<SplineLineRenderer>();
+        dots.path = path;
         return path;
     }
 
@@ -336,9 +451,20 @@ public static partial class Scenes
         var hint = Add<PuzzleTileInfoBindingByTileIdOfSelected>("Hint", null).gameObject;
         hint.SetActive(false);
         Label<PuzzleHintTextSetter>(Add<IsHintUnlockedVisibility>("HintUnlocked", hint.transform).transform);
+        StaticText("HintAvailable", "hint available", Add<IsTileHintAvailableVisibility>("TileHintAvailable", hint.transform).transform);
         StaticText("Found", "found", Add<PuzzleTileUnlockedVisibility>("TileFound", hint.transform).transform);
         HideContent(hint.transform);
         return hint;
+    }
+
+    /// <summary>One tile of the reward's puzzle, marked if it is the tile the reward grants.</summary>
+    private static GameObject RewardTilePrefab()
+    {
+        var tile = Add<PuzzleTileInfoBindingByTileIdOfSelected>("RewardTile", null).gameObject;
+        tile.SetActive(false);
+        StaticText("Won", "won", Add<IsPuzzleTilePartOfRewardVisibility>("TileOfReward", tile.transform).transform);
+        HideContent(tile.transform);
+        return tile;
     }
 
     /// <summary>A button that sets a layer (the Screens layer unless given) to the state.</summary>

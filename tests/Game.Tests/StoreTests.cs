@@ -15,7 +15,7 @@ public class StoreTests : GameTest
     [Fact]
     public void TheCoinsShopListsThePackagesAndEachUnpaidPurchaseEndsInTheErrorWindowWithoutGrants()
     {
-        Play("wait 1", "click BuyKeysButton", "screen", "click BuyIAPPackageButton_coins_100", "screen", "wait 1", "screen",
+        Play("wait 1", "click CloseStoryButton", "click BuyKeysButton", "screen", "click BuyIAPPackageButton_coins_100", "screen", "wait 1", "screen",
             "click PurchaserConfirmErrorMessageButton", "screen",
             "click BuyKeysButton", "click BuyIAPPackageButton_menergyboost", "wait 1", "click PurchaserConfirmErrorMessageButton",
             "click BuyKeysButton", "click BuyIAPPackageButton_unlimited_checkpoints", "wait 1", "click PurchaserConfirmErrorMessageButton");
