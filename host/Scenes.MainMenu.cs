@@ -20,7 +20,7 @@ public static partial class Scenes
     private static void BuildMainMenu()
     {
         var layerManager = Add<LayerManager>("LayerManager");
-        Serialize(layerManager, "layerDefinitions", Layer("Screens", "Map"), Layer("Windows", ""), Layer("LoadingScreen", ""));
+        Serialize(layerManager, "layerDefinitions", Layer("Screens", "Map"), Layer("Windows", ""), Layer("LoadingScreen", "Loading"));
         Add<SceneStateSetter>("SceneStateSetter").state = SceneState.State.MainMenu;
         var canvas = Add<Canvas>("Canvas").transform;
         // Each counter spawns the change of its value; the keys button shows what it buys and for how much.
