@@ -93,11 +93,14 @@ public static class LevelPrefabs
 
     /// <summary>
     /// The player's character, placed at the level's start: one circle body with the handler of each surface kind.
-    /// Its art emerges when the level starts; the emerge animation's end lets the player tap to start.
+    /// Its art emerges when the level starts; the emerge animation's end lets the player tap to start. It measures
+    /// the way and the time in the air, leaves an effect where it dies, and has a tail, wall dust and the arrow of
+    /// the next jump; its body turns to impacts, squashes and faces the way of the jump.
     /// </summary>
     private static GameObject Character(Transform holder)
     {
         var go = Object(holder, "Character", "Character");
+        go.tag = "Character";
         go.AddComponent<Rigidbody2D>();
         Circle(go, 0.5f, false);
         var physics = go.AddComponent<CharacterPhysics>();
@@ -117,6 +120,25 @@ public static class LevelPrefabs
         go.AddComponent<CharacterStarter>();
         go.AddComponent<Inventory>();
         go.AddComponent<CharacterIngameAnimationStateMachine>();
+        go.AddComponent<TravellOMeter>();
+        var deathEffect = Object(holder, "DeathEffect");
+        var deaths = go.AddComponent<DeathEffectsSpawner>();
+        foreach (CharacterDeathInformation.TypeOfDeath death in System.Enum.GetValues(typeof(CharacterDeathInformation.TypeOfDeath)))
+            deaths.effects.Add(new DeathEffect { typeOfDeath = death, prefab = deathEffect });
+
+        var tail = Object(go.transform, "Tail");
+        tail.AddComponent<TrailRenderer>();
+        tail.AddComponent<TailRotator>();
+        tail.AddComponent<TailWobbler>();
+        tail.AddComponent<TailTrailScaler>();
+        tail.AddComponent<TrailResetter>();
+        var wallDust = Object(go.transform, "WallDust");
+        wallDust.AddComponent<SetUpVectorWhenOnWall>();
+        wallDust.AddComponent<IsCharacterOnWallParticleEmissionEnabled>();
+        Object(wallDust.transform, "Dust").AddComponent<ParticleSystem>().gameObject.AddComponent<UnscaledTimeParticle>();
+        var jumpArrow = Object(go.transform, "JumpArrow");
+        jumpArrow.AddComponent<Rigidbody2D>().isKinematic = true;
+        jumpArrow.AddComponent<PositionAndRotateOverCharacter>();
 
         var emerge = Object(go.transform, "Emerge");
         emerge.AddComponent<CharacterStateVisibility>().visibleOn = new List<CharacterIngameAnimationStateMachine.CharacterVisibilityState>
@@ -132,7 +154,11 @@ public static class LevelPrefabs
         };
         emerge.AddComponent<EmergeVisibilityAnimator>();
         emerge.AddComponent<SetToTapToStartOnEmergeAnimationFinished>();
-        Art(emerge.transform, "Body");
+        var body = Art(emerge.transform, "Body").gameObject;
+        body.AddComponent<Animator>();
+        body.AddComponent<SquashAndStretchAnimator>();
+        body.AddComponent<GameObjectFlipByVelocity>();
+        body.SetActive(false);
         return go;
     }
 

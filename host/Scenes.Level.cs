@@ -48,6 +48,8 @@ public static partial class Scenes
         camera.orthographic = true;
         camera.gameObject.AddComponent<CameraMover>();
         camera.gameObject.AddComponent<GameReadySetter>();
+        camera.gameObject.AddComponent<IngameCameraXLerpSetter>();
+        Add<LevelMusic>("LevelMusic");
 
         var analytic = new GameObject("LevelAnalytic");
         analytic.AddComponent<LumAnalyticRootBinding>();
@@ -71,7 +73,9 @@ public static partial class Scenes
             LevelMapping(LevelState.Win, ("Screens", "Win"), ("Overlays", "")),
         };
         // The level stands still while paused and until the tap that continues it.
-        Add<LevelStatePropertySetter>("LevelStatePropertySetter").stateMapping = new List<LevelStateProperty>
+        var propertySetter = Add<LevelStatePropertySetter>("LevelStatePropertySetter");
+        propertySetter.gameObject.AddComponent<TimeScaler>();
+        propertySetter.stateMapping = new List<LevelStateProperty>
         {
             new LevelStateProperty { levelState = LevelState.Pause, timeScale = 0f, framesPerSecond = 60 },
             new LevelStateProperty { levelState = LevelState.TapToStartWithoutRetryCost, timeScale = 0f, framesPerSecond = 60 },
@@ -84,12 +88,14 @@ public static partial class Scenes
         var secretRoomCloser = Add<ResetSecretRoomLayerInSeconds>("ResetSecretRoomLayerInSeconds");
         secretRoomCloser.seconds = 2f;
         secretRoomCloser.toSet = new LayerState("Windows", "");
-        // Inventory hangs the collected items on this anchor, which follows the character.
-        Add<Rigidbody2D>("InventoryItemAnchor").isKinematic = true;
+        // Inventory hangs the collected items on this anchor, which follows the character; RigidBodyOffset moves the
+        // body of its child onto it.
+        Add<Rigidbody2D>("AnchorPoint", Add<RigidBodyOffset>("InventoryItemAnchor").transform).isKinematic = true;
 
         var canvas = Add<Canvas>("Canvas").transform;
         AddLevelScreens(canvas);
         AddLevelWindows(canvas);
+        AddTutorialWindow(canvas);
     }
 
     private static LayerManagerLevelStateMapping LevelMapping(LevelState state, params (string layer, string state)[] layers)
@@ -114,9 +120,39 @@ public static partial class Scenes
     }
 
     /// <summary>A plain object that shows by its name only.</summary>
-    private static void LevelMarker(string name, Transform parent)
+    private static Transform LevelMarker(string name, Transform parent)
     {
-        new GameObject(name).transform.SetParent(parent, false);
+        var marker = new GameObject(name).transform;
+        marker.SetParent(parent, false);
+        return marker;
+    }
+
+    /// <summary>Content of the running level's overlay, shown when a trophy of the run is of one of the kinds.</summary>
+    private static Transform RunInfo(string name, Transform overlay, params ATrophy.TrophyType[] kinds)
+    {
+        var info = Add<IsTrophyInfoNeededForRun>(name, overlay);
+        info.trophyTypes = new List<ATrophy.TrophyType>(kinds);
+        return info.transform;
+    }
+
+    /// <summary>
+    /// The Win screen's trophy, one prefab per trophy kind (TrophyStatsCreator binds the copy to its slot): its goal,
+    /// the value reached, whether it is gathered and whether it was gathered before the run, and its sound.
+    /// </summary>
+    private static List<TrophyStatsTrophyTarget> TrophyStatsPrefabs(Transform holder)
+    {
+        var prefabs = new List<TrophyStatsTrophyTarget>();
+        foreach (ATrophy.TrophyType kind in System.Enum.GetValues(typeof(ATrophy.TrophyType)))
+        {
+            var trophy = Add<TrophyRootBinding>(kind + "Trophy", holder);
+            Add<TMPro.TextMeshProUGUI>("Target", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.TARGET;
+            Add<TMPro.TextMeshProUGUI>("Reached", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.REACHED;
+            LevelMarker("Gathered", Add<IsTrophyGatheredVisibility>("Trophy", trophy.transform).transform);
+            LevelMarker("GatheredBefore", Add<WasTrophyGatheredOnLevelStartVisibility>("BeforeRun", trophy.transform).transform);
+            Add<PlayTrophySound>("PlayTrophySound", trophy.transform);
+            prefabs.Add(new TrophyStatsTrophyTarget { type = kind, trophyStatsObject = trophy.gameObject });
+        }
+        return prefabs;
     }
 
     /// <summary>A button of the component's kind on an object with another name, where a screen holds two of a kind.</summary>
@@ -128,24 +164,36 @@ public static partial class Scenes
     /// <summary>The start, tap-to-start, pause, fail and win screens, and the top overlay of the running level.</summary>
     private static void AddLevelScreens(Transform canvas)
     {
+        // What the screens copy: the Win screen's trophies and the retries' change effect.
+        var prefabs = new GameObject("LevelUiPrefabs").transform;
+        prefabs.gameObject.SetActive(false);
+
         var start = LevelScreen("Start", "Screens", canvas);
         Label<LevelInfoSetter>(start);
         Label<LevelStartEnergyText>(start);
         Button<StartLevelButton>(start);
         Button<LeaveLevelButton>(start);
+        Add<LevelStartInterstitialAd>("LevelStartInterstitialAd", start);
         LevelScreenHidden(start);
 
+        // The prompt reads "resume" after a pause; the retry is free after a checkpoint or a pause.
         var tapToStart = LevelScreen("TapToStart", "Screens", canvas);
         Add<ActivateTopOverlayOnEnable>("TapToJump", tapToStart);
-        LevelScreenHidden(tapToStart);
+        tapToStart.gameObject.AddComponent<CanvasGettingReadyTextSetter>().text = Add<Text>("GettingReadyText", tapToStart);
+        Add<LevelStateVisibility>("WithoutRetryCost", tapToStart).visibleOn = new[] { LevelState.TapToStartWithoutRetryCost };
+        HideContent(tapToStart);
 
+        // The overlay fades while the character is near the top; it shows the run's values the trophies ask for.
         var overlay = LevelScreen("IngameTopOverlay", "Overlays", canvas);
+        overlay.gameObject.AddComponent<CanvasGroup>();
+        overlay.gameObject.AddComponent<IngameOverlayTransparency>();
         Button<PauseLevelButton>(overlay);
-        Label<TimeThisRunText>(overlay);
-        Label<JumpsText>(overlay);
-        Label<CollectedIngameLumsText>(overlay);
-        Label<SetRetriesText>(overlay);
-        LevelScreenHidden(overlay);
+        Label<TimeThisRunText>(RunInfo("TimeInfo", overlay, ATrophy.TrophyType.TIME, ATrophy.TrophyType.LUMSINTIME));
+        Label<JumpsText>(RunInfo("JumpsInfo", overlay, ATrophy.TrophyType.JUMPS, ATrophy.TrophyType.LUMSINJUMPS));
+        Label<CollectedIngameLumsText>(RunInfo("LumsInfo", overlay, ATrophy.TrophyType.LUMS, ATrophy.TrophyType.LUMSINTIME, ATrophy.TrophyType.LUMSINJUMPS));
+        var retries = Label<SetRetriesText>(overlay).gameObject.AddComponent<RetriesChangedEffect>();
+        Serialize(retries, "prefab", LevelMarker("RetriesChanged", prefabs).gameObject);
+        HideContent(overlay);
 
         var pause = LevelScreen("Pause", "Screens", canvas);
         Button<ResumeLevelButton>(pause);
@@ -153,42 +201,49 @@ public static partial class Scenes
         var hint = Add<IsSecretLevelRectHintAvailableVisibility>("SecretHint", pause).transform;
         Button<UnlockRandomSecretHintButton>(hint);
         Label<HintCostText>(hint);
-        LevelScreenHidden(hint);
-        LevelScreenHidden(pause);
+        LevelMarker("EnoughCoins", Add<IsEnoughCoinsForHintAvailableVisibility>("EnoughCoinsForHint", hint).transform);
+        LevelMarker("HintUnlocked", Add<IsMin1SecretLevelRectHintUnlockedVisibility>("SecretHintUnlocked", pause).transform);
+        HideContent(pause);
 
         var fail = LevelScreen("Fail", "Screens", canvas);
         var retry = Button<ResetLevelButton>(fail);
         retry.quickReset = true;
         retry.gameObject.AddComponent<RetriesOrEnoughEnergyForRestartAvailableInteractability>();
-        Label<SetRetriesText>(fail);
+        LevelMarker("RetryAvailable", Add<RetriesOrEnoughEnergyForRestartAvailableVisibility>("RetryOrEnergy", fail).transform);
+        Label<SetRetriesText>(Add<RetriesGreaterThanOrEqualToVisibility>("RetriesLeft", fail).transform);
         var checkpoint = Add<IsCheckpointAvailableVisibility>("Checkpoint", fail).transform;
         LevelButton<ResetLevelButton>("ResetFromCheckpointButton", checkpoint).fromCheckpoint = true;
         Label<CheckpointCostsText>(checkpoint);
-        LevelScreenHidden(checkpoint);
         Button<LeaveLevelButton>(fail);
-        LevelScreenHidden(fail);
+        HideContent(fail);
 
+        // The trophies of the run, each made in its slot: 1 to 3, or the crown's alone once it was open at the start.
+        // Where the crown is open, its tutorial is checked and its unlock can be played.
         var win = LevelScreen("Win", "Screens", canvas);
+        Label<WinScreenAnnotationText>(win);
         Label<TimeThisRunText>(win);
+        LevelMarker("NewBestTime", Add<NewHighscoreVisibility>("NewHighscore", win).transform);
         Label<JumpsText>(win);
         Label<CollectedIngameLumsText>(win);
-        for (int id = 1; id <= 3; id++)
-        {
-            var trophy = Add<TrophyRootBinding>("Trophy" + id, win);
-            trophy.trophyId = id;
-            Add<TMPro.TextMeshProUGUI>("Target", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.TARGET;
-            Add<TMPro.TextMeshProUGUI>("Reached", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.REACHED;
-            LevelMarker("Gathered", Add<IsTrophyGatheredVisibility>("Trophy", trophy.transform).transform);
-        }
+        var stats = win.gameObject.AddComponent<TrophyStatsCreator>();
+        stats.trophyPrefabs = TrophyStatsPrefabs(prefabs);
+        var crownChallenge = Add<WasSpecialTrophyUnlockedOnLevelStartVisibility>("CrownChallenge", win).transform;
+        stats.trophyStatsParents = new[] { LevelMarker("Trophy1", win).gameObject, LevelMarker("Trophy2", win).gameObject, LevelMarker("Trophy3", win).gameObject, LevelMarker("Trophy4", crownChallenge).gameObject };
+        var crown = Add<IsSpecialTrophyUnlockedVisibility>("CrownUnlocked", win).transform;
+        Add<CheckTutorial>("CheckTutorial", crown);
+        Button<TriggerSpecialTrophyUnlock>(crown);
+        LevelMarker("CrownUnlockAnimation", Add<IsSpecialTrophyUnlockedTriggerVisibility>("CrownUnlockedNow", crown).transform);
+        Add<PlayWinScreenSound>("PlayWinScreenSound", win);
         Button<ResetLevelButton>(win);
         Button<LeaveLevelButton>(win);
-        LevelScreenHidden(win);
+        HideContent(win);
     }
 
     /// <summary>The windows the level opens: the secret room's, the bought hint's and the coins shop.</summary>
     private static void AddLevelWindows(Transform canvas)
     {
-        foreach (var window in new[] { "SecretRoomOpened", "LevelSecretHintPurchaseInfoWindow", "CoinsShop" })
+        AddCoinsShop(canvas);
+        foreach (var window in new[] { "SecretRoomOpened", "LevelSecretHintPurchaseInfoWindow" })
         {
             var shown = LevelScreen(window, "Windows", canvas);
             LevelMarker(window + "Content", shown);

@@ -12,20 +12,7 @@ public static partial class Scenes
         // The back key of the phone: closes the open window, and confirms a purchase error.
         Add<AndroidBackButton>("AndroidBackButton");
 
-        // One entry per package of the configuration, each bound to its package by index (counting from 1).
-        var coinsShop = LayerContent("Windows", "CoinsShop", canvas);
-        for (int index = 1; index <= Configuration.instance.iAPPackageConfigurations.Count; index++)
-        {
-            var package = Add<IAPPackageConfigurationBinding>("IAPPackage" + index, coinsShop);
-            Serialize(package, "index", index);
-            Label<IAPPackageAmountText>(package.transform);
-            Label<IAPPackageCostText>(package.transform);
-            Button<BuyIAPPackageButton>(package.transform);
-        }
-        Add<PurchaseInProgressWindowLayerSetter>("PurchaseInProgressWindowLayerSetter");
-        Add<PurchaseErrorWindowLayerSetter>("PurchaseErrorWindowLayerSetter");
-        new GameObject("Spinner").transform.SetParent(LayerContent("Windows", "PurchaseInProgressWindow", canvas), false);
-        Button<PurchaserConfirmErrorMessageButton>(LayerContent("Windows", "PurchaseErrorWindow", canvas));
+        AddCoinsShop(canvas);
 
         Add<AdBanner>("AdBanner", canvas);
 

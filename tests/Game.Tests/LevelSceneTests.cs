@@ -1,0 +1,71 @@
+using System.Linq;
+using TordeRel;
+using Xunit;
+
+public class LevelSceneTests : LevelTest
+{
+    /// <summary>Wins Level_01 by play from its start screen and returns the Win screen.</summary>
+    private string WinLevel1()
+    {
+        Enter("Level_01");
+        return LastScreen(Play(Start.Concat(Climb).Concat(new[] { "screen" }).ToArray()));
+    }
+
+    [Fact]
+    public void ACheckpointWithoutCoinsOpensTheCoinsShopInTheLevelWhosePurchaseIsAnsweredUnpaid()
+    {
+        Enter("Level_02");
+        Play(Start.Concat(new[] { "tap", "wait 1" }).ToArray());
+        PremiumProfile.instance.DecreasePremium(PremiumProfile.instance.premium1, GameTracker.ResourceLocation.CheatGuiSource);
+
+        string output = LastScreen(Play("click ResetFromCheckpointButton", "wait 0.5", "screen"));
+        Assert.Contains("Windows=CoinsShop", output);
+        Assert.Contains("IAPPackageCostText: \"1,99 €\"", output);
+
+        output = LastScreen(Play("click BuyIAPPackageButton", "wait 1", "screen"));
+        Assert.Contains("Windows=PurchaseErrorWindow", output);
+        Assert.Equal(0, PremiumProfile.instance.premium1);
+        Assert.Equal(LevelStateManager.LevelState.Dead, State);
+    }
+
+    [Fact]
+    public void WinningTheThirdTrophyPastTheThresholdUnlocksTheCrownAndShowsItsTutorial()
+    {
+        Play("wait 1");
+        StatisticsProfile.instance.highestSucceededLevel = 3;
+        TargetProfile.instance.SetTrophyCollected(Level("Level_01"), Level("Level_01").trophies[1]);
+
+        string output = WinLevel1();
+        Assert.True(StatisticsProfile.instance.specialTrophyUnlocked);
+        Assert.Contains("TutorialText: \"You unlocked a crown challenge!", output);
+
+        Play("click CompleteTutorialButton");
+        Assert.True(TutorialManager.instance.IsCompleted("FirstCrownChallengeUnlock"));
+    }
+
+    [Fact]
+    public void TheWinScreenShowsOnlyTheCrownTrophyOnceTheCrownWasOpenAtTheStart()
+    {
+        Play("wait 1");
+        StatisticsProfile.instance.specialTrophyUnlocked = true;
+        foreach (var trophy in Level("Level_01").trophies.Take(3))
+            TargetProfile.instance.SetTrophyCollected(Level("Level_01"), trophy);
+
+        string output = WinLevel1();
+        Assert.Matches("Trophy4\\s+LUMSINTIMETrophy\\(Clone\\)", output);
+        Assert.DoesNotContain("FINISHTrophy", output);
+    }
+
+    [Fact]
+    public void TheCharacterMeasuresItsTimeInTheAir()
+    {
+        WinLevel1();
+        Assert.True(StatisticsProfile.instance.airTime > 0);
+    }
+
+    [Fact]
+    public void TheLevelsStartScreenShowsTheLevelStartInterstitial()
+    {
+        Assert.Contains("[AdNetwork] interstitial shown at LevelStart", Enter("Level_01"));
+    }
+}
