@@ -169,6 +169,7 @@ public static class LevelPrefabs
         StillBody(go);
         RectangleCollider(go);
         Art(go.transform);
+        Object(go.transform, "Border").AddComponent<BorderBodySpriteTransform>();
         return go;
     }
 
@@ -209,6 +210,8 @@ public static class LevelPrefabs
         go.AddComponent<EnergyBarrier>().characterPrefafab = checkpointCharacter;
         var respawn = Object(go.transform, "Respawn");
         respawn.AddComponent<CharacterRespawn>().restartVector = Vector2.zero;
+        Object(Object(respawn.transform, "Respawning").AddComponent<IsCharacterRespawningOnRespawnVisibility>().transform, "RespawnEffect");
+        Object(Object(go.transform, "Refund").AddComponent<IsEnergyBarrierRefundAvailableVisibility>().transform, "RefundAvailable");
         var direction = Object(respawn.transform, "Direction");
         direction.AddComponent<Path>();
         direction.AddComponent<MeshFilter>();
@@ -229,6 +232,7 @@ public static class LevelPrefabs
     {
         var go = Object(holder, "CheckpointCharacter");
         go.AddComponent<CheckpointRootBinding>();
+        go.AddComponent<LookAtCharacter>();
         Object(Object(go.transform, "Enabled").AddComponent<IsCheckpointEnabledVisibility>().transform, "Open");
         Object(Object(go.transform, "Triggered").AddComponent<IsCheckpointTriggeredVisibility>().transform, "Passed");
         return go;
@@ -239,6 +243,7 @@ public static class LevelPrefabs
         var go = Object(holder, "Jelly");
         Circle(go, 0.3f, true);
         go.AddComponent<Jelly>().rend = new Renderer[] { Art(go.transform) };
+        go.AddComponent<JellyWaker>().animator = go.AddComponent<Animator>();
         return go;
     }
 
@@ -328,6 +333,7 @@ public static class LevelPrefabs
     {
         var go = Object(holder, name);
         go.AddComponent<LevelRect>();
+        Object(go.transform, "Canvas").AddComponent<Canvas>().gameObject.AddComponent<SetCanvasPlaneDistanceFromLevelRect>().levelRect = go.GetComponent<LevelRect>();
         return go;
     }
 

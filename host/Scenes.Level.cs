@@ -180,7 +180,9 @@ public static partial class Scenes
         var tapToStart = LevelScreen("TapToStart", "Screens", canvas);
         Add<ActivateTopOverlayOnEnable>("TapToJump", tapToStart);
         tapToStart.gameObject.AddComponent<CanvasGettingReadyTextSetter>().text = Add<Text>("GettingReadyText", tapToStart);
-        Add<LevelStateVisibility>("WithoutRetryCost", tapToStart).visibleOn = new[] { LevelState.TapToStartWithoutRetryCost };
+        var withoutRetryCost = Add<LevelStateVisibility>("WithoutRetryCost", tapToStart);
+        withoutRetryCost.visibleOn = new[] { LevelState.TapToStartWithoutRetryCost };
+        LevelMarker("FreeRetry", withoutRetryCost.transform);
         HideContent(tapToStart);
 
         // The overlay fades while the character is near the top; it shows the run's values the trophies ask for.
