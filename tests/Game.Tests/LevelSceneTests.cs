@@ -22,7 +22,8 @@ public class LevelSceneTests : LevelTest
         Assert.Contains("Windows=CoinsShop", output);
         Assert.Contains("IAPPackageCostText: \"1,99 €\"", output);
 
-        output = LastScreen(Play("click BuyIAPPackageButton", "wait 1", "screen"));
+        // The shop's first buy button, whatever its name.
+        output = LastScreen(Play("click " + UnityEngine.Object.FindObjectOfType<BuyIAPPackageButton>().name, "wait 1", "screen"));
         Assert.Contains("Windows=PurchaseErrorWindow", output);
         Assert.Equal(0, PremiumProfile.instance.premium1);
         Assert.Equal(LevelStateManager.LevelState.Dead, State);
