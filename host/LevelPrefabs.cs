@@ -185,6 +185,7 @@ public static class LevelPrefabs
     {
         var go = Surface(holder, "Lethal", "Lethal");
         go.AddComponent<Death>().typeOfDeath = CharacterDeathInformation.TypeOfDeath.Buzzsaw;
+        Object(go.transform, "Saw").AddComponent<ResetTransform>();
         return go;
     }
 
@@ -325,6 +326,7 @@ public static class LevelPrefabs
         var field = go.AddComponent<AreaForceFieldCreator>();
         field.fieldWidth = 2f;
         field.magnitude = 30f;
+        go.AddComponent<ParticleSystem>().gameObject.AddComponent<ParticleSystemAnimationCurveFeeder>();
         return go;
     }
 
