@@ -93,11 +93,14 @@ public static class LevelPrefabs
 
     /// <summary>
     /// The player's character, placed at the level's start: one circle body with the handler of each surface kind.
-    /// Its art emerges when the level starts; the emerge animation's end lets the player tap to start.
+    /// Its art emerges when the level starts; the emerge animation's end lets the player tap to start. It measures
+    /// the way and the time in the air, leaves an effect where it dies, and has a tail, wall dust and the arrow of
+    /// the next jump; its body turns to impacts, squashes and faces the way of the jump.
     /// </summary>
     private static GameObject Character(Transform holder)
     {
         var go = Object(holder, "Character", "Character");
+        go.tag = "Character";
         go.AddComponent<Rigidbody2D>();
         Circle(go, 0.5f, false);
         var physics = go.AddComponent<CharacterPhysics>();
@@ -117,6 +120,25 @@ public static class LevelPrefabs
         go.AddComponent<CharacterStarter>();
         go.AddComponent<Inventory>();
         go.AddComponent<CharacterIngameAnimationStateMachine>();
+        go.AddComponent<TravellOMeter>();
+        var deathEffect = Object(holder, "DeathEffect");
+        var deaths = go.AddComponent<DeathEffectsSpawner>();
+        foreach (CharacterDeathInformation.TypeOfDeath death in System.Enum.GetValues(typeof(CharacterDeathInformation.TypeOfDeath)))
+            deaths.effects.Add(new DeathEffect { typeOfDeath = death, prefab = deathEffect });
+
+        var tail = Object(go.transform, "Tail");
+        tail.AddComponent<TrailRenderer>();
+        tail.AddComponent<TailRotator>();
+        tail.AddComponent<TailWobbler>();
+        tail.AddComponent<TailTrailScaler>();
+        tail.AddComponent<TrailResetter>();
+        var wallDust = Object(go.transform, "WallDust");
+        wallDust.AddComponent<SetUpVectorWhenOnWall>();
+        wallDust.AddComponent<IsCharacterOnWallParticleEmissionEnabled>();
+        Object(wallDust.transform, "Dust").AddComponent<ParticleSystem>().gameObject.AddComponent<UnscaledTimeParticle>();
+        var jumpArrow = Object(go.transform, "JumpArrow");
+        jumpArrow.AddComponent<Rigidbody2D>().isKinematic = true;
+        jumpArrow.AddComponent<PositionAndRotateOverCharacter>();
 
         var emerge = Object(go.transform, "Emerge");
         emerge.AddComponent<CharacterStateVisibility>().visibleOn = new List<CharacterIngameAnimationStateMachine.CharacterVisibilityState>
@@ -132,7 +154,11 @@ public static class LevelPrefabs
         };
         emerge.AddComponent<EmergeVisibilityAnimator>();
         emerge.AddComponent<SetToTapToStartOnEmergeAnimationFinished>();
-        Art(emerge.transform, "Body");
+        var body = Art(emerge.transform, "Body").gameObject;
+        body.AddComponent<Animator>();
+        body.AddComponent<SquashAndStretchAnimator>();
+        body.AddComponent<GameObjectFlipByVelocity>();
+        body.SetActive(false);
         return go;
     }
 
@@ -143,6 +169,7 @@ public static class LevelPrefabs
         StillBody(go);
         RectangleCollider(go);
         Art(go.transform);
+        Object(go.transform, "Border").AddComponent<BorderBodySpriteTransform>();
         return go;
     }
 
@@ -158,6 +185,7 @@ public static class LevelPrefabs
     {
         var go = Surface(holder, "Lethal", "Lethal");
         go.AddComponent<Death>().typeOfDeath = CharacterDeathInformation.TypeOfDeath.Buzzsaw;
+        Object(go.transform, "Saw").AddComponent<ResetTransform>();
         return go;
     }
 
@@ -183,6 +211,8 @@ public static class LevelPrefabs
         go.AddComponent<EnergyBarrier>().characterPrefafab = checkpointCharacter;
         var respawn = Object(go.transform, "Respawn");
         respawn.AddComponent<CharacterRespawn>().restartVector = Vector2.zero;
+        Object(Object(respawn.transform, "Respawning").AddComponent<IsCharacterRespawningOnRespawnVisibility>().transform, "RespawnEffect");
+        Object(Object(go.transform, "Refund").AddComponent<IsEnergyBarrierRefundAvailableVisibility>().transform, "RefundAvailable");
         var direction = Object(respawn.transform, "Direction");
         direction.AddComponent<Path>();
         direction.AddComponent<MeshFilter>();
@@ -203,6 +233,7 @@ public static class LevelPrefabs
     {
         var go = Object(holder, "CheckpointCharacter");
         go.AddComponent<CheckpointRootBinding>();
+        go.AddComponent<LookAtCharacter>();
         Object(Object(go.transform, "Enabled").AddComponent<IsCheckpointEnabledVisibility>().transform, "Open");
         Object(Object(go.transform, "Triggered").AddComponent<IsCheckpointTriggeredVisibility>().transform, "Passed");
         return go;
@@ -213,6 +244,7 @@ public static class LevelPrefabs
         var go = Object(holder, "Jelly");
         Circle(go, 0.3f, true);
         go.AddComponent<Jelly>().rend = new Renderer[] { Art(go.transform) };
+        go.AddComponent<JellyWaker>().animator = go.AddComponent<Animator>();
         return go;
     }
 
@@ -294,6 +326,7 @@ public static class LevelPrefabs
         var field = go.AddComponent<AreaForceFieldCreator>();
         field.fieldWidth = 2f;
         field.magnitude = 30f;
+        go.AddComponent<ParticleSystem>().gameObject.AddComponent<ParticleSystemAnimationCurveFeeder>();
         return go;
     }
 
@@ -302,6 +335,7 @@ public static class LevelPrefabs
     {
         var go = Object(holder, name);
         go.AddComponent<LevelRect>();
+        Object(go.transform, "Canvas").AddComponent<Canvas>().gameObject.AddComponent<SetCanvasPlaneDistanceFromLevelRect>().levelRect = go.GetComponent<LevelRect>();
         return go;
     }
 

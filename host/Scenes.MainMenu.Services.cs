@@ -12,23 +12,7 @@ public static partial class Scenes
         // The back key of the phone: closes the open window, and confirms a purchase error.
         Add<AndroidBackButton>("AndroidBackButton");
 
-        // One entry per package of the configuration, each bound to its package by index (counting from 1); its buy
-        // button is named by the package's id (BuyIAPPackageButton_coins_100), so that each can be clicked.
-        var coinsShop = LayerContent("Windows", "CoinsShop", canvas);
-        for (int index = 1; index <= Configuration.instance.iAPPackageConfigurations.Count; index++)
-        {
-            var package = Add<IAPPackageConfigurationBinding>("IAPPackage" + index, coinsShop);
-            Serialize(package, "index", index);
-            Label<IAPPackageAmountText>(package.transform);
-            Label<IAPPackageCostText>(package.transform);
-            var configuration = Configuration.instance.iAPPackageConfigurations[index - 1];
-            Button<BuyIAPPackageButton>(package.transform).name += "_" + configuration.id;
-            PackageBoughtMark(configuration.iapPackageType, package.transform);
-        }
-        Add<PurchaseInProgressWindowLayerSetter>("PurchaseInProgressWindowLayerSetter");
-        Add<PurchaseErrorWindowLayerSetter>("PurchaseErrorWindowLayerSetter");
-        new GameObject("Spinner").transform.SetParent(LayerContent("Windows", "PurchaseInProgressWindow", canvas), false);
-        Button<PurchaserConfirmErrorMessageButton>(LayerContent("Windows", "PurchaseErrorWindow", canvas));
+        AddCoinsShop(canvas);
 
         Add<AdBanner>("AdBanner", canvas);
 
@@ -66,21 +50,5 @@ public static partial class Scenes
 
         // Opened by the Rating service of scene 0 when the menu comes back after a newly finished level.
         Button<RateButton>(LayerContent("Windows", "RatingWindow", canvas));
-    }
-
-    /// <summary>The energy boost's package shows what it adds; it and the unlimited checkpoints are marked once bought.</summary>
-    private static void PackageBoughtMark(IAPPackageConfiguration.IAPPackageType type, Transform package)
-    {
-        Visibility bought = null;
-        if (type == IAPPackageConfiguration.IAPPackageType.MENERGYBOOST)
-        {
-            Label<MaxEnergyBonusShopPackageAmountText>(package);
-            bought = Add<IsMaxEnergyBonusShopPackageBoughtVisibility>("Bought", package);
-        }
-        else if (type == IAPPackageConfiguration.IAPPackageType.UNLIMITED_CHECKPOINTS)
-            bought = Add<IsUnlimitedCheckpointsShopPackageBoughtVisibility>("Bought", package);
-        if (bought == null) return;
-        StaticText("BoughtText", "bought", bought.transform);
-        HideContent(bought.transform);
     }
 }
