@@ -49,6 +49,7 @@ public static class LevelPrefabs
             ForceField(holder.transform),
             Rect(holder.transform, "LevelRect"),
             SecretRoom(holder.transform),
+            RewardPickup(holder.transform),
         };
     }
 
@@ -311,6 +312,17 @@ public static class LevelPrefabs
         var go = Rect(holder, "SecretRoom");
         go.GetComponent<LevelRect>().secret = true;
         Object(Object(go.transform, "Hint").AddComponent<IsSecretLevelRectHintUnlockedVisibility>().transform, "HintMarker");
+        return go;
+    }
+
+    /// <summary>A reward of the level to pick up: the level saves which of its rewards (by id) the binding gives.</summary>
+    private static GameObject RewardPickup(Transform holder)
+    {
+        var go = Object(holder, "RewardPickup");
+        Circle(go, 0.4f, true);
+        go.AddComponent<LevelRewardBinding>();
+        go.AddComponent<RewardPickup>();
+        Art(go.transform);
         return go;
     }
 }

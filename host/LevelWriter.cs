@@ -106,9 +106,16 @@ public static class LevelWriter
         return At(prefab, (x1 + x2) / 2f, (y1 + y2) / 2f).Scaled(x2 - x1, y2 - y1);
     }
 
+    /// <summary>A pickup of the level's reward with that id (the number before it in the Rewards column).</summary>
+    private static Placed Pickup(int rewardId, float x, float y)
+    {
+        return At("RewardPickup", x, y).With("LevelRewardBinding.internalRewardID", rewardId);
+    }
+
     private static readonly Dictionary<string, Func<IEnumerable<Placed>>> Designs = new Dictionary<string, Func<IEnumerable<Placed>>>
     {
-        // The first level: a shaft of slide walls to climb by jumping from wall to wall, up to the finish.
+        // The first level: a shaft of slide walls to climb by jumping from wall to wall, up to the finish, with jellies
+        // on the way; leaving the left wall early reaches the reward low on the right wall.
         ["Level_01"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -117,10 +124,14 @@ public static class LevelWriter
             Block("Wall", 2.5f, -1f, 3.5f, 16f),
             At("Character", -2f, 1.5f),
             At("Jelly", -2f, 3.5f),
+            At("Jelly", -1f, 7.2f),
+            At("Jelly", 0.5f, 9f),
+            At("Jelly", 1f, 10.8f),
+            Pickup(1, 2f, 13.5f),
             At("Finish", 0f, 12f),
         },
         // A checkpoint on the way up the left wall and a lethal stretch above it, where the jump from the ground ends:
-        // a wall jump on the way up gets past it.
+        // a wall jump on the way up gets past it, through jellies and both rewards.
         ["Level_02"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -131,9 +142,14 @@ public static class LevelWriter
             Block("Wall", 2.5f, -1f, 3.5f, 16f),
             At("Character", -2f, 1.5f),
             At("Checkpoint", -2f, 4.2f).With("EnergyBarrier.id", 1),
+            At("Jelly", -1.5f, 4.7f),
+            Pickup(1, -1f, 6.05f),
+            At("Jelly", -0.5f, 7.35f),
+            Pickup(2, 0f, 8.55f),
             At("Finish", 0.8f, 10.3f),
         },
-        // A secret room above the shaft, with a hint to buy.
+        // A secret room above the shaft, with a hint to buy; jellies on the climb, and the rewards low across the shaft,
+        // where a late jump from the left wall goes.
         ["Level_03"] = () => new[]
         {
             Region(-5f, -2f, 10f, 10f),
@@ -142,10 +158,15 @@ public static class LevelWriter
             Block("Wall", -3.5f, -1f, -2.5f, 16f),
             Block("Wall", 2.5f, -1f, 3.5f, 16f),
             At("Character", -2f, 1.5f),
+            At("Jelly", -2f, 3.5f),
+            At("Jelly", -1f, 7.2f),
             At("Jelly", 0f, 8.5f),
+            Pickup(1, -0.5f, 4.75f),
+            Pickup(2, 0.9f, 5.1f),
             At("Finish", 0f, 12f),
         },
-        // A key on the way up opens the door that closes the shaft; a switch on the way starts a platform moving.
+        // A key on the way up opens the door that closes the shaft; a switch on the way starts a platform moving; above
+        // the door, the rewards.
         ["Level_04"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -157,9 +178,14 @@ public static class LevelWriter
             Block("KeyDoor", -2.5f, 5.5f, 2.5f, 6f).With("KeyDoor.doorKeyName", "key_1"),
             At("Switch", -2f, 2.5f).With("SwitchButton.switchName", SwitchSystem.SwitchName.OFF1).With("SwitchButton.allowCharacterSwitchOff", false),
             At("Mover", 1.5f, 0.5f).With("StartAnimationTimerOnSwitch.switchName", SwitchSystem.SwitchName.OFF1).With("PathMover.speedFactor", 0.5f),
+            At("Jelly", -2f, 4.5f),
+            Pickup(1, -1f, 7.2f),
+            At("Jelly", -0.5f, 7.9f),
+            Pickup(2, 0.5f, 9f),
             At("Finish", 0f, 12f),
         },
-        // A barrel below the start shoots the character up to the right, over to the finish.
+        // A barrel below the start shoots the character up to the right through jellies, over to the finish; the reward
+        // waits high on the right.
         ["Bonus_01"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -168,9 +194,14 @@ public static class LevelWriter
             Block("Wall", 5f, -1f, 6f, 16f),
             At("Character", -3f, 4f),
             At("Barrel", -3f, 1f).Turned(-30f),
+            At("Jelly", -2f, 2.5f),
+            At("Jelly", -1f, 3.6f),
+            At("Jelly", 0f, 4.4f),
+            Pickup(1, 4f, 8f),
             At("Finish", 2f, 4.5f),
         },
-        // A stream pushes the falling character to the right, into the finish above a bouncy floor.
+        // A stream pushes the falling character through jellies to the right, into the finish above a bouncy floor; the
+        // rewards lie in the corners.
         ["Bonus_02"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -180,6 +211,10 @@ public static class LevelWriter
             Block("Wall", 5f, -1f, 6f, 16f),
             At("Character", -3f, 8f),
             At("ForceField", -4f, 5f),
+            At("Jelly", -2.3f, 4.9f),
+            At("Jelly", -0.5f, 3.2f),
+            Pickup(1, -4.3f, 0.5f),
+            Pickup(2, 4.3f, 0.5f),
             At("Finish", 1f, 2f),
         },
     };

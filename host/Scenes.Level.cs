@@ -64,9 +64,10 @@ public static partial class Scenes
             LevelMapping(LevelState.ResetFromCheckpoint, ("Screens", ""), ("Windows", ""), ("Overlays", "")),
             LevelMapping(LevelState.StartScreen, ("Screens", "Start")),
             LevelMapping(LevelState.TapToStart, ("Screens", "TapToStart")),
-            LevelMapping(LevelState.TapToStartWithoutRetryCost, ("Screens", "TapToStart")),
+            LevelMapping(LevelState.TapToStartWithoutRetryCost, ("Screens", "TapToStart"), ("Windows", "")),
             LevelMapping(LevelState.Playing, ("Screens", "")),
             LevelMapping(LevelState.Pause, ("Screens", "Pause")),
+            LevelMapping(LevelState.Reward, ("Windows", "RewardWindow"), ("Overlays", "")),
             LevelMapping(LevelState.Dead, ("Screens", "Fail"), ("Overlays", "")),
             LevelMapping(LevelState.Win, ("Screens", "Win"), ("Overlays", "")),
         };
@@ -74,6 +75,7 @@ public static partial class Scenes
         Add<LevelStatePropertySetter>("LevelStatePropertySetter").stateMapping = new List<LevelStateProperty>
         {
             new LevelStateProperty { levelState = LevelState.Pause, timeScale = 0f, framesPerSecond = 60 },
+            new LevelStateProperty { levelState = LevelState.Reward, timeScale = 0f, framesPerSecond = 60 },
             new LevelStateProperty { levelState = LevelState.TapToStartWithoutRetryCost, timeScale = 0f, framesPerSecond = 60 },
             new LevelStateProperty { levelState = LevelState.Playing, timeScale = 1f, framesPerSecond = 60 },
             new LevelStateProperty { levelState = LevelState.Reset, timeScale = 1f, framesPerSecond = 60 },
@@ -185,9 +187,19 @@ public static partial class Scenes
         LevelScreenHidden(win);
     }
 
-    /// <summary>The windows the level opens: the secret room's, the bought hint's and the coins shop.</summary>
+    /// <summary>
+    /// The windows the level opens: the reward picked up (its button plays on), the secret room's, the bought hint's
+    /// and the coins shop.
+    /// </summary>
     private static void AddLevelWindows(Transform canvas)
     {
+        var reward = LevelScreen("RewardWindow", "Windows", canvas);
+        reward.gameObject.AddComponent<SelectedRewardBinding>();
+        Label<RewardHeaderText>(reward);
+        Label<RewardTextSetter>(reward);
+        Button<ResumeLevelButton>(reward);
+        LevelScreenHidden(reward);
+
         foreach (var window in new[] { "SecretRoomOpened", "LevelSecretHintPurchaseInfoWindow", "CoinsShop" })
         {
             var shown = LevelScreen(window, "Windows", canvas);

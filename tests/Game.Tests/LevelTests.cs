@@ -82,7 +82,7 @@ public class LevelTests : LevelTest
         Assert.Equal(LevelStateManager.LevelState.Win, State);
         Assert.Contains("Screens=Win", output);
         Assert.Contains("JumpsText: \"3\"", output);
-        Assert.Contains("CollectedIngameLumsText: \"1\"", output);
+        Assert.Contains("CollectedIngameLumsText: \"4\"", output);
         Assert.Matches("TimeThisRunText: \"0[34]\\.\\d\\ds\"", output);
         Assert.Contains("Target: \"45.00s\"", output);
         Assert.True(TargetProfile.instance.IsLevelDone(Level("Level_01")));
