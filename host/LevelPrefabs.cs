@@ -5,6 +5,7 @@ using Game;
 using TordeRel;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 public static class LevelPrefabs
 {
@@ -41,7 +42,7 @@ public static class LevelPrefabs
             Finish(holder.transform),
             Checkpoint(holder.transform, checkpointCharacter),
             Jelly(holder.transform),
-            Key(holder.transform),
+            Item<Key>(holder.transform, "Key"),
             KeyDoor(holder.transform),
             Switch(holder.transform),
             Mover(holder.transform),
@@ -50,6 +51,20 @@ public static class LevelPrefabs
             Rect(holder.transform, "LevelRect"),
             SecretRoom(holder.transform),
             RewardPickup(holder.transform),
+            Item<InventoryItem>(holder.transform, "Item"),
+            Background(holder.transform),
+            Fader(holder.transform),
+            Vanishing<VanishingObjectTime>(holder.transform, "VanishingTime"),
+            Vanishing<VanishingObjectRotations>(holder.transform, "VanishingRotations"),
+            OneWay(holder.transform),
+            Lift(holder.transform),
+            Mover(holder.transform, "Elevator", "Cabin"),
+            Lever(holder.transform),
+            Overlay(holder.transform),
+            CollisionSwitch(holder.transform),
+            SwitchDoor(holder.transform),
+            SwingDoor(holder.transform),
+            Object(holder.transform, "SquashKill").AddComponent<SquashKill>().gameObject,
         };
     }
 
@@ -140,9 +155,15 @@ public static class LevelPrefabs
     /// <summary>A block of one surface kind, its layer naming the kind; the level stretches it by the scale.</summary>
     private static GameObject Surface(Transform holder, string name, string layer)
     {
-        var go = Object(holder, name, layer);
+        return Block(holder, name, layer, new Vector2(1f, 1f));
+    }
+
+    /// <summary>A still block of the layer's surface kind, of that size, with its art.</summary>
+    private static GameObject Block(Transform parent, string name, string layer, Vector2 size)
+    {
+        var go = Object(parent, name, layer);
         StillBody(go);
-        RectangleCollider(go);
+        RectangleCollider(go).size = size;
         Art(go.transform);
         return go;
     }
@@ -217,13 +238,16 @@ public static class LevelPrefabs
         return go;
     }
 
-    /// <summary>A key, named in the level; collected, it hangs on the character's inventory until a door uses it.</summary>
-    private static GameObject Key(Transform holder)
+    /// <summary>
+    /// An item (a key, or any item), named in the level; collected, it hangs on the character's inventory until a
+    /// door uses it.
+    /// </summary>
+    private static GameObject Item<T>(Transform holder, string name) where T : InventoryItem
     {
-        var go = Object(holder, "Key");
+        var go = Object(holder, name);
         go.AddComponent<Rigidbody2D>().isKinematic = true;
         Circle(go, 0.3f, true);
-        go.AddComponent<Key>().deactivateWhenUsed = new[] { Art(go.transform).gameObject };
+        go.AddComponent<T>().deactivateWhenUsed = new[] { Art(go.transform).gameObject };
         return go;
     }
 
@@ -258,20 +282,34 @@ public static class LevelPrefabs
     /// A platform that a switch drives along a path: the timer runs the path mover's curve while the controller's
     /// switch is on.
     /// </summary>
-    private static GameObject Mover(Transform holder)
+    private static GameObject Mover(Transform holder, string name = "Mover", string platformName = "Platform")
     {
-        var go = Object(holder, "Mover");
+        var go = PathPlatform(holder, name, platformName);
+        Object(go.transform, "Controller").AddComponent<StartAnimationTimerOnSwitch>();
+        return go;
+    }
+
+    /// <summary>A platform that the timer moves 3 up along a path, by the path mover's curve, once started.</summary>
+    private static GameObject PathPlatform(Transform holder, string name, string platformName)
+    {
+        var go = Object(holder, name);
         go.AddComponent<AnimationTimer>().AutoStart = false;
         var mover = go.AddComponent<PathMover>();
         mover.curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         var path = Object(go.transform, "Path").AddComponent<Path>();
         path.nodes = new List<PathPoint2D> { new PathPoint2D(Vector2.zero, 0f), new PathPoint2D(new Vector2(0f, 3f), 0f) };
         mover.path = path;
-        Object(go.transform, "Controller").AddComponent<StartAnimationTimerOnSwitch>();
-        var platform = Object(go.transform, "Platform", "Normal");
-        StillBody(platform);
-        RectangleCollider(platform).size = new Vector2(2f, 0.5f);
-        Art(platform.transform);
+        Block(go.transform, platformName, "Normal", new Vector2(2f, 0.5f));
+        return go;
+    }
+
+    /// <summary>A platform that starts moving (its timer) when the character lands on it; the level may offset its start.</summary>
+    private static GameObject Lift(Transform holder)
+    {
+        var go = PathPlatform(holder, "Lift", "Board");
+        var board = go.transform.Find("Board").gameObject;
+        board.AddComponent<StartAnimationTimerOnCollision>();
+        board.AddComponent<AnimationTimerStartOffset>();
         return go;
     }
 
@@ -323,6 +361,149 @@ public static class LevelPrefabs
         go.AddComponent<LevelRewardBinding>();
         go.AddComponent<RewardPickup>();
         Art(go.transform);
+        return go;
+    }
+
+    /// <summary>The backdrop of a level rect: it covers the rect and follows the camera; the level may hide its sprite.</summary>
+    private static GameObject Background(Transform holder)
+    {
+        var go = Object(holder, "Background");
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<Game.Background>();
+        go.AddComponent<DisableSpriteRenderer>();
+        return go;
+    }
+
+    /// <summary>A foreground that fades (its material's alpha, by the level's curve) while the character is under it.</summary>
+    private static GameObject Fader(Transform holder)
+    {
+        var go = Object(holder, "Fader");
+        go.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+        RectangleCollider(go, true);
+        go.AddComponent<VanishOnOverlap>().fadeAlpha = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0.2f));
+        return go;
+    }
+
+    /// <summary>
+    /// A platform that vanishes by its kind (after a time stood on, or after touches of its counter while stood on) until
+    /// the level resets: its visibility shrinks it away with the colliders off, then hides it; the fill shows what is left.
+    /// </summary>
+    private static GameObject Vanishing<T>(Transform holder, string name) where T : VanishingObject
+    {
+        var go = Object(holder, name);
+        if (typeof(T) == typeof(VanishingObjectRotations)) RectangleCollider(go, true).size = new Vector2(2.2f, 1.2f);
+        Scenes.Serialize(go.AddComponent<T>(), "fillImage", Object(go.transform, "Fill").AddComponent<Image>());
+        var visible = Object(go.transform, "Visible");
+        visible.AddComponent<VanishingObjectVisibility>();
+        visible.AddComponent<VanishVisibilityAnimatorDeactivateAllColliders>();
+        Block(visible.transform, "Surface", "Normal", new Vector2(2f, 0.4f));
+        return go;
+    }
+
+    /// <summary>
+    /// A one-way platform: the character passes up through it and lands on it from above (the appender's effectors);
+    /// its layer is the level's, and the path outlines it for the polygon and deactivator triggers.
+    /// </summary>
+    private static GameObject OneWay(Transform holder)
+    {
+        var go = Object(holder, "OneWay");
+        go.AddComponent<PlatformEffectorAppender>();
+        var outline = new List<PathPoint2D>
+        {
+            new PathPoint2D(new Vector2(-1f, 0.1f), 0f), new PathPoint2D(new Vector2(1f, 0.1f), 0f),
+            new PathPoint2D(new Vector2(1f, -0.1f), 0f), new PathPoint2D(new Vector2(-1f, -0.1f), 0f),
+        };
+        var top = Object(go.transform, "Top");
+        top.AddComponent<Path>().nodes = outline;
+        top.AddComponent<OneWayPolygonColliderCreator>();
+        var deactivator = Object(go.transform, "Deactivator");
+        deactivator.AddComponent<Path>().nodes = outline;
+        deactivator.AddComponent<OneWayRectangleDeactivatorColliderCreator>();
+        Block(go.transform, "Surface", "Default", new Vector2(2f, 0.2f)).AddComponent<AdjustCollisionLayer>();
+        return go;
+    }
+
+    /// <summary>What every switch shows: on, pressable, broken, and the cable it lights.</summary>
+    private static GameObject SwitchParts(GameObject go)
+    {
+        var on = Object(go.transform, "On");
+        on.AddComponent<IsSwitchOnVisibility>().switchName = SwitchSystem.SwitchName.HIERARCHY;
+        Object(on.transform, "SwitchedOn");
+        Object(Object(go.transform, "Pressable").AddComponent<SwitchPressableVisibility>().transform, "Ready");
+        Object(Object(go.transform, "Broken").AddComponent<SwitchBrokenVisibility>().transform, "Sparks");
+        var cable = Object(go.transform, "Cable");
+        cable.AddComponent<SpriteRenderer>().sharedMaterial = new Material();
+        var listener = cable.AddComponent<CableSwitchListener>();
+        listener.switchOnAnimation = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f));
+        listener.switchOffAnimation = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 0f));
+        return go;
+    }
+
+    /// <summary>
+    /// A lever the character flips by passing through it the way it points (its up turned by the state); it opens the
+    /// gate it holds (4 down its up).
+    /// </summary>
+    private static GameObject Lever(Transform holder)
+    {
+        var go = Object(holder, "Lever");
+        Circle(go, 0.4f, true);
+        go.AddComponent<SwitchLever>();
+        Gate(go.transform).transform.localPosition = new Vector3(0f, -4f, 0f);
+        return SwitchParts(go);
+    }
+
+    /// <summary>A door block shown while the switch of its hierarchy (a Switch, else a DummySwitch) is off.</summary>
+    private static GameObject Gate(Transform parent)
+    {
+        var closed = Object(parent, "Closed");
+        var visibility = closed.AddComponent<IsSwitchOnVisibility>();
+        visibility.switchName = SwitchSystem.SwitchName.HIERARCHY;
+        visibility.visibleWhenSwitchOff = true;
+        Block(closed.transform, "DoorBlock", "Normal", new Vector2(0.5f, 3f));
+        return closed;
+    }
+
+    /// <summary>A switch that is on while the character is inside it.</summary>
+    private static GameObject Overlay(Transform holder)
+    {
+        var go = Object(holder, "Overlay");
+        RectangleCollider(go, true);
+        go.AddComponent<SwitchOverlay>();
+        return SwitchParts(go);
+    }
+
+    /// <summary>A block of normal surface that is on while the character stands on (holds) it.</summary>
+    private static GameObject CollisionSwitch(Transform holder)
+    {
+        var go = Object(holder, "CollisionSwitch");
+        go.AddComponent<SwitchOnCollision>();
+        Block(go.transform, "Block", "Normal", new Vector2(2f, 1f));
+        return SwitchParts(go);
+    }
+
+    /// <summary>A door that a switch elsewhere drives by name (the dummy switch): closed while the switch is off.</summary>
+    private static GameObject SwitchDoor(Transform holder)
+    {
+        var go = Object(holder, "SwitchDoor");
+        go.AddComponent<DummySwitch>();
+        Gate(go.transform);
+        return go;
+    }
+
+    /// <summary>A door hanging on a hinge from its pivot, that the character pushes open; a level reset turns it back.</summary>
+    private static GameObject SwingDoor(Transform holder)
+    {
+        var go = Object(holder, "SwingDoor");
+        StillBody(go);
+        var leaf = Object(go.transform, "Leaf", "Normal");
+        leaf.transform.localPosition = new Vector3(0f, -1f, 0f);
+        leaf.AddComponent<Rigidbody2D>().angularDrag = 5f;
+        RectangleCollider(leaf).size = new Vector2(0.3f, 2f);
+        var hinge = leaf.AddComponent<HingeJoint2D>();
+        hinge.anchor = new Vector2(0f, 1f);
+        hinge.connectedBody = go.GetComponent<Rigidbody2D>();
+        leaf.AddComponent<ResetDoor>();
+        Art(leaf.transform);
         return go;
     }
 }

@@ -115,19 +115,25 @@ public static class LevelWriter
     private static readonly Dictionary<string, Func<IEnumerable<Placed>>> Designs = new Dictionary<string, Func<IEnumerable<Placed>>>
     {
         // The first level: a shaft of slide walls to climb by jumping from wall to wall, up to the finish, with jellies
-        // on the way; leaving the left wall early reaches the reward low on the right wall.
+        // on the way; leaving the left wall early reaches the reward high on the right wall, leaving it late an item on the
+        // way to a sticky stretch of the right wall under a foreground that fades; a background follows the camera.
         ["Level_01"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
             Block("Ground", -5f, -1f, 5f, 0f),
             Block("Wall", -3.5f, -1f, -2.5f, 16f),
-            Block("Wall", 2.5f, -1f, 3.5f, 16f),
+            Block("Wall", 2.5f, -1f, 3.5f, 2f),
+            Block("Sticky", 2.5f, 2f, 3.5f, 6.5f),
+            Block("Wall", 2.5f, 6.5f, 3.5f, 16f),
+            At("Background", 0f, 0f).With("DisableSpriteRenderer.disable", true),
             At("Character", -2f, 1.5f),
             At("Jelly", -2f, 3.5f),
             At("Jelly", -1f, 7.2f),
             At("Jelly", 0.5f, 9f),
             At("Jelly", 1f, 10.8f),
             Pickup(1, 2f, 13.5f),
+            At("Item", -1f, 4.4f).With("InventoryItem.itemName", "lamp"),
+            At("Fader", 1.5f, 4.5f).Scaled(2f, 3f),
             At("Finish", 0f, 12f),
         },
         // A checkpoint on the way up the left wall and a lethal stretch above it, where the jump from the ground ends:
@@ -149,12 +155,15 @@ public static class LevelWriter
             At("Finish", 0.8f, 10.3f),
         },
         // A secret room above the shaft, with a hint to buy; jellies on the climb, and the rewards low across the shaft,
-        // where a late jump from the left wall goes.
+        // where a late jump from the left wall goes, down the right wall onto a platform that vanishes after a second
+        // stood on and one that vanishes on the first touch of its counter, to the floor that is a switch opening a door.
         ["Level_03"] = () => new[]
         {
             Region(-5f, -2f, 10f, 10f),
             At("SecretRoom", 0f, 0f).With("LevelRect.id", "secret_1").With("LevelRect.Rect", new Rect(-5f, 8f, 10f, 10f)),
-            Block("Ground", -5f, -1f, 5f, 0f),
+            Block("Ground", -5f, -1f, 0.5f, 0f),
+            At("CollisionSwitch", 1.5f, -0.5f).With("SwitchOnCollision.switchName", SwitchSystem.SwitchName.OFF2),
+            At("SwitchDoor", 4.2f, 3f).With("DummySwitch.switchName", SwitchSystem.SwitchName.OFF2),
             Block("Wall", -3.5f, -1f, -2.5f, 16f),
             Block("Wall", 2.5f, -1f, 3.5f, 16f),
             At("Character", -2f, 1.5f),
@@ -163,10 +172,13 @@ public static class LevelWriter
             At("Jelly", 0f, 8.5f),
             Pickup(1, -0.5f, 4.75f),
             Pickup(2, 0.9f, 5.1f),
+            At("VanishingTime", 1.5f, 2.2f).With("VanishingObjectTime.resetOnSwitchWithName", SwitchSystem.SwitchName.OFF9),
+            At("VanishingRotations", 1.5f, 0.8f).With("VanishingObjectRotations.resetOnSwitchWithName", SwitchSystem.SwitchName.OFF9).With("VanishingObjectRotations.vanishingRotations", 1),
             At("Finish", 0f, 12f),
         },
-        // A key on the way up opens the door that closes the shaft; a switch on the way starts a platform moving; above
-        // the door, the rewards.
+        // A key on the way up opens the door that closes the shaft; a switch on the way starts a platform moving, a lever
+        // opens its gate, an overlay switch starts an elevator while the character is in it, above a one-way platform
+        // the character jumps up through and lands on; above the door, the rewards.
         ["Level_04"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -175,6 +187,10 @@ public static class LevelWriter
             Block("Wall", 2.5f, -1f, 3.5f, 16f),
             At("Character", -2f, 1.5f),
             At("Key", -2f, 3.5f).With("Key.itemName", "key_1"),
+            At("Lever", -2f, 3f).Turned(-90f).With("SwitchLever.switchName", SwitchSystem.SwitchName.OFF3).With("SwitchLever.switchCountTillBreak", 1),
+            At("OneWay", -1.5f, 4.1f).With("AdjustCollisionLayer.layerName", "Normal"),
+            At("Overlay", -2f, 4.6f).With("SwitchOverlay.switchName", SwitchSystem.SwitchName.OFF4),
+            At("Elevator", -1f, 10f).With("StartAnimationTimerOnSwitch.switchName", SwitchSystem.SwitchName.OFF4),
             Block("KeyDoor", -2.5f, 5.5f, 2.5f, 6f).With("KeyDoor.doorKeyName", "key_1"),
             At("Switch", -2f, 2.5f).With("SwitchButton.switchName", SwitchSystem.SwitchName.OFF1).With("SwitchButton.allowCharacterSwitchOff", false),
             At("Mover", 1.5f, 0.5f).With("StartAnimationTimerOnSwitch.switchName", SwitchSystem.SwitchName.OFF1).With("PathMover.speedFactor", 0.5f),
@@ -184,8 +200,8 @@ public static class LevelWriter
             Pickup(2, 0.5f, 9f),
             At("Finish", 0f, 12f),
         },
-        // A barrel below the start shoots the character up to the right through jellies, over to the finish; the reward
-        // waits high on the right.
+        // A barrel below the start shoots the character up to the right through jellies, onto a lift that starts as it is
+        // landed on and carries it over to the finish; the reward waits high on the right.
         ["Bonus_01"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -198,10 +214,12 @@ public static class LevelWriter
             At("Jelly", -1f, 3.6f),
             At("Jelly", 0f, 4.4f),
             Pickup(1, 4f, 8f),
-            At("Finish", 2f, 4.5f),
+            At("Lift", 2.5f, 3.6f).With("AnimationTimerStartOffset.offset", 0f),
+            At("SquashKill", 0f, 0f),
+            At("Finish", 4.3f, 5.3f),
         },
         // A stream pushes the falling character through jellies to the right, into the finish above a bouncy floor; the
-        // rewards lie in the corners.
+        // rewards lie in the corners; past the finish, a door on a hinge swings as the character bounces into it.
         ["Bonus_02"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -215,6 +233,7 @@ public static class LevelWriter
             At("Jelly", -0.5f, 3.2f),
             Pickup(1, -4.3f, 0.5f),
             Pickup(2, 4.3f, 0.5f),
+            At("SwingDoor", 3.6f, 3.2f),
             At("Finish", 1f, 2f),
         },
     };

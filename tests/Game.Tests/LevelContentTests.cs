@@ -1,4 +1,6 @@
 using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 using LevelState = LevelStateManager.LevelState;
 
@@ -73,5 +75,101 @@ public class LevelContentTests : LevelTest
         Assert.Equal(LevelState.Win, State);
         Assert.True(Level("Level_03").IsLevelTrophyCollected(4));
         Assert.Equal(1, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Special));
+    }
+
+    private static T Find<T>() where T : Object
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    private static GameObject Placed(string name)
+    {
+        return Player.Objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+    }
+
+    private static bool Shown(string name)
+    {
+        return Placed(name) != null;
+    }
+
+    [Fact]
+    public void ALateJumpTakesTheItemFadesTheForegroundAndSticksToTheStickyWallAndTheBackgroundFollowsTheCamera()
+    {
+        Enter("Level_01");
+        var background = Find<Game.Background>().transform;
+        Assert.False(background.GetComponent<SpriteRenderer>().enabled);
+        Play(Lines("tap", "wait 1.8", "tap", "wait 1"));
+        Assert.Equal("lamp", Find<Inventory>().items.Keys.Single().getItemName());
+        Assert.Equal(0.2f, Find<VanishOnOverlap>().GetComponent<MeshRenderer>().materials[0].color.a);
+        Assert.Equal("Sticky(Clone)", Character.ConnectedTo.Value.incomingCollider.name);
+        var position = Character.RigidBody2D.position;
+        Play("wait 1");
+        Assert.Equal(position, Character.RigidBody2D.position);
+
+        float low = background.position.y;
+        Play("key Escape", "click ResetLevelButton", "wait 1.5");
+        Play(Lines(Climb));
+        Assert.True(background.position.y > low + 0.5f);
+        Assert.Equal(Find<Camera>().transform.position.y, background.position.y);
+    }
+
+    [Fact]
+    public void PlatformsVanishAfterTheirTimeAndTouchesUntilAResetAndTheFloorSwitchOpensItsDoor()
+    {
+        Enter("Level_03");
+        Play(Lines("tap", "wait 1.8", "tap", "wait 0.3", "click ResumeLevelButton", "tap", "wait 0.4", "click ResumeLevelButton", "tap", "wait 1.4"));
+        Assert.Equal("Surface", Character.ConnectedTo.Value.incomingCollider.name);
+        Assert.True(Find<VanishingObjectTime>().IsVisible);
+        Assert.True(Shown("DoorBlock"));
+
+        Play("wait 1");
+        Assert.False(Find<VanishingObjectTime>().IsVisible);
+        Assert.True(Find<VanishingObjectRotations>().IsVisible);
+        Play("wait 1.5");
+        Assert.False(Find<VanishingObjectRotations>().IsVisible);
+        Assert.False(Shown("Surface"));
+        Assert.Equal("Block", Character.ConnectedTo.Value.incomingCollider.name);
+        Assert.True(Find<SwitchSystem>().IsSwitchOn(SwitchSystem.SwitchName.OFF2));
+        Assert.False(Shown("DoorBlock"));
+
+        Play("key Escape", "click ResetLevelButton", "wait 1.5");
+        Assert.True(Find<VanishingObjectTime>().IsVisible && Find<VanishingObjectRotations>().IsVisible);
+        Assert.True(Shown("Surface"));
+    }
+
+    [Fact]
+    public void TheClimbFlipsTheLeverThatOpensItsGateAndBreaksPassesUpThroughTheOneWayPlatformAndLandsInTheOverlaySwitch()
+    {
+        Enter("Level_04");
+        float cabin = Placed("Cabin").transform.position.y;
+        var ready = Find<SwitchLever>().transform.Find("Pressable/Ready").gameObject;
+        Assert.True(Shown("DoorBlock") && ready.activeInHierarchy);
+        Play(Lines("tap", "wait 1.5"));
+
+        Assert.True(Find<SwitchSystem>().IsSwitchOn(SwitchSystem.SwitchName.OFF3));
+        Assert.False(Shown("DoorBlock") || ready.activeInHierarchy);
+        Assert.True(Shown("Sparks"));
+        Assert.Equal(CharacterPhysics.normalLayer, Character.ConnectedTo.Value.colliderLayer);
+        Assert.Equal("Surface", Character.ConnectedTo.Value.incomingCollider.name);
+        Assert.True(Character.RigidBody2D.position.y > 4.6f);
+        Assert.True(Find<SwitchSystem>().IsSwitchOn(SwitchSystem.SwitchName.OFF4));
+        Assert.Equal(cabin + 3f, Placed("Cabin").transform.position.y, 3);
+    }
+
+    [Fact]
+    public void ALiftStartsAsItIsLandedOnAndADoorPushedOpenTurnsBackOnAReset()
+    {
+        Enter("Bonus_01");
+        Play(Lines("wait 0.4", "tap", "wait 1.5"));
+        Assert.Equal(LevelState.Win, State);
+        Assert.True(Placed("Board").transform.position.y > 3.65f);
+
+        Play("click LeaveLevelButton", "wait 2");
+        Enter("Bonus_02");
+        var door = Find<ResetDoor>().transform;
+        Play(Lines("wait 2"));
+        Assert.True(door.eulerAngles.z > 20f);
+        Play("click ResetLevelButton");
+        Assert.InRange(door.eulerAngles.z, 0f, 3f);
     }
 }

@@ -35,7 +35,8 @@ namespace UnityEngine
 
     /// <summary>
     /// Discrete steps with sub-steps: bodies move, dynamic ones are pushed out of the colliders they overlap along the
-    /// contact normal and lose their velocity into them (inelastic, no friction, no rotation from contacts). Colliders
+    /// contact normal and lose their velocity into them (inelastic, no friction, no rotation from contacts but for a body
+    /// turning on its own hinge joint). Colliders
     /// touch while less than ContactOffset apart. Solid contacts need a dynamic body on one side (and none between bodies
     /// held by an enabled joint), trigger contacts a rigidbody on one side. Messages follow each step: Exit for contacts
     /// that ended (also when a collider was disabled, deactivated or destroyed; not when the pair merely stopped
@@ -289,7 +290,7 @@ namespace UnityEngine
         /// </summary>
         private static void Resolve(Contact pair, Dictionary<long, bool> touched, Dictionary<Rigidbody2D, List<Collider2D>> attached)
         {
-            if (!pair.a.shape.Near(pair.b.shape, ContactOffset) || !pair.a.shape.Contact(pair.b.shape, out float sep, out var n, out _) || sep >= ContactOffset) return;
+            if (!pair.a.shape.Near(pair.b.shape, ContactOffset) || !pair.a.shape.Contact(pair.b.shape, out float sep, out var n, out var point) || sep >= ContactOffset) return;
             pair.normal = n;
             if (!Enabled(pair, touched)) return;
             Rigidbody2D a = pair.bodyA, b = pair.bodyB;
@@ -305,8 +306,17 @@ namespace UnityEngine
             float into = Shape.Dot(va - vb, n);
             if (into >= 0f) return;
             into *= 1f + Mathf.Max(Bounciness(pair.a), Bounciness(pair.b));
-            if (wa > 0f) a.velocity -= n * (into * wa / (wa + wb));
-            if (wb > 0f) b.velocity += n * (into * wb / (wa + wb));
+            if (wa > 0f) { a.velocity -= n * (into * wa / (wa + wb)); Turn(a, point, -n * (into * wa / (wa + wb))); }
+            if (wb > 0f) { b.velocity += n * (into * wb / (wa + wb)); Turn(b, point, n * (into * wb / (wa + wb))); }
+        }
+
+        /// <summary>A dynamic body on a hinge turns about the hinge's anchor by the push it takes at the contact point.</summary>
+        private static void Turn(Rigidbody2D body, Vector2 point, Vector2 push)
+        {
+            var hinge = body.GetComponent<HingeJoint2D>();
+            if (hinge == null || !hinge.enabled || body.freezeRotation) return;
+            Vector2 r = point - (Vector2)body.transform.TransformPoint(hinge.anchor);
+            body.angularVelocity += (r.x * push.y - r.y * push.x) / Mathf.Max(r.x * r.x + r.y * r.y, 0.01f) * Mathf.Rad2Deg;
         }
 
         /// <summary>
@@ -330,7 +340,7 @@ namespace UnityEngine
                 if (fix) own.rotation = otherT.eulerAngles.z + j.referenceAngle;
                 own.position += (Vector2)(otherT.TransformPoint(j.connectedAnchor) - ownT.TransformPoint(j.anchor));
                 own.velocity = other.isKinematic ? other.stepVelocity : other.velocity;
-                own.angularVelocity = 0f;
+                if (fix) own.angularVelocity = 0f;
             }
             else if (!other.isKinematic)
             {
