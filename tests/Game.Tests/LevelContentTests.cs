@@ -4,7 +4,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using LevelState = LevelStateManager.LevelState;
 
-/// <summary>The levels' content played by typed lines: rewards picked up, puzzle tiles, trophies.</summary>
+/// <summary>The levels' content played by typed lines: rewards picked up, puzzle tiles, trophies, the level objects.</summary>
 public class LevelContentTests : LevelTest
 {
     private static string[] Lines(params string[] lines)
@@ -59,7 +59,7 @@ public class LevelContentTests : LevelTest
     }
 
     [Fact]
-    public void AllJelliesWinTheLumsTrophyAndAfterLevel3sThreeTrophiesItsJelliesInTimeWinTheCrown()
+    public void TheClimbsJelliesWinTheLumsTrophyAndAfterLevel3sThreeTrophiesItsJelliesInTimeWinTheCrown()
     {
         Enter("Level_01");
         Play(Lines(Climb));
@@ -71,7 +71,7 @@ public class LevelContentTests : LevelTest
         Assert.True(StatisticsProfile.instance.specialTrophyUnlocked);
         Assert.False(Level("Level_03").IsLevelTrophyCollected(4));
 
-        string output = LastScreen(Play(new[] { "click ResetLevelButton", "wait 1.5" }.Concat(Lines(Climb)).Concat(new[] { "screen" }).ToArray()));
+        Play(new[] { "click ResetLevelButton", "wait 1.5" }.Concat(Lines(Climb)).ToArray());
         Assert.Equal(LevelState.Win, State);
         Assert.True(Level("Level_03").IsLevelTrophyCollected(4));
         Assert.Equal(1, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Special));
