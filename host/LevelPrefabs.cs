@@ -59,6 +59,7 @@ public static class LevelPrefabs
             OneWay(holder.transform),
             Lift(holder.transform),
             Mover(holder.transform, "Elevator", "Cabin"),
+            Shuttle(holder.transform),
             Lever(holder.transform),
             Overlay(holder.transform),
             CollisionSwitch(holder.transform),
@@ -300,6 +301,14 @@ public static class LevelPrefabs
         path.nodes = new List<PathPoint2D> { new PathPoint2D(Vector2.zero, 0f), new PathPoint2D(new Vector2(0f, 3f), 0f) };
         mover.path = path;
         Block(go.transform, platformName, "Normal", new Vector2(2f, 0.5f));
+        return go;
+    }
+
+    /// <summary>A platform whose timer the level may start with play; its controller takes it back to the start at the end.</summary>
+    private static GameObject Shuttle(Transform holder)
+    {
+        var go = PathPlatform(holder, "Shuttle", "Car");
+        Object(go.transform, "Controller").AddComponent<ExternalAnimationTimerController>().controlType = ExternalAnimationTimerController.RunType.OnceAndResetOnEndOfAnim;
         return go;
     }
 

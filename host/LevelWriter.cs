@@ -219,7 +219,8 @@ public static class LevelWriter
             At("Finish", 4.3f, 5.3f),
         },
         // A stream pushes the falling character through jellies to the right, into the finish above a bouncy floor; the
-        // rewards lie in the corners; past the finish, a door on a hinge swings as the character bounces into it.
+        // rewards lie in the corners; past the finish, a door on a hinge swings as the character bounces into it; a
+        // shuttle at the left runs up once as play starts and goes back.
         ["Bonus_02"] = () => new[]
         {
             Region(-5f, -2f, 10f, 20f),
@@ -234,6 +235,7 @@ public static class LevelWriter
             Pickup(1, -4.3f, 0.5f),
             Pickup(2, 4.3f, 0.5f),
             At("SwingDoor", 3.6f, 3.2f),
+            At("Shuttle", -4f, 0.5f).With("AnimationTimer.AutoStart", true),
             At("Finish", 1f, 2f),
         },
     };

@@ -157,7 +157,7 @@ public class LevelContentTests : LevelTest
     }
 
     [Fact]
-    public void ALiftStartsAsItIsLandedOnAndADoorPushedOpenTurnsBackOnAReset()
+    public void ALiftStartsAsItIsLandedOnAShuttleGoesBackAtItsEndAndADoorPushedOpenTurnsBackOnAReset()
     {
         Enter("Bonus_01");
         Play(Lines("wait 0.4", "tap", "wait 1.5"));
@@ -167,7 +167,10 @@ public class LevelContentTests : LevelTest
         Play("click LeaveLevelButton", "wait 2");
         Enter("Bonus_02");
         var door = Find<ResetDoor>().transform;
-        Play(Lines("wait 2"));
+        Play(Lines("wait 0.4"));
+        Assert.True(Placed("Car").transform.position.y > 1.5f);
+        Play("wait 1.6");
+        Assert.Equal(0.5f, Placed("Car").transform.position.y);
         Assert.True(door.eulerAngles.z > 20f);
         Play("click ResetLevelButton");
         Assert.InRange(door.eulerAngles.z, 0f, 3f);
