@@ -176,6 +176,17 @@ public static class LevelPrefabs
         body.AddComponent<SquashAndStretchAnimator>();
         body.AddComponent<GameObjectFlipByVelocity>();
         body.SetActive(false);
+        // The body's animation is triggered as the character lands on a wall or sticks; dust where it lands.
+        var stateAnimation = Object(go.transform, "StateAnimation").AddComponent<CharacterStateChangedAnimation>();
+        stateAnimation.triggerOn = new List<CharacterIngameAnimationStateMachine.CharacterVisibilityState>
+        {
+            CharacterIngameAnimationStateMachine.CharacterVisibilityState.Wall, CharacterIngameAnimationStateMachine.CharacterVisibilityState.Sticky
+        };
+        stateAnimation.animator = body.GetComponent<Animator>();
+        Object(go.transform, "LandingEffects").AddComponent<CharacterStateMachineEffect>().characterEffects = new[]
+        {
+            new CharacterEffect { visibleOn = new List<CharacterIngameAnimationStateMachine.CharacterVisibilityState> { CharacterIngameAnimationStateMachine.CharacterVisibilityState.Normal }, prefab = Object(holder, "LandingDust") }
+        };
         return go;
     }
 
@@ -414,6 +425,9 @@ public static class LevelPrefabs
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<Game.Background>();
         go.AddComponent<DisableSpriteRenderer>();
+        var layers = Object(go.transform, "Layers");
+        layers.AddComponent<Game.BackgroundVisualization>();
+        Art(layers.transform);
         return go;
     }
 
@@ -474,6 +488,8 @@ public static class LevelPrefabs
         Object(on.transform, "SwitchedOn");
         Object(Object(go.transform, "Pressable").AddComponent<SwitchPressableVisibility>().transform, "Ready");
         Object(Object(go.transform, "Broken").AddComponent<SwitchBrokenVisibility>().transform, "Sparks");
+        var press = Object(go.transform, "PressAnimation");
+        press.AddComponent<PlayButtonPressAnimationOnCharacterSwitches>().anim = press.AddComponent<EmergeVisibilityAnimator>();
         var cable = Object(go.transform, "Cable");
         cable.AddComponent<SpriteRenderer>().sharedMaterial = new Material();
         var listener = cable.AddComponent<CableSwitchListener>();
@@ -546,6 +562,7 @@ public static class LevelPrefabs
         hinge.anchor = new Vector2(0f, 1f);
         hinge.connectedBody = go.GetComponent<Rigidbody2D>();
         leaf.AddComponent<ResetDoor>();
+        leaf.AddComponent<RigidComponentStarter>();
         Art(leaf.transform);
         return go;
     }

@@ -236,7 +236,7 @@ public static class LevelWriter
             Pickup(2, 4.3f, 0.5f),
             At("SwingDoor", 3.6f, 3.2f),
             At("Shuttle", -4f, 0.5f).With("AnimationTimer.AutoStart", true),
-            At("Finish", 1f, 2f),
+            At("Finish", 2f, 3.5f),
         },
     };
 }

@@ -262,6 +262,14 @@ public static partial class Scenes
         Add<HintListManager>("Hints", selected.transform).hintPrefab = HintPrefab();
 
         Button<ConfirmPuzzleUnlockButton>(screen);
+        // The character that a puzzle wins, shown with the treasures.
+        foreach (var treasure in UnityEngine.Object.FindObjectOfType<TreasureManager>().puzzleTreasures.FindAll(t => t.rewardId.StartsWith("CHAR_")))
+        {
+            var reward = Add<MenuRewardRootBinding>("CharacterReward" + treasure.treasureId, screen);
+            reward.SetImmediate(treasure.reward);
+            reward.gameObject.AddComponent<RewardToCharacterBinding>();
+            Add<InstantiateCharacterPrefab>("InstantiateCharacterPrefab", reward.transform).prefabType = InstantiateCharacterPrefab.PrefabTypeEnum.Icon;
+        }
         ScreenButton("BackToMapButton", "Map", screen);
         HideContent(screen);
     }
@@ -294,6 +302,12 @@ public static partial class Scenes
             Serialize(Label<TreasureInfoText>(puzzle.transform), "key", "LC_PuzzleKeyGameText");
             Add<Image>("PuzzleCompletion", puzzle.transform).gameObject.AddComponent<TreasureCompletionPercentImageFillRate>();
         }
+        // The skill level that the special attack asks for.
+        var specialAttack = Add<SpecialAttackRequirementCheck>("SpecialAttack", screen).transform;
+        Label<SpecialAttackRectRequirementText>(specialAttack);
+        var skillLevel = Add<SpecialAttackRectRequiredSkillLevelVisibility>("RequiresSkillLevel1", specialAttack);
+        skillLevel.skillLevel = 1;
+        StaticText("SkillLevel", "skill level 1", skillLevel.transform);
         ScreenButton("BackToMapButton", "Map", screen).gameObject.AddComponent<SetCharactersViewedButton>();
         HideContent(screen);
     }
