@@ -23,7 +23,7 @@ public class FirstStoryAutoStarter : InitializationBehaviour
 	{
 		yield return WaitAll (base.AwakeEx (), GetService (ref targetManager), GetService (ref targetProfile), GetService (ref layerManager),
                               GetService(ref lbc), GetService(ref loadingManager));
-        if (loadingManager.State != LoadingState.Loaded)
+        if (loadingManager.State == LoadingState.Loaded)
             yield return WaitForServiceSync(lbc);
 
         story = lbc.GetTargetObjectByTargetName(firstStoryName) as StoryTargetInfo;

@@ -14,6 +14,11 @@ public class LeaveLevelButton : CSButton
 			base.AwakeEx(),
 			GetService(ref androidBackButton)
 		);
+	}
+
+	protected override void OnEnableEx()
+	{
+		base.OnEnableEx();
 
 		// The Android back button runs the same handler as a tap, so both load the quick loading
 		// scene.

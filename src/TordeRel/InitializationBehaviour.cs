@@ -62,7 +62,6 @@ namespace TordeRel
         {
             yield return AwakeEx();
             IsInitialized = true;
-            Initialized();
             if (enabled && gameObject.activeInHierarchy)
                 EnableEx();
             RunServiceChanged();
@@ -79,6 +78,7 @@ namespace TordeRel
             if (enabledEx)
                 return;
             enabledEx = true;
+            Enabled();
             OnEnableEx();
         }
 
@@ -100,8 +100,8 @@ namespace TordeRel
                 OnDestroyEx();
         }
 
-        /// <summary>Runs once AwakeEx has ended, before OnEnableEx and the first OnServiceChanged, for the bases in this namespace.</summary>
-        internal virtual void Initialized() { }
+        /// <summary>Runs on every enable once AwakeEx has ended, before OnEnableEx (and the first OnServiceChanged), for the bases in this namespace.</summary>
+        internal virtual void Enabled() { }
 
         /// <summary>Runs on every OnDisable, for the bases in this namespace.</summary>
         internal virtual void Disabled() { }

@@ -5,7 +5,7 @@ namespace TordeRel
 {
     /// <summary>
     /// A behaviour that syncs after it has initialised: StartSyncronization runs Sync as a routine, SyncState goes
-    /// Syncing, then Done (a pass asked for before the behaviour has initialised starts as soon as it has); disabling or destroying it while it syncs aborts the sync; InterruptAndResetSyncronization
+    /// Syncing, then Done (a pass asked for before the behaviour has initialised, or while it is inactive, starts as soon as it is initialised and enabled); disabling or destroying it while it syncs aborts the sync; InterruptAndResetSyncronization
     /// stops a running pass and returns to NotSynced.
     /// </summary>
     public abstract class SyncInitializationBehaviour : InitializationBehaviour
@@ -24,11 +24,11 @@ namespace TordeRel
                 return;
             SyncState = SyncState.Syncing;
             pendingMode = mode;
-            if (IsInitialized)
+            if (IsInitialized && enabled && gameObject.activeInHierarchy)
                 StartCoroutine(RunSync(mode), ref syncRoutine);
         }
 
-        internal override void Initialized()
+        internal override void Enabled()
         {
             if (SyncState == SyncState.Syncing && syncRoutine == null)
                 StartCoroutine(RunSync(pendingMode), ref syncRoutine);
@@ -55,6 +55,7 @@ namespace TordeRel
                 return;
             if (syncRoutine != null)
                 syncRoutine.Stop();
+            syncRoutine = null;
             SyncState = SyncState.Aborted;
         }
     }

@@ -53,7 +53,8 @@ public class LevelTests : LevelTest
         Assert.Equal(28, EnergyManager.instance.energy);
         Assert.Equal(LevelStateManager.LevelState.StartAnimations, State);
 
-        output = LastScreen(Play("wait 0.5", "key Escape", "click ResetLevelButton", "wait 1.5", "click LeaveLevelButton", "wait 2", "screen"));
+        // Back on the start screen after a reset, the back key leaves the level.
+        output = LastScreen(Play("wait 0.5", "key Escape", "click ResetLevelButton", "wait 1.5", "key Escape", "wait 2", "screen"));
         Assert.StartsWith("== MainMenu", output);
         Assert.Contains("Screens=Map", output);
     }

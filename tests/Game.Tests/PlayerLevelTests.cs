@@ -12,6 +12,7 @@ public class PlayerLevelTests : DomainTest
         string output = Next("wait 0.5", "screen");
         Assert.Contains("PlayerLevelText: \"1\"", output);
         Assert.Contains("PlayerJelliesText: \"49/50\"", output);
+        Assert.Contains("PlayerLevelInfoText: \"1 more jellies to level 2\"", output);
 
         xp.AddJellies(1);
         output = Next("wait 0.5", "screen");

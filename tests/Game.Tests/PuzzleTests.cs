@@ -13,6 +13,24 @@ public class PuzzleTests : DomainTest
     }
 
     [Fact]
+    public void OnARestartOnTheTreasureScreenTheMapMarkerMovesToItsNodeOnceTheMapShows()
+    {
+        Play("wait 1", "click CloseStoryButton");
+        Collect("PT_1_1");
+        Collect("PT_1_2");
+        Play("wait 0.5", "click CloseRewardWindowButton", "wait 0.5", "click CloseRewardWindowButton", "wait 0.5");
+        Restart();
+        string output = Next("wait 3", "screen");
+        Assert.Contains("Screens=Treasure", output);
+        Assert.DoesNotContain("is inactive", output);
+
+        Play("click ConfirmPuzzleUnlockButton", "wait 0.5", "click CloseRewardWindowButton", "click BackToMapButton", "wait 8");
+        var marker = UnityEngine.Object.FindObjectOfType<BlazeMapMover>().GetComponent<UnityEngine.RectTransform>();
+        var node = LevelPackages.instance.GetFirstUnreadStoryOrBarrierAfterTarget(TargetManager.instance.SelectedTarget);
+        Assert.True(UnityEngine.Vector2.Distance(UnityEngine.Object.FindObjectOfType<LevelButtonsCreator>().getCanvasPositionOfTargetNode(node), marker.anchoredPosition) < 1f);
+    }
+
+    [Fact]
     public void APuzzleTileRewardFindsItsTileAndOpensTheTreasures()
     {
         string output = Next("wait 1", "click CloseStoryButton", "screen");
