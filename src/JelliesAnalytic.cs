@@ -71,6 +71,7 @@ public class JelliesAnalytic : DependencyObject
             }
         } else
         CollectedJelliesObjects.Clear();
+        SetChanged();
     }
     public void Checkpoint()
     {

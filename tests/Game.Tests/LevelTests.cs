@@ -166,11 +166,13 @@ public class LevelTests : LevelTest
         string output = Play(Start.Concat(new[] { "screen" }).ToArray());
         Assert.Contains("SetRetriesText: \"3\"", LastScreen(output));
 
-        // A quick retry costs one more; with none left, the next start pays the energy again and refills them.
+        // A quick retry costs one more and starts with none of the jelly taken before the death; with none left, the
+        // next start pays the energy again and refills them.
         for (int retries = 2; retries >= 0; retries--)
         {
             output = LastScreen(Play("tap", "wait 1", "click ResetLevelButton", "wait 1.5", "tap", "wait 0.6", "screen"));
             Assert.Contains("SetRetriesText: \"" + retries + "\"", output);
+            Assert.Contains("CollectedIngameLumsText: \"0\"", output);
         }
         Assert.Equal(27, EnergyManager.instance.energy);
         Play("tap", "wait 1", "click ResetLevelButton", "wait 1.5", "tap", "wait 0.6");
