@@ -1,12 +1,13 @@
 using System;
+using TordeRel;
 using UnityEngine;
 
 /// <summary>
 /// One playable character as set up in the scene: its id, display name (the object's name) and prefabs. Its state
 /// lives in the CharacterProfile; CharacterManager hands each character the profile and the tracker before anyone
-/// reads it.
+/// reads it. Its state changes reach the bindings whose Data it is (Changed).
 /// </summary>
-public class Character : MonoBehaviour
+public class Character : MonoBehaviour, IDependencyObject
 {
     /// <summary>
     /// Rewards name the character as "CHAR_" + Id; Id 1 is the character the player starts with.
@@ -26,6 +27,11 @@ public class Character : MonoBehaviour
     /// Raised by UnlockCharacter and HatchCharacter when they move the state on.
     /// </summary>
     public event Action<Character> OnCharacterStateChanged;
+
+    /// <summary>
+    /// Raised with OnCharacterStateChanged.
+    /// </summary>
+    public event Action<IDependencyObject> Changed;
 
     [NonSerialized]
     private CharacterProfile characterProfile;
@@ -85,6 +91,10 @@ public class Character : MonoBehaviour
         if (OnCharacterStateChanged != null)
         {
             OnCharacterStateChanged(this);
+        }
+        if (Changed != null)
+        {
+            Changed(this);
         }
     }
 }

@@ -31,6 +31,16 @@ public class CharacterTests : DomainTest
     }
 
     [Fact]
+    public void ACharacterUnlockedWhileTheMenuIsUpShowsUnlockedOnTheCharacterScreen()
+    {
+        Play("wait 1", "click CloseStoryButton", "click CharacterButton", "click CompleteTutorialButton", "click BackToMapButton");
+        new Reward("CHAR_4").Collect(RewardManager.RewardContainerType.LevelUp, GameTracker.ResourceLocation.LevelUp);
+        string output = Next("wait 0.5", "click CloseRewardWindowButton", "click CharacterButton", "screen");
+
+        Assert.Matches("\"Nova\"\\s+CharacterUnlocked\\s+Unlocked: \"unlocked\"", output);
+    }
+
+    [Fact]
     public void SwappingToALockedCharacterShowsItButKeepsTheSelection()
     {
         string output = Next("wait 1", "click CharacterButton", "click CompleteTutorialButton", "click SwapToFizz", "screen");
