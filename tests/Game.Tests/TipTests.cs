@@ -23,6 +23,10 @@ public class TipTests : DomainTest
         Assert.Contains("NewTips: \"new\"", output);
         Assert.Contains(tips().AllTips, t => t.lokaID == "LC_PuzzleKeyGameText" && !t.read);
         Assert.DoesNotContain(tips().AllTips, t => t.lokaID == "LC_TrophiesKeysTutorial");
+        // The tips screen, shown before, lists the tip added since as new and the tip read as read.
+        output = Next("click TipsButton", "screen");
+        Assert.Matches("earn gems!\"\\s+TipIsNew\\s+Tip", output);
+        Assert.Matches("Use your keys.*\"\\s+TipIsNew\\s+New: \"new\"", output);
 
         StatisticsProfile.instance.highestSucceededLevel = 2;
         Assert.Contains(tips().AllTips, t => t.lokaID == "LC_TrophiesKeysTutorial" && !t.read);
