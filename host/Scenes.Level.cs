@@ -165,14 +165,26 @@ public static partial class Scenes
         foreach (ATrophy.TrophyType kind in System.Enum.GetValues(typeof(ATrophy.TrophyType)))
         {
             var trophy = Add<TrophyRootBinding>(kind + "Trophy", holder);
-            Add<TMPro.TextMeshProUGUI>("Target", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.TARGET;
-            Add<TMPro.TextMeshProUGUI>("Reached", trophy.transform).gameObject.AddComponent<SetTrophyText>().trophyText = SetTrophyText.TrophyText.REACHED;
+            TrophyGoalTexts(trophy.transform, 0, "");
+            // A crown's trophy has a second goal: the time or the jumps, beside the jellies.
+            if (kind == ATrophy.TrophyType.LUMSINTIME || kind == ATrophy.TrophyType.LUMSINJUMPS) TrophyGoalTexts(trophy.transform, 1, "Second");
             LevelMarker("Gathered", Add<IsTrophyGatheredVisibility>("Trophy", trophy.transform).transform);
             LevelMarker("GatheredBefore", Add<WasTrophyGatheredOnLevelStartVisibility>("BeforeRun", trophy.transform).transform);
             Add<PlayTrophySound>("PlayTrophySound", trophy.transform);
             prefabs.Add(new TrophyStatsTrophyTarget { type = kind, trophyStatsObject = trophy.gameObject });
         }
         return prefabs;
+    }
+
+    /// <summary>The target of the trophy's goal with that index and the value the run reached, named with the prefix.</summary>
+    private static void TrophyGoalTexts(Transform trophy, int goal, string prefix)
+    {
+        var target = Add<TMPro.TextMeshProUGUI>(prefix + "Target", trophy).gameObject.AddComponent<SetTrophyText>();
+        target.trophyText = SetTrophyText.TrophyText.TARGET;
+        target.trophyInfoIdx = goal;
+        var reached = Add<TMPro.TextMeshProUGUI>(prefix + "Reached", trophy).gameObject.AddComponent<SetTrophyText>();
+        reached.trophyText = SetTrophyText.TrophyText.REACHED;
+        reached.trophyInfoIdx = goal;
     }
 
     /// <summary>A button of the component's kind on an object with another name, where a screen holds two of a kind.</summary>

@@ -45,7 +45,7 @@ public class LevelSceneTests : LevelTest
     }
 
     [Fact]
-    public void TheWinScreenShowsOnlyTheCrownTrophyOnceTheCrownWasOpenAtTheStart()
+    public void TheWinScreenShowsOnlyTheCrownTrophyWithBothGoalsOnceTheCrownWasOpenAtTheStart()
     {
         Play("wait 1");
         StatisticsProfile.instance.specialTrophyUnlocked = true;
@@ -54,6 +54,8 @@ public class LevelSceneTests : LevelTest
 
         string output = WinLevel1();
         Assert.Matches("Trophy4\\s+LUMSINTIMETrophy\\(Clone\\)", output);
+        // Every jelly of the level, then the time.
+        Assert.Matches("Target: \"4\"\\s+Reached: \"4\"\\s+SecondTarget: \"40\\.00s\"\\s+SecondReached: \"0[34]\\.\\d\\ds\"", output);
         Assert.DoesNotContain("FINISHTrophy", output);
     }
 

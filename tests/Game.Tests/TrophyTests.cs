@@ -1,7 +1,7 @@
 using Xunit;
 
-// Levels are not playable from the start yet: a finish is played out through LevelTargetInfo as the level's
-// LevelInformer calls it (see Domain.FinishLevel).
+// A finish with chosen run values is played out through LevelTargetInfo as the level's LevelInformer calls it
+// (see Domain.FinishLevel); LevelTests, LevelSceneTests and LevelContentTests win the levels by play.
 public class TrophyTests : DomainTest
 {
     [Fact]
@@ -9,7 +9,7 @@ public class TrophyTests : DomainTest
     {
         Play("wait 1", "click CloseStoryButton");
 
-        // Level_01: finish, 20 jellies, 45 s; the run takes 50 s and gathers 25 jellies.
+        // Level_01: finish, 3 jellies, 45 s; the run takes 50 s and gathers 25 jellies.
         Domain.FinishLevel("Level_01", timeMs: 50000, jellies: 25, jelliesInLevel: 30, jumps: 10);
         string output = Next("wait 0.5", "screen");
 
@@ -25,20 +25,20 @@ public class TrophyTests : DomainTest
     }
 
     [Fact]
-    public void TrophyGoalsCountTimeInHundredthsAllJelliesForMinusOneAndJumpsAsALimit()
+    public void TrophyGoalsCountTimeInHundredthsJelliesAsAMinimumAndJumpsAsALimit()
     {
         Play("wait 1");
 
         // Level_01's time trophy: 45 s, 45.009 s still counts; Level_02's jumps trophy: 25 jumps at most;
-        // Level_02's lums trophy (-1): every jelly of the level.
+        // Level_02's lums trophy: its 2 jellies, every jelly of the level.
         Domain.MarkDone("Intro", "Level_01");
         Domain.FinishLevel("Level_01", timeMs: 45009, jellies: 0, jelliesInLevel: 30, jumps: 0);
-        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 39, jelliesInLevel: 40, jumps: 26);
+        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 1, jelliesInLevel: 2, jumps: 26);
         Assert.True(Domain.Level("Level_01").IsLevelTrophyCollected(3));
         Assert.False(Domain.Level("Level_02").IsLevelTrophyCollected(2));
         Assert.False(Domain.Level("Level_02").IsLevelTrophyCollected(3));
 
-        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 40, jelliesInLevel: 40, jumps: 25);
+        Domain.FinishLevel("Level_02", timeMs: 60000, jellies: 2, jelliesInLevel: 2, jumps: 25);
         Assert.True(Domain.Level("Level_02").IsLevelTrophyCollected(2));
         Assert.True(Domain.Level("Level_02").IsLevelTrophyCollected(3));
         Assert.Equal(0, TrophyManager.instance.getTotalCollectedTrophiesCount(ATrophy.TrophyClass.Special));
