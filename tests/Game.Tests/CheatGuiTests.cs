@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using Xunit;
 
 public class CheatGuiTests : GameTest
@@ -23,21 +25,27 @@ public class CheatGuiTests : GameTest
     }
 
     [Fact]
-    public void TypedValuesSetTheGemsAndAnEnergyTimestamp11MinutesBackRegainsTwoEnergy()
+    public void TypedGemsShowAtOnceAndAShownUtcTimestamp11MinutesBackRegainsTwoEnergyOnABerlinClock()
     {
+        // The time zone is read from TZ once its cache is cleared; the panel shows and reads times in UTC.
+        string timeZone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
         Scenes.TesterBuild = true;
         try
         {
-            Play("wait 1", "click CheatGuiButton", "click PremiumProfile", "type PremiumProfile.premium1 777",
-                "click EnergyManager", "click -10", "click -10", "click EnergyProfile");
-            Assert.Equal(777, PremiumProfile.instance.premium1);
+            string output = Play("wait 1", "click CheatGuiButton", "click PremiumProfile", "type PremiumProfile.premium1 777",
+                "screen", "click EnergyManager", "click -10", "click -10", "click EnergyProfile");
+            Assert.Contains("CurPremiumText: \"777\"", output);
             Assert.Equal(10, EnergyManager.instance.energy);
 
-            Play("type EnergyProfile.energyTimestamp " + System.DateTime.UtcNow.AddMinutes(-11).ToString("o"), "wait 0.5");
+            Play("type EnergyProfile.energyTimestamp " + DateTime.UtcNow.AddMinutes(-11).ToString(CultureInfo.InvariantCulture), "wait 0.5");
             Assert.Equal(12, EnergyManager.instance.energy);
         }
         finally
         {
+            Environment.SetEnvironmentVariable("TZ", timeZone);
+            TimeZoneInfo.ClearCachedData();
             Scenes.TesterBuild = false;
         }
     }

@@ -201,6 +201,10 @@ namespace TordeRel.CheatGui
                     field.SetValue(component, newValue);
                 else
                     property.SetValue(component, newValue);
+                // The service announces the change, as its own methods do, so that what shows the value follows.
+                InitializationBehaviour service = component as InitializationBehaviour;
+                if (service != null)
+                    service.SetChanged();
             });
             return cursor;
         }
@@ -305,7 +309,11 @@ namespace TordeRel.CheatGui
         {
             try
             {
-                value = type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+                // A time is read as Format shows the services' times: in UTC, whatever the device's time zone.
+                if (type == typeof(DateTime))
+                    value = DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
+                else
+                    value = type.IsEnum ? Enum.Parse(type, text, true) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
                 return true;
             }
             catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
