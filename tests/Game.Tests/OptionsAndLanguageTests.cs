@@ -30,6 +30,7 @@ public class OptionsAndLanguageTests : GameTest
             Scenes.TesterBuild = true;
             string output = Play("wait 1", "screen");
             Assert.Contains("EnergyHeader: \"Energie\"", output);
+            Assert.Contains("SystemLanguage=German", output);
 
             output = Play("click CheatGuiButton", "click LanguageSelector", "click English", "screen");
             Assert.Contains("EnergyHeader: \"Energy\"", output);

@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.Application (an Android player, not the editor), Screen and TextAsset.
+using System.Collections.Generic;
 using System.Text;
 using UnityEngine.StandIn;
 
@@ -17,8 +18,25 @@ namespace UnityEngine
         public static string streamingAssetsPath { get; internal set; }
         public static string dataPath { get { return streamingAssetsPath; } }
         public static string productName { get; internal set; } = "Game";
-        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
+        /// <summary>The language of the stand-in phone's locale (AndroidPhone.Locale, "de_DE"); Unknown for one the enum lacks.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string code = AndroidPhone.Locale.Split('_')[0];
+                return languagesByCode.TryGetValue(code, out var language) ? language : SystemLanguage.Unknown;
+            }
+        }
         public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>The ISO 639-1 code of each language that SystemLanguage names.</summary>
+        private static readonly Dictionary<string, SystemLanguage> languagesByCode = new Dictionary<string, SystemLanguage>
+        {
+            { "zh", SystemLanguage.Chinese }, { "nl", SystemLanguage.Dutch }, { "en", SystemLanguage.English }, { "fr", SystemLanguage.French },
+            { "de", SystemLanguage.German }, { "it", SystemLanguage.Italian }, { "ja", SystemLanguage.Japanese }, { "ko", SystemLanguage.Korean },
+            { "pl", SystemLanguage.Polish }, { "pt", SystemLanguage.Portuguese }, { "ru", SystemLanguage.Russian }, { "es", SystemLanguage.Spanish },
+            { "tr", SystemLanguage.Turkish },
+        };
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
