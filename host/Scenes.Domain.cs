@@ -7,8 +7,8 @@ public static partial class Scenes
 {
     /// <summary>
     /// The characters (as rewards name them: CHAR_1 to CHAR_5; 1 is the one the player starts with), the puzzles whose
-    /// tiles the tables give (PT_1_x by levels, PT_2_x by a level and the minigame, PT_5_3 by the minigame's third
-    /// play), the story art, the pro tips, the trophies' art and the settings the domain needs.
+    /// tiles the tables give (PT_1_x by levels, PT_2_x by a level and the minigame, PT_3_x and PT_5_x by the minigame,
+    /// PT_5_3 at its third play), the story art, the pro tips, the trophies' art and the settings the domain needs.
     /// </summary>
     static partial void AddDomainData(Transform services)
     {
@@ -16,11 +16,13 @@ public static partial class Scenes
         foreach (var name in new[] { "Blaze", "Rocky", "Fizz", "Nova", "Pip" })
             characterManager.characters.Add(DomainCharacter(characterManager.characters.Count + 1, name, characterManager.transform));
 
-        // Completing puzzle 1 or 2 wins a tile of puzzle 5; completing puzzle 5 wins Pip.
+        // Each character the player does not start with is won by completing a puzzle: Rocky by puzzle 1, Fizz by 2,
+        // Nova by 3 and Pip by 5.
         var treasureManager = services.Find("TreasureManager").GetComponent<TreasureManager>();
-        treasureManager.puzzleTreasures.Add(Puzzle(1, 2, 1, "PT_5_1", PuzzleTreasure.PuzzleSize.Small));
-        treasureManager.puzzleTreasures.Add(Puzzle(2, 2, 1, "PT_5_2", PuzzleTreasure.PuzzleSize.Small));
-        treasureManager.puzzleTreasures.Add(Puzzle(5, 3, 1, "CHAR_5", PuzzleTreasure.PuzzleSize.Medium));
+        treasureManager.puzzleTreasures.Add(Puzzle(1, 2, 1, "CHAR_2", PuzzleTreasure.PuzzleSize.Small));
+        treasureManager.puzzleTreasures.Add(Puzzle(2, 2, 1, "CHAR_3", PuzzleTreasure.PuzzleSize.Small));
+        treasureManager.puzzleTreasures.Add(Puzzle(3, 2, 1, "CHAR_4", PuzzleTreasure.PuzzleSize.Small));
+        treasureManager.puzzleTreasures.Add(Puzzle(5, 3, 2, "CHAR_5", PuzzleTreasure.PuzzleSize.Medium));
 
         // InstantiateStoryPrefab shows the prefab named as the story target.
         var storyManager = services.Find("StoryManager").GetComponent<StoryManager>();

@@ -248,7 +248,7 @@ public static partial class Scenes
         Label<PuzzleNameSetter>(selected.transform);
         // The puzzle's picture in the frame of its size, where the puzzles' tile locations are drawn.
         var tileLocations = Add<PuzzleTreasureTileLocationsVisibility>("PuzzleTileLocations", selected.transform);
-        tileLocations.visibleOnPuzzleIds = new List<int> { 1, 2, 5 };
+        tileLocations.visibleOnPuzzleIds = new List<int> { 1, 2, 3, 5 };
         foreach (PuzzleTreasure.PuzzleSize size in Enum.GetValues(typeof(PuzzleTreasure.PuzzleSize)))
         {
             var frame = Add<PuzzleSizeVisibility>(size + "PuzzleFrame", tileLocations.transform);

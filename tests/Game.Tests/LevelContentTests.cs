@@ -55,7 +55,7 @@ public class LevelContentTests : LevelTest
 
         Play("click CompleteTutorialButton", "click ConfirmPuzzleUnlockButton", "wait 0.5");
         Assert.True(PuzzleManager.instance.getPuzzle(1).IsRewardCollected());
-        Assert.True(PuzzleManager.instance.getPuzzle(5).IsPuzzleTileFound(0));
+        Assert.True(CharacterManager.instance.GetCharacter(2).IsUnlocked);
     }
 
     [Fact]

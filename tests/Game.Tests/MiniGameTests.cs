@@ -22,8 +22,13 @@ public class MiniGameTests : DomainTest
         Assert.Contains("RewardTextSetter: \"Puzzle 5\"", output);
         Assert.Contains("CurKeysCountText: \"0\"", output);
 
+        // The first tile of the minigame character's puzzle brings its tutorial once the window is closed.
+        output = Next("click CloseRewardWindowButton", "wait 0.2", "screen");
+        Assert.Equal("TUT_FIRSTTILEMINIGAMECHAR", TutorialManager.instance.tutorial);
+        Assert.Contains("TutorialText: \"Use your keys in the mini game", output);
+
         // Without a key a chest stays shut.
-        Next("click CloseRewardWindowButton", "wait 1.5", "click OpenChest1", "wait 0.5");
+        Next("click CompleteTutorialButton", "wait 1.5", "click OpenChest1", "wait 0.5");
         Assert.Equal(3, MiniGameProfile.instance.GetPlayCount());
         Assert.Equal(0, KeysProfile.instance.keys);
         Assert.Empty(Profile.instance.serializedProfile.ungatheredRewards);
@@ -47,9 +52,29 @@ public class MiniGameTests : DomainTest
         Assert.Equal(1, counts["CHAR_3"]);
         Assert.Equal(1, counts["PT_2_2"]);
         Assert.Equal(1, counts["PT_5_3"]);
-        Assert.InRange(counts["JELLIES_25"], 140, 190);
+        Assert.InRange(counts["JELLIES_25"], 155, 210);
         Assert.InRange(counts["KEY_1"], 60, 100);
         Assert.Equal(400, MiniGameProfile.instance.GetPlayCount());
         Assert.Equal(1, MiniGameProfile.instance.GetRewardCollectedCount("CHAR_3"));
+    }
+
+    /// <summary>The panel's minigame lines name the table's rewards; each row is a reward, a tile one of a puzzle.</summary>
+    [Fact]
+    public void TheCheatPanelShowsEachMinigameRewardsProbabilityAndEveryRowIsARealReward()
+    {
+        Scenes.TesterBuild = true;
+        Launch();
+        Scenes.TesterBuild = false;
+        string output = Next("wait 1", "click CheatGuiButton", "click MiniGameManager", "screen");
+        Assert.DoesNotContain("(error)", output);
+        Assert.Contains("PT_5_6Gathered: got: 0\t prob: 1%", output);
+
+        foreach (var row in Configuration.instance.miniGameRewardProbabilityList)
+        {
+            var tile = new Reward(row.data.reward).config as PuzzleTileRewardConfigEntry;
+            if (tile != null)
+                Assert.NotNull(PuzzleManager.instance.getPuzzle(tile.puzzleId).GetPuzzleTileInfo(tile.tileId));
+        }
+        Assert.DoesNotContain("Error:", Output);
     }
 }

@@ -38,12 +38,11 @@ public class PuzzleTests : DomainTest
         Play("wait 1");
 
         Assert.Equal(1, ((PuzzleTileRewardConfigEntry)new Reward("PT_5_2").config).tileId);
-        Assert.Equal(new[] { 0, 1, 2 }, System.Array.ConvertAll(Puzzle(5).tiles, t => t.tileId));
-        Assert.Null(Puzzle(5).GetPuzzleTileInfo(3));
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, System.Array.ConvertAll(Puzzle(5).tiles, t => t.tileId));
+        Assert.Null(Puzzle(5).GetPuzzleTileInfo(6));
         Assert.Equal("{Level} 2", Puzzle(1).GetPuzzleTileInfo(0).tileLocation);
         Assert.Equal("{Level} 3", Puzzle(1).GetPuzzleTileInfo(1).tileLocation);
         Assert.Equal("{MiniGame}", Puzzle(2).GetPuzzleTileInfo(1).tileLocation);
-        Assert.Equal("{Treasure} 2", Puzzle(5).GetPuzzleTileInfo(1).tileLocation);
     }
 
     [Fact]
@@ -85,13 +84,8 @@ public class PuzzleTests : DomainTest
 
         Assert.True(Puzzle(1).unlockConfirmed);
         Assert.True(Puzzle(1).IsRewardCollected());
-        Assert.True(Puzzle(5).IsPuzzleTileFound(0));
-        Assert.Contains("RewardTextSetter: \"Puzzle 5\"", output);
+        Assert.True(CharacterManager.instance.GetCharacter(2).IsUnlocked);
+        Assert.Contains("RewardTextSetter: \"Rocky\"", output);
         Assert.Contains("RewardCollected: \"reward collected\"", output);
-
-        // The first tile of the minigame character's puzzle brings its tutorial once the window is closed.
-        output = Next("click CloseRewardWindowButton", "wait 0.2", "screen");
-        Assert.Equal("TUT_FIRSTTILEMINIGAMECHAR", TutorialManager.instance.tutorial);
-        Assert.Contains("TutorialText: \"Use your keys in the mini game", output);
     }
 }

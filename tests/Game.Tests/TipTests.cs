@@ -32,7 +32,7 @@ public class TipTests : DomainTest
     [Theory]
     [InlineData(14, "TextProTipLocalizedText: \"Invite your friends and earn gems!\"")]
     [InlineData(6, "XpLevelProTipText: \"Collect 50 jellies to reach player level 2!\"")]
-    [InlineData(0, "CharacterProTipText: \"Find 3 more puzzle pieces to unlock Pip!\"")]
+    [InlineData(0, "CharacterProTipText: \"Find 6 more puzzle pieces to unlock Pip!\"")]
     public void AProTipShowsWhileALevelLoads(int seed, string tip)
     {
         Next("wait 2", "click Intro", "wait 1", "click CloseStoryButton", "wait 2", "click Level_01", "wait 1");
@@ -40,5 +40,20 @@ public class TipTests : DomainTest
         string output = Next("click CanvasEnterLevelButton", "wait 0.3", "screen");
         Assert.StartsWith("== QuickLoadingScene", output.Substring(output.LastIndexOf("== ")));
         Assert.Contains(tip, output);
+    }
+
+    /// <summary>Each character the player starts without is a puzzle's reward, so its pro tip names the pieces to find.</summary>
+    [Fact]
+    public void EveryLockedCharactersProTipNamesItsMissingPuzzlePieces()
+    {
+        Next("wait 2", "click CloseStoryButton", "wait 2");
+        Random.InitState(1);
+        string output = string.Empty;
+        for (int i = 0; i < 4; i++)
+            output += Next("click Level_01", "wait 1", "click CanvasEnterLevelButton", "wait 0.3", "screen", "wait 2.5", "click LeaveLevelButton", "wait 0.3", "screen", "wait 2");
+
+        Assert.DoesNotContain("CharacterProTipText: \"\"", output);
+        foreach (var character in CharacterManager.instance.characters.FindAll(c => !c.IsUnlocked))
+            Assert.Contains("pieces to unlock " + character.name + "!", output);
     }
 }
