@@ -57,9 +57,8 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
             // Runs before the assignment, so LastState holds the outgoing state.
             LastState = State;
             state = value;
-            // Raises the event without a null check, so at least one subscriber must exist before
-            // any state change.
-            StateChanged(state);
+            // Raised only when something has subscribed; the state change completes either way.
+            if (StateChanged != null) StateChanged(state);
 
             SetChanged();
         }

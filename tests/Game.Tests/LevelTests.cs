@@ -91,6 +91,21 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void ALevelLoadedWithNothingListeningToItsStateStillGoesThroughItsReset()
+    {
+        // The loading manager loads what the level queues, here the inventory's anchor, as in the level.
+        Load(() =>
+        {
+            Scenes.Add<LoadingManager>("LoadingManager");
+            Scenes.Add<LevelStateManager>("LevelStateManager");
+            Scenes.Add<Rigidbody2D>("AnchorPoint", Scenes.Add<RigidBodyOffset>("InventoryItemAnchor").transform);
+        });
+        UnityEngine.StandIn.Player.Run(1f);
+
+        Assert.Equal(LevelStateManager.LevelState.CameraRepositioning, State);
+    }
+
+    [Fact]
     public void ALethalPartKillsWithTheDeathItCauses()
     {
         Enter("Level_02");
