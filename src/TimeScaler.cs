@@ -31,9 +31,8 @@ public class TimeScaler : LevelStateListeningInitializationBehaviour
     public override void OnLevelReset()
     {
         base.OnLevelReset();
-        // Clears the request without touching Time.timeScale.
-        timeScaling = false;
-        timeScale = 1f;
+        // Clears the request and puts the time scale and its factor back to normal speed.
+        StopTimeScaling();
     }
 
     public void StartTimeScaling()

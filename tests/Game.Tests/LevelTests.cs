@@ -106,6 +106,22 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void ALevelResetPutsAScaledTimeBackToNormalSpeed()
+    {
+        Enter("Level_01");
+        Play(Start);
+        var scaler = Object.FindObjectOfType<TimeScaler>();
+        scaler.timeScale = 0.5f;
+        scaler.StartTimeScaling();
+        Play("wait 0.1");
+        Assert.Equal(0.5f, Time.timeScale);
+
+        Play(new[] { "key Escape", "click ResetLevelButton", "wait 1.5" }.Concat(Start).ToArray());
+        Assert.Equal(LevelStateManager.LevelState.Playing, State);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void ALethalPartKillsWithTheDeathItCauses()
     {
         Enter("Level_02");
