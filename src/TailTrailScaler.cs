@@ -70,8 +70,10 @@ public class TailTrailScaler : LevelStateListeningInitializationBehaviour {
 			if (isLerping) {
 				lerpTime += Time.deltaTime;
 				// With lerpDuration 0.5, after 0.25 s the speed shown is halfway between the start
-				// speed and the actual one; past 0.5 s the clamp makes it the actual speed.
+				// speed and the actual one; at 0.5 s it is the actual speed and the ramp ends, so the
+				// next hard stop starts a new one.
 				speed = Mathf.Lerp(lerpStartSpeed, speed, lerpTime / lerpDuration);
+				if (lerpTime >= lerpDuration) isLerping = false;
 			}
 
 			float alpha = Mathf.InverseLerp(slowSpeed, fastSpeed, speed);

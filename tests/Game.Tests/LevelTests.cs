@@ -122,6 +122,22 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void EachHardStopShortensTheTailSmoothlyNotOnlyTheFirst()
+    {
+        Enter("Level_01");
+        // The character slides down the wall onto the ground: the first hard stop, its ramp ended a second later.
+        Play(Start.Concat(new[] { "wait 1" }).ToArray());
+        var trail = Character.GetComponentInChildren<TrailRenderer>();
+
+        // After a reset it slides down again, and lands as hard.
+        Play("key Escape", "click ResetLevelButton", "wait 1.5", "click StartLevelButton", "wait 0.5", "tap");
+        for (int frame = 0; frame < 50 && !(Character.ConnectedTo.HasValue && Character.ConnectedTo.Value.colliderLayer == CharacterPhysics.normalLayer); frame++)
+            Play("wait 0.02");
+        Assert.Equal(CharacterPhysics.normalLayer, Character.ConnectedTo.Value.colliderLayer);
+        Assert.InRange(trail.time, 0.1f, 0.35f);
+    }
+
+    [Fact]
     public void ALethalPartKillsWithTheDeathItCauses()
     {
         Enter("Level_02");
