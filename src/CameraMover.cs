@@ -230,7 +230,7 @@ public class CameraMover : InitializationBehaviour
                 cam.transform.position = new Vector3(camX, centerCamWhenRectSmaller ?
                                                         camYMin + (camYMax - camYMin) / 2f :
                                                         camYMin,
-                                                     -distance);
+                                                     ActiveRect.transform.position.z - distance);
             }
             else
             {

@@ -60,6 +60,20 @@ public class LevelSceneTests : LevelTest
     }
 
     [Fact]
+    public void APerspectiveCameraOverALowLevelRectBehindTheOriginKeepsTheRectBetweenItsClipPlanes()
+    {
+        Enter("Level_01");
+        var camera = UnityEngine.Object.FindObjectOfType<UnityEngine.Camera>();
+        var rect = UnityEngine.Object.FindObjectOfType<LevelRect>();
+        camera.orthographic = false;
+        rect.transform.position = new UnityEngine.Vector3(0f, 0f, 3f);
+        rect.Rect = new UnityEngine.Rect(-5f, -2f, 10f, 2f);
+        Play("wait 0.1");
+
+        Assert.InRange(rect.transform.position.z - camera.transform.position.z, camera.nearClipPlane, camera.farClipPlane);
+    }
+
+    [Fact]
     public void TheCharacterMeasuresItsTimeInTheAir()
     {
         WinLevel1();
