@@ -103,8 +103,8 @@ namespace Game
             transform.localPosition = new Vector3(levelRect.Rect.x + levelRect.Rect.width / 2f + overSize.x, levelRect.Rect.y + levelRect.Rect.height / 2f + overSize.y,
                 levelRect.transform.position.z + 1);
 
-            rectangleCenter = new Vector2(levelRect.transform.position.x + levelRect.Rect.x + levelRect.Rect.width / 2,
-                levelRect.transform.position.y + levelRect.Rect.y + levelRect.Rect.height / 2);
+            rectangleCenter = new Vector3(levelRect.transform.position.x + levelRect.Rect.x + levelRect.Rect.width / 2,
+                levelRect.transform.position.y + levelRect.Rect.y + levelRect.Rect.height / 2, transform.position.z);
         }
 
         private void Update()

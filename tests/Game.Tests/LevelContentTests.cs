@@ -114,6 +114,15 @@ public class LevelContentTests : LevelTest
     }
 
     [Fact]
+    public void TheBackgroundFollowingTheCameraStaysOneUnitBehindItsRect()
+    {
+        Enter("Level_01");
+        Play(Lines("tap", "wait 0.5"));
+
+        Assert.Equal(Find<LevelRect>().transform.position.z + 1f, Find<Game.Background>().transform.position.z);
+    }
+
+    [Fact]
     public void PlatformsVanishAfterTheirTimeAndTouchesUntilAResetAndTheFloorSwitchOpensItsDoor()
     {
         Enter("Level_03");
