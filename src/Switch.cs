@@ -21,7 +21,7 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour {
 	/// character presses allowed.
 	/// </summary>
 	[SerializeFieldWithLevel(4)] public int switchCountTillBreak = 0;
-	bool maySwitch = true;
+	protected bool maySwitch = true;
 	bool maySwitchCP = true;
 	protected int pressCountLeft = 0;
 	int pressCountLeftCP = 0;

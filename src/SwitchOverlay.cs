@@ -24,9 +24,10 @@ public class SwitchOverlay : Switch{
 	}
 	
 	public void OnTriggerExit2D(Collider2D coll) {
-		if (IsSwitchPressable() && coll==charPhysics.characterCollider && levelStateManager.State == LevelStateManager.LevelState.Playing) {
+		// Leaving ends the stand that entering counted as one press: it counts none, and releases
+		// the switch even when that press was the last one.
+		if (maySwitch && coll==charPhysics.characterCollider && levelStateManager.State == LevelStateManager.LevelState.Playing) {
 			switchSystem.SetSwitchStateManually(switchName, false);
-			if(OnCharacterSwitched!=null)OnCharacterSwitched();
 		}
 	}
 }

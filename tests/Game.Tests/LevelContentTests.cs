@@ -166,6 +166,25 @@ public class LevelContentTests : LevelTest
     }
 
     [Fact]
+    public void ABreakableOverlaySwitchCountsAStandInItAsOnePressAndLetsGoWhenLeftAfterItsLast()
+    {
+        Enter("Level_04");
+        var overlay = Find<SwitchOverlay>();
+        overlay.switchCountTillBreak = 2;
+        Play(Lines("key Escape", "click ResetLevelButton", "wait 1.5"));
+
+        // Up into the overlay onto the one-way platform, and up out of it again.
+        Play(Lines("tap", "wait 2", "tap", "wait 0.4"));
+        Assert.False(Find<SwitchSystem>().IsSwitchOn(SwitchSystem.SwitchName.OFF4));
+        Assert.False(overlay.IsSwitchBroken());
+
+        // Falling back in takes the last press; leaving again lets the switch go.
+        Play("wait 3.6", "tap", "wait 0.4");
+        Assert.True(overlay.IsSwitchBroken());
+        Assert.False(Find<SwitchSystem>().IsSwitchOn(SwitchSystem.SwitchName.OFF4));
+    }
+
+    [Fact]
     public void ALiftStartsAsItIsLandedOnAShuttleGoesBackAtItsEndAndADoorPushedOpenTurnsBackOnAReset()
     {
         Enter("Bonus_01");
