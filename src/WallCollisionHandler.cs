@@ -33,7 +33,7 @@ public class WallCollisionHandler : AbstractCollisionHandler {
 				
 				// A small push into the wall, against the contact normal, keeps the contact alive
 				// from frame to frame.
-				charPhysics.RigidBody2D.AddForce (-collision.normal * 0.1f);
+				charPhysics.RigidBody2D.AddForce (-collision.normal * wallPressForce);
 				
 				// This is the excess of total speed over maxWallSpeed, not only the vertical part.
 				// For example, a speed of 5 with a cap of 3 gives 2.
