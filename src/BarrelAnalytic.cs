@@ -29,8 +29,8 @@ public class BarrelAnalytic : DependencyObject
     {
         if (checkpoint)
         {
-            // Writes the field directly, so restoring raises no change notification.
-            _barrelShootCount = _barrelShootCountCP;
+            // Goes through the property, so restoring announces the change.
+            BarrelShootCount = _barrelShootCountCP;
         }
         else
             BarrelShootCount = 0;

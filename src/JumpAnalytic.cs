@@ -28,8 +28,8 @@ public class JumpAnalytic : DependencyObject
     {
         if (checkpoint)
         {
-            // Writes the field directly, so restoring raises no change notification.
-            _jumpCount = _jumpCountCP;
+            // Goes through the property, so restoring announces the change.
+            JumpCount = _jumpCountCP;
         }
         else
             JumpCount = 0;

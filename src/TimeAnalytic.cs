@@ -27,8 +27,8 @@ public class TimeAnalytic : DependencyObject
     {
         if (checkpoint)
         {
-            // Restoring writes the field directly, so no change notification is raised.
-            _timeThisRoundMS = _timeThisRoundMSCP;
+            // Restoring goes through the property, so the change is announced.
+            TimeThisRoundMS = _timeThisRoundMSCP;
             previousBarrierTime = previousBarrierTimeCP;
         } else
         {
