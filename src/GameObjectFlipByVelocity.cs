@@ -58,11 +58,11 @@ public class GameObjectFlipByVelocity : InitializationBehaviour
         {
             // Only the sign of X is forced, so a scale of 2 becomes -2 and a scale of -2 stays -2;
             // the magnitude is kept.
-            transform.localScale = new Vector2(Mathf.Sign(transform.localScale.x) == -1 ? transform.localScale.x : transform.localScale.x * -1, transform.localScale.y);
+            transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x) == -1 ? transform.localScale.x : transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
         }
         else
         {
-            transform.localScale = new Vector2(Mathf.Sign(transform.localScale.x) == 1 ? transform.localScale.x : transform.localScale.x * -1, transform.localScale.y);
+            transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x) == 1 ? transform.localScale.x : transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
         }
     }
 }

@@ -67,7 +67,7 @@ public class SquashAndStretchAnimator : LevelStateListeningInitializationBehavio
 		// Squash is a fraction of the collider's diameter: radius 0.5 with a total squash of 0.25
 		// gives 0.25, so the scale becomes (1.125, 0.75).
 		float scale = squashDis / (charPhysics.characterCollider.radius*2f);
-		transform.localScale = new Vector2 (1f + scale/2f, 1f - scale);
+		transform.localScale = new Vector3 (1f + scale/2f, 1f - scale, transform.localScale.z);
 		// The body sits halfway between the two contact points, pushed out along the first
 		// contact's normal.
 		transform.position = points[0].otherCollisionPoint + points[0].collisionNormal * (Vector2.Distance(points[0].otherCollisionPoint,points[1].otherCollisionPoint)/2f);
@@ -78,6 +78,7 @@ public class SquashAndStretchAnimator : LevelStateListeningInitializationBehavio
 		yield return new WaitForFixedUpdate();
 		transform.localScale = Vector3.one;
 		transform.localPosition = Vector3.zero;
+		animator.enabled = true;
 		resetCo = null;
 	}
 
