@@ -30,6 +30,12 @@ public class AnimationTimer : ASerializeWithLevelBase
         LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
     }
 
+    protected override void OnDestroyEx()
+    {
+        base.OnDestroyEx();
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+    }
+
     private void LevelEnergyHandler_OnCheckpointTriggered(int obj)
     {
         // This saves the timer state so a checkpoint respawn can restore it.

@@ -87,6 +87,12 @@ public class InventoryItem : ASerializeWithLevelBase, IInventoryItem
         LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
     }
 
+    protected override void OnDestroyEx()
+    {
+        base.OnDestroyEx();
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+    }
+
 
     void LevelEnergyHandler_OnCheckpointTriggered(int obj)
     {

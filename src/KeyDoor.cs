@@ -82,6 +82,11 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
 	}
 
+	protected override void OnDestroyEx() {
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 	DoorState curDoorStateCP;
 	/// <summary>
 	/// Snapshots the door state at checkpoint time so a checkpoint reset restores it; before any

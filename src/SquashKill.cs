@@ -10,6 +10,13 @@ public class SquashKill : LevelStateListeningInitializationBehaviour {
 		charPhysics.OnCharacterSquashing += OnCharacterSquashing;
 	}
 
+	protected override void OnDestroyEx() {
+		if (charPhysics != null) {
+			charPhysics.OnCharacterSquashing -= OnCharacterSquashing;
+		}
+		base.OnDestroyEx ();
+	}
+
 	/// <summary>
 	/// Only subscribes; a null list is ignored and a non-null one does nothing either.
 	/// </summary>

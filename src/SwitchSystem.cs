@@ -55,6 +55,11 @@ public class SwitchSystem: LevelStateListeningInitializationBehaviour {
 		return base.AwakeEx();
 	}
 
+	protected override void OnDestroyEx() {
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
 	void LevelEnergyHandler_OnCheckpointTriggered(int obj){
 		for (int i = 0; i < switches.Count; i++) {
 			switches[i].CheckpointTriggered();
