@@ -8,7 +8,7 @@ using ProtoBuf;
 public class AdjustCollisionLayer : LevelStateListeningInitializationBehaviour
 {
     [SerializeFieldWithLevel(0)]
-    public string layerName = "default";
+    public string layerName = "Default";
 
     protected override System.Collections.IEnumerable AwakeEx()
     {
