@@ -98,8 +98,8 @@ namespace Game
 
         private void FixedUpdate()
         {
-            // No overlap this step, or the reported directions cancelled out.
-            if (count == 0 || forceDir == Vector2.zero)
+            // No overlap this step. Directions that cancelled out push with zero and are cleared too.
+            if (count == 0)
                 return;
 
             // Averages the directions so overlapping segments do not stack; two parallel unit
