@@ -29,10 +29,10 @@ public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
 		
 		// Copies the first material so that changing its alpha affects only this renderer. The
 		// copy is destroyed in OnDestroyEx.
-		material = MonoBehaviour.Instantiate(render.materials[0]) as Material;
-		render.materials[0] = material;
+		material = MonoBehaviour.Instantiate(render.sharedMaterial) as Material;
+		render.material = material;
 		col = Color.white;
-		render.materials[0].color = col;
+		material.color = col;
 	}
 	
 	protected override void OnDestroyEx()
@@ -61,7 +61,7 @@ public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
 			// The clamp needs fadeAlpha to have at least one key, or indexing keys throws.
 			curTime = Mathf.Clamp(curTime,0,fadeAlpha.keys[fadeAlpha.keys.Length-1].time);
 			col.a = fadeAlpha.Evaluate(curTime);
-			render.materials[0].color = col;
+			material.color = col;
 			// Exact comparison works here because Clamp returns the bound itself once it is
 			// reached.
 			if(curTime == 0 || curTime == fadeAlpha.keys[fadeAlpha.keys.Length-1].time)
