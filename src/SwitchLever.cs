@@ -42,14 +42,14 @@ public class SwitchLever : Switch {
 		if (Application.isPlaying) {
 			// The two lines mark the edges of the cone at ±collisionConeRadius/2 around the
 			// current reference direction.
-			Gizmos.DrawLine (transform.position, transform.position + (switchSystem.IsSwitchOn (switchName) ^ leftIsOff ? Quaternion.Euler (0, 0, 90 - collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, -90 - collisionConeRadius / 2) * transform.up));
-			Gizmos.DrawLine (transform.position, transform.position + (switchSystem.IsSwitchOn (switchName) ^ leftIsOff ? Quaternion.Euler (0, 0, 90 + collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, -90 + collisionConeRadius / 2) * transform.up));
+			Gizmos.DrawLine (transform.position, transform.position + (switchSystem.IsSwitchOn (switchName) ^ leftIsOff ? Quaternion.Euler (0, 0, -90 - collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, 90 - collisionConeRadius / 2) * transform.up));
+			Gizmos.DrawLine (transform.position, transform.position + (switchSystem.IsSwitchOn (switchName) ^ leftIsOff ? Quaternion.Euler (0, 0, -90 + collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, 90 + collisionConeRadius / 2) * transform.up));
 		}
 		else{
 			// In the editor there is no runtime state yet. The name's "ON" part gives the start
 			// state, the same rule RuntimeSwitch uses.
-			Gizmos.DrawLine (transform.position, transform.position + (switchName.ToString().Contains("ON") ^ leftIsOff ? Quaternion.Euler (0, 0, 90 - collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, -90 - collisionConeRadius / 2) * transform.up));
-			Gizmos.DrawLine (transform.position, transform.position + (switchName.ToString().Contains("ON") ^ leftIsOff ? Quaternion.Euler (0, 0, 90 + collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, -90 + collisionConeRadius / 2) * transform.up));
+			Gizmos.DrawLine (transform.position, transform.position + (switchName.ToString().Contains("ON") ^ leftIsOff ? Quaternion.Euler (0, 0, -90 - collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, 90 - collisionConeRadius / 2) * transform.up));
+			Gizmos.DrawLine (transform.position, transform.position + (switchName.ToString().Contains("ON") ^ leftIsOff ? Quaternion.Euler (0, 0, -90 + collisionConeRadius / 2) * transform.up : Quaternion.Euler (0, 0, 90 + collisionConeRadius / 2) * transform.up));
 		}
 	}
 }
