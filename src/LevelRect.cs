@@ -78,9 +78,9 @@ public class LevelRect : InitializationBehaviour
         if ( camPosition.ActiveRect == this )
             return;
 
-        // When rects overlap, the first whose Update sees the character takes over, and the other
-        // then claims it back while it stays inside its own rect.
-        if ( overlapRect( charPhysics.gameObject.transform.position ) )
+        // When rects overlap, the active one keeps the character until it leaves that rect, so two
+        // rects never take it from each other in turns.
+        if ( overlapRect( charPhysics.gameObject.transform.position ) && ( camPosition.ActiveRect == null || !camPosition.ActiveRect.overlapRect( charPhysics.gameObject.transform.position ) ) )
         {
             camPosition.ActiveRect = this;
 
