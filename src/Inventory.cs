@@ -90,9 +90,10 @@ public class Inventory : LevelStateListeningInitializationBehaviour
 		// First throws when no held item has this name, so callers should check hasItem
 		// beforehand.
 		IInventoryItem targetItem = items.First(x=>x.Key.getItemName().Equals(itemName)).Key;
-        // The joint is only disabled here, not destroyed, and stays on the anchor until the next
-        // reset.
+        // The joint is disabled and destroyed here, since the resets only destroy the joints still
+        // listed.
         items[targetItem].enabled = false;
+        Destroy(items[targetItem]);
         items.Remove(targetItem);
         targetItem.gotUsed();
         reAdjustJoints();
