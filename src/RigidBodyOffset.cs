@@ -14,6 +14,8 @@ public class RigidBodyOffset : AGundalfLoadingManagerSyncIniBehaviour {
 			Debug.LogError ("There must be exactly one child with a RigidBody2D!", gameObject);
 			yield break;
 		}
+		// A body already on this object is where it belongs: there is nothing to move.
+		if (rigids [0].gameObject == gameObject) yield break;
 		// The found body's settings are copied onto this object. The original is then destroyed,
 		// so the body now sits on this parent.
 		Rigidbody2D rigid2D = gameObject.AddComponent<Rigidbody2D> ();
