@@ -21,7 +21,7 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour {
 	/// character presses allowed.
 	/// </summary>
 	[SerializeFieldWithLevel(4)] public int switchCountTillBreak = 0;
-	bool maySwitch = true;
+	protected bool maySwitch = true;
 	bool maySwitchCP = true;
 	protected int pressCountLeft = 0;
 	int pressCountLeftCP = 0;
@@ -50,6 +50,11 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour {
 		// before the first press.
 		switchSystem.RegisterOnSwitch(switchName, OnSwitched);
 		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+	}
+
+	protected override void OnDestroyEx() {
+		base.OnDestroyEx();
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
 	}
 
 	protected virtual void LevelEnergyHandler_OnCheckpointTriggered(int obj) {

@@ -91,6 +91,53 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void ALevelLoadedWithNothingListeningToItsStateStillGoesThroughItsReset()
+    {
+        // The loading manager loads what the level queues, here the inventory's anchor, as in the level.
+        Load(() =>
+        {
+            Scenes.Add<LoadingManager>("LoadingManager");
+            Scenes.Add<LevelStateManager>("LevelStateManager");
+            Scenes.Add<Rigidbody2D>("AnchorPoint", Scenes.Add<RigidBodyOffset>("InventoryItemAnchor").transform);
+        });
+        UnityEngine.StandIn.Player.Run(1f);
+
+        Assert.Equal(LevelStateManager.LevelState.CameraRepositioning, State);
+    }
+
+    [Fact]
+    public void ALevelResetPutsAScaledTimeBackToNormalSpeed()
+    {
+        Enter("Level_01");
+        Play(Start);
+        var scaler = Object.FindObjectOfType<TimeScaler>();
+        scaler.timeScale = 0.5f;
+        scaler.StartTimeScaling();
+        Play("wait 0.1");
+        Assert.Equal(0.5f, Time.timeScale);
+
+        Play(new[] { "key Escape", "click ResetLevelButton", "wait 1.5" }.Concat(Start).ToArray());
+        Assert.Equal(LevelStateManager.LevelState.Playing, State);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void EachHardStopShortensTheTailSmoothlyNotOnlyTheFirst()
+    {
+        Enter("Level_01");
+        // The character slides down the wall onto the ground: the first hard stop, its ramp ended a second later.
+        Play(Start.Concat(new[] { "wait 1" }).ToArray());
+        var trail = Character.GetComponentInChildren<TrailRenderer>();
+
+        // After a reset it slides down again, and lands as hard.
+        Play("key Escape", "click ResetLevelButton", "wait 1.5", "click StartLevelButton", "wait 0.5", "tap");
+        for (int frame = 0; frame < 50 && !(Character.ConnectedTo.HasValue && Character.ConnectedTo.Value.colliderLayer == CharacterPhysics.normalLayer); frame++)
+            Play("wait 0.02");
+        Assert.Equal(CharacterPhysics.normalLayer, Character.ConnectedTo.Value.colliderLayer);
+        Assert.InRange(trail.time, 0.1f, 0.35f);
+    }
+
+    [Fact]
     public void ALethalPartKillsWithTheDeathItCauses()
     {
         Enter("Level_02");
