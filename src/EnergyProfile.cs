@@ -132,12 +132,7 @@ public class EnergyProfile : SingletonInitializationBehaviour<EnergyProfile>
 
 	public bool DecreaseEnergy(int amount, bool forceDecrease, GameTracker.ResourceLocation resourceLocation)
 	{
-		// Overspending throws before the zero check, so the later negative-total branch is reached
-		// only for forced decreases of valid amounts.
-		if (amount > energy)
-		{
-			throw new InvalidOperationException();
-		}
+		// Overspending is refused below unless forced; a forced decrease stops at zero.
 		if (amount == 0)
 		{
 			return false;

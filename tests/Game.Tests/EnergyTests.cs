@@ -44,11 +44,14 @@ public class EnergyTests : GameTest
     }
 
     [Fact]
-    public void SpendingMoreEnergyThanThereIsThrowsAndKeepsTheEnergy()
+    public void SpendingMoreEnergyThanThereIsFailsAndKeepsTheEnergyUnlessForcedWhichEmptiesIt()
     {
         Play("wait 1");
-        Assert.Throws<InvalidOperationException>(() => Energy.UseEnergy(31, false, GameTracker.ResourceLocation.LevelStart));
+        Assert.False(Energy.UseEnergy(31, false, GameTracker.ResourceLocation.LevelStart));
         Assert.Equal(30, Energy.energy);
+
+        Assert.True(Energy.UseEnergy(31, true, GameTracker.ResourceLocation.LevelStart));
+        Assert.Equal(0, Energy.energy);
     }
 
     [Fact]
