@@ -23,11 +23,12 @@ public class FacebookRemainingLumsText : InitializationBehaviour
 
         var freeText = 0;
         
-        // Sums premium of reward tiers not yet reached. With 5 tiers and 2 invites, indices 2–4
-        // count. With invites ≥ tiers, shows 0.
-        for(var i = friendInvites.invitedFriends; i < configuration.friendInviteRewardConfigurations.Count; i++)
+        // Sums premium of reward tiers not yet reached. With tiers at 5 and 10 friends and 4
+        // invites, both count. With invites at or above the last tier, shows 0.
+        for(var i = 0; i < configuration.friendInviteRewardConfigurations.Count; i++)
         {
-            freeText += configuration.friendInviteRewardConfigurations[i].premium;
+            if (configuration.friendInviteRewardConfigurations[i].friends > friendInvites.invitedFriends)
+                freeText += configuration.friendInviteRewardConfigurations[i].premium;
         }
 
         text.text = freeText.ToString();

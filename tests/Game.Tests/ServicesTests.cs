@@ -179,6 +179,19 @@ public class ServicesTests : GameTest
         Assert.Contains("FacebookRemainingLumsText: \"0\"", output.Substring(output.LastIndexOf("== MainMenu")));
     }
 
+    [Fact]
+    public void TheRemainingInviteRewardsAreThoseOfEveryThresholdNotYetReached()
+    {
+        Play("wait 1");
+        // Thresholds at 2 friends (10 gems) and 3 friends (20 gems) only.
+        Configuration.instance.friendInviteRewardConfigurations.RemoveAt(0);
+        FacebookSdk.FacebookInviteDialog.InviteFriendsOnNextDialog("friend1");
+
+        string output = Play("click FriendInviteOpenNativeInviteDialogButton", "screen");
+        Assert.Equal(1, FriendInvites.instance.invitedFriends);
+        Assert.Contains("FacebookRemainingLumsText: \"30\"", output.Substring(output.LastIndexOf("== MainMenu")));
+    }
+
     /// <summary>What a level does when its newly finished: the level state, Finish handing the level to Rating, the way back through the loading scene.</summary>
     private static void FinishLevelAndLeave(Rating rating, string level)
     {
