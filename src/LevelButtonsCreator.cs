@@ -78,7 +78,10 @@ public class LevelButtonsCreator : AGundalfLoadingManagerSyncIniBehaviour {
 				}
 
 				++id;
-				// Add throws if the same target is placed twice.
+				// A repeated Sync finds its targets placed already; they keep their place and count.
+				if (nodePositions.ContainsKey(target)) {
+					continue;
+				}
 				nodePositions.Add(target, Vector2.zero);
 				// NodeCount accumulates on top of its serialized value, and the spacing divides by
 				// it.
@@ -97,8 +100,9 @@ public class LevelButtonsCreator : AGundalfLoadingManagerSyncIniBehaviour {
 			var path = paths2[targetInfo.pathName];
 
 			// Even spacing along the path: a length of 100 with 5 nodes gives 25 per step, so the
-			// third node (curCnt 2) with bias 0.5 sits at 62.5.
-			float posX = path.path.lengthOfPath / (path.NodeCount-1);
+			// third node (curCnt 2) with bias 0.5 sits at 62.5. A lone node takes the whole length as
+			// its step.
+			float posX = path.path.lengthOfPath / Mathf.Max(path.NodeCount-1, 1);
 
 			nodePositions[targetInfo] = path.path.PathToWorldPosition(posX * path.curCnt + targetInfo.pathPositionBias * posX);
 			path.curCnt++;

@@ -76,4 +76,33 @@ public class MapTests : DomainTest
         Assert.DoesNotContain("== QuickLoadingScene", output);
         Assert.Contains("== MainMenu", output);
     }
+
+    [Fact]
+    public void ASecondSyncOfTheMapKeepsItsNodesInPlace()
+    {
+        Play("wait 1");
+        var creator = UnityEngine.Object.FindObjectOfType<LevelButtonsCreator>();
+        var placed = creator.getWorldPositionOfLevel(Domain.Target("Level_02"));
+
+        creator.StartSyncronization();
+        Play("wait 0.5");
+
+        Assert.Equal(TordeRel.Coroutines.CustomCoroutines.SyncState.Done, creator.SyncState);
+        Assert.Equal(placed, creator.getWorldPositionOfLevel(Domain.Target("Level_02")));
+    }
+
+    [Fact]
+    public void ThePathsOnlyTargetSitsOnThePathAtItsBias()
+    {
+        Launch();
+        while (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "MainMenu")
+            UnityEngine.StandIn.Player.Frame();
+        // Bonus_02 (bias 0.5) alone on Path_Bonus, from (200, 1400) to (200, 2000).
+        Domain.Target("Bonus_Intro").pathName = "Path_Core";
+        Domain.Target("Bonus_01").pathName = "Path_Core";
+
+        Play("wait 1");
+        var placed = UnityEngine.Object.FindObjectOfType<LevelButtonsCreator>().getWorldPositionOfLevel(Domain.Target("Bonus_02"));
+        Assert.Equal(new UnityEngine.Vector2(200f, 1700f), placed);
+    }
 }
