@@ -55,9 +55,9 @@ public static class StringFormatFunctions
         if (fractFinal > 0)
             v = v / Mathf.FloorToInt(Mathf.Pow(10, fractFinal));
 
-        // Above 1000 the last three integer digits follow a "." and are zero-padded, so 1005 gives
+        // From 1000 the last three integer digits follow a "." and are zero-padded, so 1005 gives
         // "1.005". Only one group is split off.
-        if (v > 1000)
+        if (v >= 1000)
         {
             builder.Append(v / 1000);
             builder.Append(".");
@@ -141,21 +141,22 @@ public static class StringFormatFunctions
 
         t = TimeSpan.FromMilliseconds(_ms);
 
-        // A unit stays on only if it is enabled, the count is not used up, and its value is
-        // nonzero or a larger unit is already shown. Leading zero units are skipped.
+        // A unit stays on only if it is enabled, the count is not used up, and its total is
+        // nonzero or a larger unit is already shown. Leading zero units are skipped; the total
+        // counts, as a unit below a disabled one carries it.
         if ((sectors[0] &= (int)t.TotalDays > 0 && sectorsToShow > 0))
             sectorsToShow--;
 
-        if ((sectors[1] &= (t.Hours > 0 || sectors[0]) && sectorsToShow > 0))
+        if ((sectors[1] &= ((int)t.TotalHours > 0 || sectors[0]) && sectorsToShow > 0))
             sectorsToShow--;
 
-        if ((sectors[2] &= (t.Minutes > 0 || sectors[1]) && sectorsToShow > 0))
+        if ((sectors[2] &= ((int)t.TotalMinutes > 0 || sectors[1]) && sectorsToShow > 0))
             sectorsToShow--;
 
-        if ((sectors[3] &= (t.Seconds > 0 || sectors[2]) && sectorsToShow > 0))
+        if ((sectors[3] &= ((int)t.TotalSeconds > 0 || sectors[2]) && sectorsToShow > 0))
             sectorsToShow--;
 
-        if ((sectors[4] &= (t.Milliseconds > 0 || sectors[3]) && sectorsToShow > 0))
+        if ((sectors[4] &= ((int)t.TotalMilliseconds > 0 || sectors[3]) && sectorsToShow > 0))
             sectorsToShow--;
 
         if (sectorsToShow > 0 && !removeEmptySectors)
@@ -273,6 +274,7 @@ public static class StringFormatFunctions
         builder.Remove(builder.Length - 1, 1);
 
         builder.Append(".");
+        builder.Append(t.Milliseconds / 10 < 10 ? "0" : string.Empty);
         builder.Append(t.Milliseconds / 10);
         builder.Append("s");
 

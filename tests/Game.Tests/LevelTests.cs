@@ -91,6 +91,16 @@ public class LevelTests : LevelTest
     }
 
     [Fact]
+    public void ARunOfOverAnHourShowsItsTimeInMinutesAndSeconds()
+    {
+        Enter("Level_01");
+        Play(Start.Concat(Climb).ToArray());
+        LevelAnalytic.timeAnalyticBinding.Data.AddMS(60 * 60 * 1000);
+
+        Assert.Matches("TimeThisRunText: \"60m0[34]\\.\\d\\ds\"", LastScreen(Play("screen")));
+    }
+
+    [Fact]
     public void ALethalPartKillsWithTheDeathItCauses()
     {
         Enter("Level_02");
