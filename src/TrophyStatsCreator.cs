@@ -30,7 +30,8 @@ public class TrophyStatsCreator : InitializationBehaviour
     {
         base.OnServiceChanged();
 
-        if (HasChanged(selectedLevelbinding))
+        // A null level keeps the trophies of the last one.
+        if (HasChanged(selectedLevelbinding) && selectedLevelbinding.Data != null)
         {
             if(selectedLevelbinding.Data.name != levelName)
             {

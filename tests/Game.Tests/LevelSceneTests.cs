@@ -60,6 +60,18 @@ public class LevelSceneTests : LevelTest
     }
 
     [Fact]
+    public void TheWinScreenKeepsItsTrophiesWhenNoLevelIsSelected()
+    {
+        WinLevel1();
+        int from = Output.Length;
+        TargetManager.instance.SetSelectedTarget(Domain.Target("Intro"), false);
+
+        string output = LastScreen(Play("wait 0.2", "screen"));
+        Assert.DoesNotContain("NullReferenceException", Output.Substring(from));
+        Assert.Matches("Trophy3\\s+\\w+Trophy\\(Clone\\)", output);
+    }
+
+    [Fact]
     public void TheCharacterMeasuresItsTimeInTheAir()
     {
         WinLevel1();
