@@ -17,10 +17,10 @@ public class IsTileHintAvailableVisibility : Visibility
     {
         base.OnServiceChanged();
         // Updates only when the puzzle binding changes. A change to the tile binding alone leaves
-        // visibility as it is.
+        // visibility as it is. Hidden while no puzzle is selected.
         if (base.HasChanged(this.binding))
         {
-            this.SetVisible(new bool?(this.binding.Data.IsTileHintAvailable(this.tileBinding.Data.tileId)));
+            this.SetVisible(new bool?(this.binding.Data != null && this.binding.Data.IsTileHintAvailable(this.tileBinding.Data.tileId)));
         }
     }
 }

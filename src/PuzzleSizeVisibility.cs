@@ -18,10 +18,11 @@ public class PuzzleSizeVisibility : Visibility
     {
         base.OnServiceChanged();
 
-        // Re-evaluated only when the selected puzzle changes; shown just for puzzles of this size.
+        // Re-evaluated only when the selected puzzle changes; shown just for puzzles of this size,
+        // hidden while none is selected.
         if(HasChanged(selectedPuzzleBinding))
         {
-            SetVisible(selectedPuzzleBinding.Data.size == size);
+            SetVisible(selectedPuzzleBinding.Data != null && selectedPuzzleBinding.Data.size == size);
         }
     }
 }

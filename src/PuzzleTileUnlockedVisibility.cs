@@ -18,10 +18,11 @@ public class PuzzleTileUnlockedVisibility : Visibility
     {
         base.OnServiceChanged();
 
-        // Re-evaluated only when the puzzle binding changes; shown once the bound tile is found.
+        // Re-evaluated only when the puzzle binding changes; shown once the bound tile is found,
+        // hidden while no puzzle is selected.
         if(HasChanged(binding))
         {
-            SetVisible(binding.Data.IsPuzzleTileFound(tileBinding.Data.tileId));
+            SetVisible(binding.Data != null && binding.Data.IsPuzzleTileFound(tileBinding.Data.tileId));
         }
     }
 }

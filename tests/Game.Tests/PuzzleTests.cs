@@ -51,6 +51,20 @@ public class PuzzleTests : DomainTest
     }
 
     [Fact]
+    public void TheTreasureScreenTakesNoPuzzleSelected()
+    {
+        Play("wait 1", "click CloseStoryButton");
+        Collect("PT_1_1");
+        Play("wait 0.5", "click CloseRewardWindowButton", "click TreasureButton");
+
+        int from = Output.Length;
+        TreasureManager.instance.SelectedTreasure = null;
+        string output = Play("wait 0.2", "screen").Substring(from);
+        Assert.Contains("Screens=Treasure", output);
+        Assert.DoesNotContain("NullReferenceException", output);
+    }
+
+    [Fact]
     public void TileIdsCountFromZeroAndEachTileKnowsWhereItIsWon()
     {
         Play("wait 1");
