@@ -11,7 +11,7 @@ public class IsEnoughEnergyAvailableInteractability : InitializationBehaviour
 
     protected override IEnumerable AwakeEx()
     {
-        // The binding is optional, and the Data check below assumes the binding itself was found.
+        // The binding is optional; without it the button keeps its state.
         yield return InitializationBehaviour.WaitAll(base.AwakeEx(), GetService(ref energyManager), TryGetService(ref binding));
         button = GetComponent<Button>();
     }
@@ -22,7 +22,7 @@ public class IsEnoughEnergyAvailableInteractability : InitializationBehaviour
 
         // With no level selected the button keeps its last interactable state. The energy cost of
         // 0 extra plays is compared with the current energy.
-        if (binding.Data!=null)
+        if (binding != null && binding.Data!=null)
             button.interactable = binding.Data.GetFullEnergyCostsToStart(0) <= energyManager.energy;
     }
 }

@@ -15,8 +15,8 @@ public class IsEnoughEnergyAvailableVisibility : Visibility
     {
         base.OnServiceChanged();
 
-        // With no level selected the visibility is left unchanged.
-        if (binding.Data!=null)
+        // With no level binding or no level selected the visibility is left unchanged.
+        if (binding != null && binding.Data!=null)
             SetVisible(binding.Data.GetFullEnergyCostsToStart(0) <= energyManager.energy);
     }
 }

@@ -16,9 +16,9 @@ public class IsEnoughTrophiesAvailableVisibility : TordeRel.Visibility
 	protected override void OnServiceChanged()
 	{
 		base.OnServiceChanged();
-		// The binding is looked up with TryGetService and its Data may be null; visibility is only
-		// recalculated when the trophy manager changed.
-		if (HasChanged(trophyManager) && binding.Data != null)
+		// The binding is looked up with TryGetService, so it and its Data may be null; visibility is
+		// only recalculated when the trophy manager changed.
+		if (HasChanged(trophyManager) && binding != null && binding.Data != null)
 		{
 			// Reaching the cost exactly is enough.
 			SetVisible(binding.Data.trophyCost <= trophyManager.getTotalCollectedTrophiesCount(classes));
