@@ -41,13 +41,13 @@ public class KeysProfile : SingletonInitializationBehaviour<KeysProfile>
 		Profile profile = null;
 		yield return WaitAll(base.AwakeEx(), GetService(ref profile), GetService(ref gameTracker));
 		serializedResources = profile.serializedProfile.serializedResources;
-		// Keys given by service codes (currency 1) bypass events, analytics and SetChanged. The
-		// handler is added on each awake and is never removed.
+		// Keys given by service codes (currency 1) are added as any other increase. The handler is
+		// added on each awake and is never removed.
 		ServiceCodeHandler.CurrencyGiven += delegate(int currency, int amount)
 		{
 			if (currency == 1)
 			{
-				keys += amount;
+				IncreaseKeys(amount, GameTracker.ResourceLocation.NotApplicable);
 			}
 		};
 	}

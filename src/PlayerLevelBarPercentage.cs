@@ -40,6 +40,9 @@ public class PlayerLevelBarPercentage : InitializationBehaviour
 
     void Update()
     {
+        // Nothing to fill until AwakeEx has the initialised manager and the image.
+        if (barImage == null)
+            return;
         if (playerLevelManager != null && !playerLevelManager.IsMaxLevel())
         {
             if (barImage.fillAmount != endAnimFillAmount)

@@ -43,7 +43,7 @@ public class PremiumProfile : SingletonInitializationBehaviour<PremiumProfile>
 		ServiceCodeHandler.CurrencyGiven += (int currency, int amount) =>
 		{
 			// Only currency 0 maps to premium1; other currency ids are ignored here.
-			if(currency == 0) premium1 += amount;
+			if(currency == 0) IncreasePremium(amount, GameTracker.ResourceLocation.NotApplicable);
 		};
 	}
 

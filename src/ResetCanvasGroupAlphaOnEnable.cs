@@ -12,7 +12,7 @@ public class ResetCanvasGroupAlphaOnEnable : InitializationBehaviour {
 	}
 
 	protected override void OnEnableEx(){
-		base.OnDisableEx ();
+		base.OnEnableEx ();
 		cg.alpha = 1;
 	}
 }
