@@ -156,12 +156,13 @@ public class EnergyManager : SingletonInitializationBehaviour<EnergyManager>
 
         if (energyToAdd > 0)
         {
+            // Read before the increase, since the elapsed time reads -1 once energy reaches the
+            // maximum.
+            int elapsedSeconds = currentTimeSinceEnergyModificationInSeconds;
             energyProfile.IncreaseEnergy(energyToAdd, true, GameTracker.ResourceLocation.TimedEnergyRefill);
             // Keeps the leftover part of the current period so partial progress is not lost.
-            // Example: 250 s elapsed with a 100 s period sets the timestamp 50 s in the past. This
-            // must run after the increase, since the elapsed time reads -1 once energy reaches the
-            // maximum.
-            energyProfile.energyTimestamp = DateTime.UtcNow.AddSeconds(-(currentTimeSinceEnergyModificationInSeconds % energyRegenerationDurationInSeconds));
+            // Example: 250 s elapsed with a 100 s period sets the timestamp 50 s in the past.
+            energyProfile.energyTimestamp = DateTime.UtcNow.AddSeconds(-(elapsedSeconds % energyRegenerationDurationInSeconds));
             energyToAdd = 0;
 
             // Update view

@@ -30,8 +30,7 @@ public class IngameOverlayTransparency : LevelStateListeningInitializationBehavi
 	{
 		base.OnServiceChanged ();
 		
-		if (HasChanged (layerManager) &&
-		    !string.IsNullOrEmpty(layerManager.GetLayerState("Screens")))
+		if (!string.IsNullOrEmpty(layerManager.GetLayerState("Screens")))
 		{
 			canvasGroup.alpha = 1.0f;
 			fade = false;

@@ -47,6 +47,7 @@ public class InstantiateCharacterPrefab : InitializationBehaviour
 		{
 			Destroy(instance);
 			instance = null;
+			instantiatedCharacterID = -1;
 		}
 
 		// Instantiate the new prefab.
@@ -59,8 +60,8 @@ public class InstantiateCharacterPrefab : InitializationBehaviour
 			using (Initializer.Lock())
 			{
 				instance = prefab.Instantiate(transform);
-				// The id is stored only on success. A null prefab leaves the old id, so a later
-				// update will try again.
+				// The id is stored only on success. A null prefab leaves -1, so a later update
+				// will try again.
 				instantiatedCharacterID = characterBinding.Data.Id;
 			}
 		}

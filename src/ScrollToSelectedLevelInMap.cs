@@ -151,7 +151,7 @@ public class ScrollToSelectedLevelInMap : SyncInitializationBehaviour
 		}
 		else
 		{
-			if(lastTarget!= targetManager.SelectedTarget || Mathf.Abs((curScrollVal-destScrollVal) * contentTransform.sizeDelta.y / 2) > minThresholdToScrollCanvasSpace)
+			if(lastTarget!= targetManager.SelectedTarget || Mathf.Abs(curScrollVal-destScrollVal) > minThresholdToScrollCanvasSpace)
 			{
 				curLerpTime = 0;
 				lastTarget = targetManager.SelectedTarget;
