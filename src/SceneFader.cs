@@ -106,15 +106,20 @@ public class SceneFader : SingletonInitializationBehaviour<SceneFader>
 		cGroup.blocksRaycasts = false;
 		fadingIn = false;
 
+		// Each callback runs once, after the fade-in it waited for.
 		if (OnFadeInComplete != null)
 			OnFadeInComplete();
+		OnFadeInComplete = null;
 	}
 
 	private System.Collections.IEnumerable FadeOut(string sceneToLoad, bool async = false)
 	{
-		// Still fading in.
+		// Still fading in: the fade-in stops, and the next scene's load starts a new one.
 		if (fadeInCoroutine != null)
+		{
 			fadeInCoroutine.Stop();
+			fadeInCoroutine = null;
+		}
         
 		cGroup.blocksRaycasts = true;
 

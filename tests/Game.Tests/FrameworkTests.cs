@@ -172,4 +172,42 @@ public class FrameworkTests : GameTest
         Assert.True(layerManager.IsSet("Windows"));
         Assert.False(layerManager.HasSomethingOnStack("Windows"));
     }
+
+    /// <summary>The fader of scene 0, kept over scene loads, with a second scene to load.</summary>
+    private static SceneFader LoadFader()
+    {
+        SceneFader fader = null;
+        Load(() => fader = Scenes.Add<CanvasGroup>("SceneFader").gameObject.AddComponent<SceneFader>());
+        Object.DontDestroyOnLoad(fader.gameObject);
+        Player.AddScene("Next", () => Scenes.Add<Camera>("Camera"));
+        return fader;
+    }
+
+    [Fact]
+    public void ASceneLoadedWhileTheFaderFadesInFadesInToo()
+    {
+        var fader = LoadFader();
+
+        fader.LoadScene("Next");
+        Player.Run(1f);
+
+        var cover = fader.GetComponent<CanvasGroup>();
+        Assert.True(cover.alpha <= 0f);
+        Assert.False(cover.blocksRaycasts);
+    }
+
+    [Fact]
+    public void ACallbackOnTheEndOfAFadeInRunsOnceAndNotAfterLaterFadeIns()
+    {
+        var fader = LoadFader();
+        int completed = 0;
+        fader.RegisterOnFadeInComplete(() => completed++);
+        Player.Run(0.5f);
+        Assert.Equal(1, completed);
+
+        fader.LoadScene("Next");
+        Player.Run(1f);
+
+        Assert.Equal(1, completed);
+    }
 }
