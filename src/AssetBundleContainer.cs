@@ -60,12 +60,12 @@ using System.Collections.Generic;
             GameObject obj = null;
 
             // A cached name whose value is still null is being loaded by another call; poll once
-            // per frame until it fills in. If that load returned null, this loop never ends.
+            // per frame until it fills in, or until that load found nothing and removed the name.
             if (allowCachingObjects && cache.ContainsKey(objectName))
             {
-                while (cache[objectName] == null)
+                while (cache.ContainsKey(objectName) && cache[objectName] == null)
                     yield return null;
-                obj = cache[objectName];
+                cache.TryGetValue(objectName, out obj);
             }
             else
             {
@@ -84,7 +84,10 @@ using System.Collections.Generic;
                     obj = bundle.LoadAsset<GameObject>(objectName);
 
 
-                if(allowCachingObjects)
+                // A load that found nothing frees the name, so that no caller waits for it.
+                if(allowCachingObjects && obj == null)
+                    cache.Remove(objectName);
+                else if(allowCachingObjects)
                     cache[objectName] = obj;
             }
 

@@ -47,9 +47,9 @@ public class AssetBundleLoader : SyncInitializationBehaviour
     /// </summary>
     public IEnumerable LoadVariantBundle(string bundleName, System.Action OnComplete = null)
     {
-        // The last two characters are excluded, so a dot only in the final two positions does not
-        // count as a variant; a name shorter than two characters makes Substring throw.
-        if (!bundleName.Substring(0, bundleName.Length - 2).Contains("."))
+        // The last character is excluded, so a dot only at the end does not count as a variant;
+        // an empty name makes Substring throw.
+        if (!bundleName.Substring(0, bundleName.Length - 1).Contains("."))
         {
             Log("No bundle variant found in " + bundleName);
             yield break;

@@ -210,4 +210,42 @@ public class FrameworkTests : GameTest
 
         Assert.Equal(1, completed);
     }
+
+    /// <summary>An asset bundle loader in a scene of its own, with a bundle of no prefabs under the name given.</summary>
+    private static AssetBundleLoader LoadBundleLoader(string bundleName)
+    {
+        AssetBundleLoader loader = null;
+        Load(() => loader = Scenes.Add<AssetBundleLoader>("AssetBundleLoader"));
+        AssetBundles.Register(bundleName);
+        return loader;
+    }
+
+    [Fact]
+    public void AVariantBundleWithAOneLetterVariantIsLoaded()
+    {
+        var loader = LoadBundleLoader("themesbundle.a");
+
+        loader.StartCoroutine(loader.LoadVariantBundle("themesbundle.a"));
+        Player.Run(0.2f);
+
+        Assert.Contains(AssetBundleLoader.bundles, b => b.bundleName == "themesbundle.a" && b.bundle != null);
+    }
+
+    [Fact]
+    public void ARequestForAnObjectTheBundleLacksEndsAlsoWhenItWasAskedForBefore()
+    {
+        var loader = LoadBundleLoader("emptybundle");
+        int ended = 0;
+        IEnumerable Request()
+        {
+            yield return loader.LoadGameObjectFromAssetBundle("emptybundle", "Missing", null);
+            ended++;
+        }
+
+        loader.StartCoroutine(Request());
+        loader.StartCoroutine(Request());
+        Player.Run(0.2f);
+
+        Assert.Equal(2, ended);
+    }
 }
