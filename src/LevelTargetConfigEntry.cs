@@ -41,8 +41,8 @@ public class LevelTargetConfigEntry : TargetConfigEntry {
             reader.SafeTryGetField("Trophy" + i, out trophyGet);
             reader.SafeTryGetField("TParam" + i, out trophyParam);
             // Each trophy slot i reads columns Trophy i and TParam i; parameters are
-            // semicolon-separated floats.
-            var paramValues = trophyParam.Split(';').Select(float.Parse).ToArray();
+            // semicolon-separated floats, an empty or missing column none.
+            var paramValues = string.IsNullOrEmpty(trophyParam) ? new float[0] : trophyParam.Split(';').Select(float.Parse).ToArray();
 
             // Unrecognized trophy names leave the slot null; trophies are numbered from 1, slot 0
             // being trophy 1.

@@ -69,4 +69,19 @@ public class TrophyTests : DomainTest
         Play("wait 1");
         Assert.Equal(9 + 3, KeysProfile.instance.keys);
     }
+
+    [Fact]
+    public void ALevelRowWhoseFinishAndUnusedTrophySlotsHaveNoParameterIsRead()
+    {
+        var levels = new System.Collections.Generic.List<TargetConfigEntry>();
+        Configuration.ReadLines(System.Text.Encoding.UTF8.GetBytes(
+            "Type,Name,LevelPackage,PreLevels,Spline,Bias,Lums,EnergyCosts,Trophy0,TParam0,Trophy1,TParam1,Trophy2,TParam2,Trophy3,TParam3,Rewards,TrophyCost\n" +
+            "LEVEL,Level_01,Core,Intro,Path_Core,0,4,2,FINISH,,LUMS,3,,,,,,\n"),
+            csvReader => Configuration.AddLevelConfiguration(levels, csvReader));
+
+        var level = Assert.IsType<LevelTargetConfigEntry>(Assert.Single(levels));
+        Assert.IsType<FinishTrophy>(level.levelTrophies[0]);
+        Assert.IsType<LumsTrophy>(level.levelTrophies[1]);
+        Assert.Null(level.levelTrophies[2]);
+    }
 }
