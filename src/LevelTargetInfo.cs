@@ -341,9 +341,8 @@ public class LevelTargetInfo : TargetInfo
 
     public Reward GetRewardBinding(int internalRewardID)
     {
-        // A missing key throws from the indexer before the null check is reached; the check only
-        // catches keys mapped to null.
-        Reward reward = rewards[internalRewardID];
+        // A missing key, like a key mapped to null, leaves reward null for the check below.
+        rewards.TryGetValue(internalRewardID, out Reward reward);
 
         if (reward == null)
         {

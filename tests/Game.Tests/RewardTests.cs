@@ -67,4 +67,14 @@ public class RewardTests : DomainTest
         Assert.Equal(15, PremiumProfile.instance.premium1);
         Assert.Empty(Profile.instance.serializedProfile.ungatheredRewards);
     }
+
+    [Fact]
+    public void ALevelRewardIdNotInTheLevelsRewardsBindsNoReward()
+    {
+        Play("wait 1");
+
+        // Level_01 holds the reward with id 1 only.
+        Assert.NotNull(Domain.Level("Level_01").GetRewardBinding(1));
+        Assert.Null(Domain.Level("Level_01").GetRewardBinding(2));
+    }
 }
