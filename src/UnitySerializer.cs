@@ -403,14 +403,14 @@ public class UnitySerializer
 		Serialize(true);
 		
 		Serialize(mesh.vertexCount);
-		// Each vertex is written together with its colour, so the vertex loop indexes mesh.colors
-		// and needs one colour per vertex.
+		// Each vertex is written together with its colour; a mesh without vertex colours writes
+		// white, the colour such a mesh is drawn with.
 		for(int i = 0 ; i < mesh.vertexCount ; i++)
 		{
 			// mesh.vertices, colors, normals and the other mesh arrays return a fresh array on
 			// every access. Indexing them inside a loop copies the whole array on each iteration.
 			Serialize(mesh.vertices[i]);
-			Serialize(mesh.colors[i]);
+			Serialize(i < mesh.colors.Length ? mesh.colors[i] : Color.white);
 		}
 		// Each optional channel is written as its own count followed by its elements. A count of 0
 		// means the channel is absent.

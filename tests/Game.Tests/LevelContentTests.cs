@@ -175,4 +175,17 @@ public class LevelContentTests : LevelTest
         Play("click ResetLevelButton");
         Assert.InRange(door.eulerAngles.z, 0f, 3f);
     }
+
+    [Fact]
+    public void AMeshWithoutVertexColoursIsWrittenAsALevelValueAndReadBack()
+    {
+        var mesh = new Mesh { vertices = new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(0f, 1f, 0f) } };
+        mesh.SetIndices(new[] { 0, 1, 2 }, MeshTopology.Triangles, 0);
+        var writer = new UnitySerializer();
+        writer.Serialize((object)mesh);
+
+        var read = (Mesh)new UnitySerializer(writer.ByteArray).Deserialize(typeof(Mesh));
+        Assert.Equal(mesh.vertices, read.vertices);
+        Assert.Equal(new[] { 0, 1, 2 }, read.GetIndices(0));
+    }
 }
