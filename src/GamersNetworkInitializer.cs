@@ -67,8 +67,8 @@ public class GamersNetworkInitializer : InitializationBehaviour
     {
         base.OnEnableEx();
 
-        // If no network instance exists when this is enabled, login and logout leave the stored
-        // choice unchanged.
+        // If no network instance exists when this is enabled, the sign-in button's click
+        // subscribes to it.
         if (GamersNetwork.DoesInstanceExist())
         {
             GamersNetwork.Instance.OnPlayerAuthenticated += OnPlayerLoggedIn;
@@ -105,6 +105,14 @@ public class GamersNetworkInitializer : InitializationBehaviour
     public void OnGamersNetworkButtonClicked()
     {
         PlayerPrefs.SetInt(registryKey, (int) State.DontStart);
+        // A network made after this was enabled is subscribed to now (once), so the login this click starts is stored.
+        if (GamersNetwork.DoesInstanceExist())
+        {
+            GamersNetwork.Instance.OnPlayerAuthenticated -= OnPlayerLoggedIn;
+            GamersNetwork.Instance.OnPlayerAuthenticated += OnPlayerLoggedIn;
+            GamersNetwork.Instance.OnPlayerLoggedOut -= OnPlayerLoggedOut;
+            GamersNetwork.Instance.OnPlayerLoggedOut += OnPlayerLoggedOut;
+        }
     }
 
 

@@ -90,6 +90,28 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
+    public void ASignInWithANetworkMadeAfterTheInitializerIsStoredSoTheNextStartSignsIn()
+    {
+        System.IO.Directory.CreateDirectory(persistentDataPath);
+        Player.Configure(persistentDataPath, null);
+        GamersNetworkLogInButton button = null;
+        Load(() =>
+        {
+            Scenes.Add<GamersNetworkInitializer>("GamersNetworkInitializer");
+            button = Scenes.Button<GamersNetworkLogInButton>(null);
+        });
+        var network = Scenes.Add<TordeRel.GamersNetwork.AndroidGamersNetworkImplementation>("GamersNetwork");
+        network.gameObject.AddComponent<GameGamersNetwork.GameGamersNetwork>().androidImplementation = network;
+
+        button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Player.Run(1f);
+        Assert.Contains("[GamesService] signed in LocalPlayer", Output);
+
+        Scenes.Add<GamersNetworkInitializer>("NextStartsInitializer");
+        Assert.Contains("GamersNetworkInstantiation: state = Start", Output);
+    }
+
+    [Fact]
     public void TheTrackerLogsTheGamesEventsAndAPirateIsReportedThenRerouted()
     {
         Scenes.TesterBuild = true;
