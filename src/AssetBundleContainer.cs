@@ -122,6 +122,7 @@ using System.Collections.Generic;
                 }
                 yield return www;
                 bundle = www.assetBundle;
+                www.Dispose();
             }
             finally { }
         }

@@ -219,6 +219,11 @@ public class GameTracker : InitializationBehaviour
 			sceneState.StateChanged -= OnSceneStateChanged;
 		}
 
+		if (layerManager != null)
+		{
+			layerManager.LayerChanged -= OnLayerChanged;
+		}
+
 		base.OnDestroyEx();
 	}
 

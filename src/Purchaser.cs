@@ -252,8 +252,8 @@ public class Purchaser : TordeRel.SingletonInitializationBehaviour<Purchaser>
 		int revenueInCents = 0;
 		if (!purchaseInfo.restoredPurchase && product.info != null)
 		{
-			// Restored purchases report 0. The cast truncates, so 2.50 gives 250.
-			revenueInCents = (int)(product.info.netRevenue * 100.0);
+			// Restored purchases report 0. Rounded to the cent, so 2.50 gives 250 and 0.29 gives 29.
+			revenueInCents = (int)Math.Round(product.info.netRevenue * 100.0);
 		}
 		IAPPackageConfiguration iAPPackageConfiguration = (from p in this.configuration.iAPPackageConfigurations
 		where p.id == product.productID

@@ -76,6 +76,14 @@ public class RewardedVideoManager : InitializationBehaviour
         }
 	}
 
+    protected override void OnDestroyEx()
+    {
+        TordeRel.AdProvider.AdProvider.OnRewardedVideoAvailable -= GameAdProvider_OnRewardedVideoAvailable;
+        TordeRel.AdProvider.AdProvider.OnRewardPlayer -= GameAdProvider_OnRewardPlayer;
+        TordeRel.AdProvider.AdProvider.OnRewardedVideoEvent -= GameAdProvider_OnRewardedVideoEvent;
+        base.OnDestroyEx();
+    }
+
     public float GetTimeTillNextRewardedVideo(PlayVideoFor playVideoFor)
     {
         return GetTimeTillNextRewardedVideo(rewardedVideoContexts.First(r => r.playVideoFor == playVideoFor));

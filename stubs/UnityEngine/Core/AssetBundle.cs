@@ -49,6 +49,9 @@ namespace UnityEngine
 
         /// <summary>The registered bundle named by the last part of the URL.</summary>
         public AssetBundle assetBundle { get { return AssetBundles.Open(Path.GetFileName(url)); } }
+
+        /// <summary>Frees the download; a bundle taken from it stays loaded.</summary>
+        public void Dispose() { }
     }
 }
 
