@@ -217,13 +217,13 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager>
     /// Waits frame by frame until the Windows layer is cleared, so the tutorial appears only after
     /// the open window closes.
     /// </summary>
-    private IEnumerable ShowTutorialWhenRewardCollected(string v)
+    private IEnumerable ShowTutorialWhenRewardCollected(string tutorialId)
     {
         while (!LayerManager.instance.IsSet("Windows", string.Empty))
         {
             yield return null;
         }
-        TutorialManager.instance.ShowTutorial(v, "LC_PuzzleKeyGameText");
+        TutorialManager.instance.ShowTutorial(tutorialId, "LC_PuzzleKeyGameText");
     }
 
     private void CollectReward(CharacterRewardConfigEntry characterRewardConfigEntry)
@@ -301,83 +301,83 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager>
         rect.width -= element;
         element = rect.width / 8f;
         rect.width = element;
-        int num = 0;
+        int packageDelta = 0;
         if (isRenderPass && GUI.Button(rect, "<", CheatGui.buttonStyle))
         {
-            num = -1;
+            packageDelta = -1;
         }
         rect.x += rect.width;
         rect.width = 6f * element;
         if (isRenderPass)
         {
-            GUIStyle gUIStyle = new GUIStyle(CheatGui.labelStyle);
-            gUIStyle.alignment = TextAnchor.MiddleCenter;
-            gUIStyle.fontStyle = FontStyle.Bold;
-            GUI.Label(rect, selectedLevelPackage.name, gUIStyle);
+            GUIStyle packageNameStyle = new GUIStyle(CheatGui.labelStyle);
+            packageNameStyle.alignment = TextAnchor.MiddleCenter;
+            packageNameStyle.fontStyle = FontStyle.Bold;
+            GUI.Label(rect, selectedLevelPackage.name, packageNameStyle);
         }
         rect.x += rect.width;
         rect.width = element;
         if (isRenderPass && GUI.Button(rect, ">", CheatGui.buttonStyle))
         {
-            num = 1;
+            packageDelta = 1;
         }
-        // num stays 0 on the layout pass, so the index moves only on a render-pass click.
-        this.selectedLevelPackage = NumberHelper.WrapIndex(this.selectedLevelPackage + num, levelPackages.Count);
+        // packageDelta stays 0 on the layout pass, so the index moves only on a render-pass click.
+        this.selectedLevelPackage = NumberHelper.WrapIndex(this.selectedLevelPackage + packageDelta, levelPackages.Count);
         foreach (TargetInfo target in selectedLevelPackage.targets)
         {
-            string text = string.Empty;
+            string indexPrefix = string.Empty;
             LevelTargetInfo levelTargetInfo = target as LevelTargetInfo;
             if (levelTargetInfo != null)
             {
-                text = levelTargetInfo.index + " ";
+                indexPrefix = levelTargetInfo.index + " ";
             }
-            string text2 = text + target.name;
-            rect = cursor.Allocate(CheatGui.labelStyle, text2);
+            string targetName = indexPrefix + target.name;
+            rect = cursor.Allocate(CheatGui.labelStyle, targetName);
             if (isRenderPass)
             {
-                GUIStyle gUIStyle = new GUIStyle(CheatGui.labelStyle);
-                gUIStyle.fontStyle = FontStyle.Bold;
-                GUI.Label(rect, text2, gUIStyle);
+                GUIStyle targetNameStyle = new GUIStyle(CheatGui.labelStyle);
+                targetNameStyle.fontStyle = FontStyle.Bold;
+                GUI.Label(rect, targetName, targetNameStyle);
             }
             cursor.Indent(10f);
             // Only targets whose type value is 0 are cast to LevelTargetInfo, and the cast throws
             // for any other class.
             if ((int)target.GetTargetType() == 0)
             {
-                LevelTargetInfo levelTargetInfo2 = (LevelTargetInfo)target;
-                foreach (KeyValuePair<int, Reward> kvp in levelTargetInfo2.rewards)
+                LevelTargetInfo level = (LevelTargetInfo)target;
+                foreach (KeyValuePair<int, Reward> kvp in level.rewards)
                 {
-                    Reward value = kvp.Value;
+                    Reward reward = kvp.Value;
                     rect = cursor.Allocate(CheatGui.lineHeight);
                     rect.width /= 2f;
                     if (isRenderPass)
                     {
-                        GUI.Label(rect, "(" + value.rewardId + ") " + value.GetRewardType().ToString(), CheatGui.labelStyle);
+                        GUI.Label(rect, "(" + reward.rewardId + ") " + reward.GetRewardType().ToString(), CheatGui.labelStyle);
                     }
-                    float width2 = rect.width;
-                    rect.xMin += width2;
-                    rect.xMax += width2;
-                    bool flag = levelTargetInfo2.IsRewardCollected(value);
+                    float rewardWidth = rect.width;
+                    rect.xMin += rewardWidth;
+                    rect.xMax += rewardWidth;
+                    bool collected = level.IsRewardCollected(reward);
                     if (isRenderPass)
                     {
-                        bool flag2 = GUI.Toggle(rect, flag, "Collected", CheatGui.toggleStyle);
-                        if (flag != flag2)
+                        bool newCollected = GUI.Toggle(rect, collected, "Collected", CheatGui.toggleStyle);
+                        if (collected != newCollected)
                         {
-                            if (flag2)
+                            if (newCollected)
                             {
                                 // In the "Level" scene the reward is marked Ingame so it is also
                                 // stored on the selected level. Elsewhere it is marked
                                 // RewardedVids, and the source is tagged as the cheat panel.
-                                value.prefabContainerType = ((SceneManager.GetActiveScene().name == "Level") ? RewardContainerType.Ingame : RewardContainerType.RewardedVids);
-                                value.resourceLocation = GameTracker.ResourceLocation.CheatGuiSource;
-                                CollectReward(value);
+                                reward.prefabContainerType = ((SceneManager.GetActiveScene().name == "Level") ? RewardContainerType.Ingame : RewardContainerType.RewardedVids);
+                                reward.resourceLocation = GameTracker.ResourceLocation.CheatGuiSource;
+                                CollectReward(reward);
                             }
                             else
                             {
                                 // Unticking only clears the collected flag, then SetChanged
                                 // notifies listeners of this level.
-                                TargetProfile.instance.SetRewardUncollected(levelTargetInfo2, kvp.Key);
-                                levelTargetInfo2.SetChanged();
+                                TargetProfile.instance.SetRewardUncollected(level, kvp.Key);
+                                level.SetChanged();
                             }
                         }
                     }
