@@ -340,9 +340,9 @@ public class RewardManager : SingletonInitializationBehaviour<RewardManager>
                 GUI.Label(rect, targetName, targetNameStyle);
             }
             cursor.Indent(10f);
-            // Only targets whose type value is 0 are cast to LevelTargetInfo, and the cast throws
+            // Only targets whose type is LEVEL are cast to LevelTargetInfo, and the cast throws
             // for any other class.
-            if ((int)target.GetTargetType() == 0)
+            if (target.GetTargetType() == TargetInfo.TargetType.LEVEL)
             {
                 LevelTargetInfo level = (LevelTargetInfo)target;
                 foreach (KeyValuePair<int, Reward> kvp in level.rewards)
