@@ -36,18 +36,18 @@ public class LanguageSelector : InitializationBehaviour
 	/// </summary>
 	public void SetLanguage()
 	{
-		string text = string.Empty;
+		string language = string.Empty;
 		if (!this._IsStringEmpty(this.setToLanguage) && this._SelectLanguage(this.setToLanguage))
 		{
 			return;
 		}
 		if (this.setFromPlayerPrefs)
 		{
-			text = PlayerPrefs.GetString("language");
-			if (text.Length > 0)
+			language = PlayerPrefs.GetString("language");
+			if (language.Length > 0)
 			{
-				Debug.Log("PlayerPref Language: " + text);
-				if (this._SelectLanguage(text))
+				Debug.Log("PlayerPref Language: " + language);
+				if (this._SelectLanguage(language))
 				{
 					return;
 				}
@@ -59,17 +59,17 @@ public class LanguageSelector : InitializationBehaviour
 			{
 				// The editor uses the SystemLanguage enum name, for example "German", as-is
 				// without code translation.
-				text = Application.systemLanguage.ToString();
+				language = Application.systemLanguage.ToString();
 			}
 			else
 			{
-				text = AndroidHelper.GetSystemLanguage();
+				language = AndroidHelper.GetSystemLanguage();
 				// Uses the Android dialect rule, so "zh-tw" gives Chinese_Traditional. Unknown
 				// codes become "English".
-				text = this._Translate_Language_Code(text, false);
+				language = this._Translate_Language_Code(language, false);
 			}
-			Debug.Log("OS Language: " + text);
-			if (this._SelectLanguage(text))
+			Debug.Log("OS Language: " + language);
+			if (this._SelectLanguage(language))
 			{
 				return;
 			}
@@ -120,9 +120,9 @@ public class LanguageSelector : InitializationBehaviour
 		{
 			return langID;
 		}
-		string text = this._GetLanguageWithoutDialect(langID);
-		string text2 = this._GetDialect(langID);
-		switch (text)
+		string languageWithoutDialect = this._GetLanguageWithoutDialect(langID);
+		string dialect = this._GetDialect(langID);
+		switch (languageWithoutDialect)
 		{
 		case "en":
 			return "English";
@@ -132,7 +132,7 @@ public class LanguageSelector : InitializationBehaviour
 			return "French";
 		case "zh":
 		{
-			bool traditional = iOS ? (text2 == "hant") : (text2 == "tw");
+			bool traditional = iOS ? (dialect == "hant") : (dialect == "tw");
 			return traditional ? "Chinese_Traditional" : "Chinese";
 		}
 		case "it":
@@ -162,13 +162,13 @@ public class LanguageSelector : InitializationBehaviour
 	[CheatGuiCustomContent]
 	private TordeRel.CheatGui.Cursor ChangeLanguage(TordeRel.CheatGui.Cursor cursor)
 	{
-		foreach (string obj in from l in this.configurableLocalizer.localisations
+		foreach (string languageName in from l in this.configurableLocalizer.localisations
 		select l.name)
 		{
 			Rect rect = cursor.Allocate(CheatGui.buttonHeight);
-			if (GUI.Button(rect, obj))
+			if (GUI.Button(rect, languageName))
 			{
-				this.configurableLocalizer.SetLanguage(obj);
+				this.configurableLocalizer.SetLanguage(languageName);
 			}
 		}
 		return cursor;
