@@ -69,15 +69,13 @@ public class OptionsManager : SingletonInitializationBehaviour<OptionsManager>
 		// Category volumes are pushed only after the profile service is ready, because the getters
 		// read optionsProfile and would fail before it is assigned.
 		yield return WaitAll(base.AwakeEx(), GetService(ref optionsProfile));
-		string[] array = musicCategories;
-		foreach (string category in array)
+		foreach (string category in musicCategories)
 		{
 			AudioController.SetCategoryVolume(category, musicVolume);
 		}
-		array = effectCategories;
-		foreach (string category2 in array)
+		foreach (string category in effectCategories)
 		{
-			AudioController.SetCategoryVolume(category2, effectVolume);
+			AudioController.SetCategoryVolume(category, effectVolume);
 		}
 	}
 }
