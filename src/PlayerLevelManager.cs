@@ -50,15 +50,15 @@ public class PlayerLevelManager : SingletonInitializationBehaviour<PlayerLevelMa
 		{
 			this.OnJelliesGathered(cnt);
 		}
-		int num = cnt;
+		int remainingJellies = cnt;
 		// Overflow carries over: with 10 needed, 8 held and 15 added, the level rises and 13 goes
 		// into the next pass. Anything gathered at max level is dropped.
-		while (num > 0 && !IsMaxLevel())
+		while (remainingJellies > 0 && !IsMaxLevel())
 		{
-			playerProfile.CollectedExperienceThisLevel += num;
+			playerProfile.CollectedExperienceThisLevel += remainingJellies;
 			if (playerProfile.CollectedExperienceThisLevel >= GetMaxNeededJelliesForNextLevel())
 			{
-				num = playerProfile.CollectedExperienceThisLevel - GetMaxNeededJelliesForNextLevel();
+				remainingJellies = playerProfile.CollectedExperienceThisLevel - GetMaxNeededJelliesForNextLevel();
 				// The reward is read before the level is incremented, so it belongs to the level
 				// being finished; additionalData gets the new level number.
 				PlayerLevelDefinition playerLevelDefinition = configuration.playerLevelDefinitions[GetPlayerLevel() - 1];
