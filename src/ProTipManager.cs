@@ -128,11 +128,11 @@ public class ProTipManager : TordeRel.InitializationBehaviour
 		character.OnCharacterStateChanged -= OnCharacterStateChanged;
 		// Walks backwards so RemoveAt does not skip entries, and removes every tip for this
 		// character.
-		for (int num = possibleProTips.Count - 1; num >= 0; num--)
+		for (int i = possibleProTips.Count - 1; i >= 0; i--)
 		{
-			if (possibleProTips[num] is CharacterProTip characterProTip && (object)characterProTip.character == (object)character)
+			if (possibleProTips[i] is CharacterProTip characterProTip && (object)characterProTip.character == (object)character)
 			{
-				possibleProTips.RemoveAt(num);
+				possibleProTips.RemoveAt(i);
 			}
 		}
 	}
