@@ -8,20 +8,20 @@ public class OnRenderImageAction : MonoBehaviour
 {
     public event Action<RenderTexture, RenderTexture> onRenderImage;
 
-    Camera camera2;
+    Camera attachedCamera;
 
     // The current target texture accounting for all cameras participating in the stacking.
     public static RenderTexture targetTexture;
 
     void Awake()
     {
-        camera2 = GetComponent<Camera>();
+        attachedCamera = GetComponent<Camera>();
 
         if (targetTexture == null)
         {
             // The first camera to wake creates the shared texture at its own pixel size; every
             // later camera reuses it.
-            targetTexture = new RenderTexture(camera2.pixelWidth, camera2.pixelHeight, 16, RenderTextureFormat.ARGB32);
+            targetTexture = new RenderTexture(attachedCamera.pixelWidth, attachedCamera.pixelHeight, 16, RenderTextureFormat.ARGB32);
         }
     }
 
@@ -44,8 +44,8 @@ public class OnRenderImageAction : MonoBehaviour
 
         // Only cameras without their own target draw into the shared texture, and only while a
         // handler is registered.
-        if (camera2.targetTexture == null)
-            camera2.targetTexture = targetTexture;
+        if (attachedCamera.targetTexture == null)
+            attachedCamera.targetTexture = targetTexture;
     }
 
     public void OnPostRender()
@@ -55,10 +55,10 @@ public class OnRenderImageAction : MonoBehaviour
             return;
         }
 
-        RenderTexture src = camera2.targetTexture;
+        RenderTexture src = attachedCamera.targetTexture;
         // Cleared every frame so OnPreRender assigns it again. Handlers get one texture as both
         // source and destination, and the null-destination blit then copies it to the screen.
-        camera2.targetTexture = null;
+        attachedCamera.targetTexture = null;
 
         onRenderImage(src, src);
         Graphics.Blit(src, null);
