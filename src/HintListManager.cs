@@ -44,9 +44,9 @@ public class HintListManager : InitializationBehaviour
         {
             using (Initializer.Lock())
             {
-                GameObject gameObject = GameObjectHelper.Instantiate(this.hintPrefab, base.transform);
-                gameObject.GetComponent<PuzzleTileInfoBindingByTileIdOfSelected>().id = j;
-                this.createdHints.Add(gameObject);
+                GameObject hint = GameObjectHelper.Instantiate(this.hintPrefab, base.transform);
+                hint.GetComponent<PuzzleTileInfoBindingByTileIdOfSelected>().id = j;
+                this.createdHints.Add(hint);
             } 
         }
     }
