@@ -106,15 +106,15 @@ public class FriendInvites : SingletonInitializationBehaviour<FriendInvites> {
         // Capped at the highest milestone, so the stored count never goes past the last reward
         // step.
         int newFriendCount = Math.Min(invitedFriends + delta, maxFriendCount);
-        int rewardCount = 0;
+        int rewardPremium = 0;
         foreach (var friendInviteRewardConfiguration in configuration.friendInviteRewardConfigurations) {
             if (friendInviteRewardConfiguration.friends > oldFriendCount &&
                 friendInviteRewardConfiguration.friends <= newFriendCount
             ) {
-                rewardCount += friendInviteRewardConfiguration.premium;
+                rewardPremium += friendInviteRewardConfiguration.premium;
             }
         }
-        reward = new Reward("PREMIUM_" + rewardCount);
+        reward = new Reward("PREMIUM_" + rewardPremium);
         reward.Collect(
             RewardManager.RewardContainerType.Facebook,
             GameTracker.ResourceLocation.FriendInviteReward
