@@ -187,15 +187,15 @@ public class RewardedVideoManager : InitializationBehaviour
     {
         string playVideoForName = playVideoFor.ToString();
         //Store play count
-        Dictionary<string, int> watchTimeTicks = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
-        if (watchTimeTicks.TryGetValue(playVideoForName, out int watchCount))
+        Dictionary<string, int> watchCounts = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
+        if (watchCounts.TryGetValue(playVideoForName, out int watchCount))
         {
-            watchTimeTicks[playVideoForName] = watchCount + 1;
+            watchCounts[playVideoForName] = watchCount + 1;
         }
         else
         {
             // The first play of a purpose starts its count at 1.
-            watchTimeTicks[playVideoForName] = 1;
+            watchCounts[playVideoForName] = 1;
         }
         profile.SetChanged();
 
@@ -259,7 +259,7 @@ public class RewardedVideoManager : InitializationBehaviour
         }
     }
 
-    private void GameAdProvider_OnRewardedVideoAvailable(TordeRel.AdProvider.IAdProviderImplementation obj)
+    private void GameAdProvider_OnRewardedVideoAvailable(TordeRel.AdProvider.IAdProviderImplementation impl)
     {
         Debug.Log("Adprovider has Rewarded videos available");
         CustomCoroutines.CoroutineEx coroutine = null;
@@ -289,10 +289,10 @@ public class RewardedVideoManager : InitializationBehaviour
 
     private bool GetHasRemainingViews(RewardedVideoContext rewardedVideoContext)
     {
-        Dictionary<string, int> watchTimeTicks = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
+        Dictionary<string, int> watchCounts = profile.serializedProfile.serializedStatistics.rewardedVideoWatchCounts;
         string playVideoForName = rewardedVideoContext.playVideoFor.ToString();
         int watchCount = 0;
-        watchTimeTicks.TryGetValue(playVideoForName, out watchCount);
+        watchCounts.TryGetValue(playVideoForName, out watchCount);
         //If watches until wait > 0 and wather count is not 0 (so that the first watch always works) 
         //and watchcount is not a multiple of the amount of reads until wait
         int readsUntilWait = rewardedVideoContext.rewardedVideoConfiguration.count;
