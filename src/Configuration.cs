@@ -121,13 +121,13 @@ public class Configuration : SingletonInitializationBehaviour<Configuration>
         {
             MinigameProbabilityParser(csvReader);
         });
-        ReadLines(playerLevelDefinitionFile, CsvReader =>
+        ReadLines(playerLevelDefinitionFile, csvReader =>
         {
-            playerLevelDefinitions.Add(new PlayerLevelDefinition(CsvReader));
+            playerLevelDefinitions.Add(new PlayerLevelDefinition(csvReader));
         });
-        ReadLines(rewardedVideoConfigurationsFile, CsvReader =>
+        ReadLines(rewardedVideoConfigurationsFile, csvReader =>
         {
-            rewardedVideoConfigurations.Add(new RewardedVideoConfiguration(CsvReader));
+            rewardedVideoConfigurations.Add(new RewardedVideoConfiguration(csvReader));
         });
     }
 
