@@ -156,21 +156,20 @@ public class Configuration : SingletonInitializationBehaviour<Configuration>
     /// </summary>
     public static void AddLevelConfiguration(List<TargetConfigEntry> levelConfigurations, CsvReader csvReader)
     {
-        var entry = CreateAndAddLevelConfigEntry(csvReader);
+        var entry = CreateLevelConfigEntry(csvReader);
         if (entry != null && !entry.name.Equals(string.Empty))
         {
             levelConfigurations.Add(entry);
         }
     }
-    static TargetConfigEntry CreateAndAddLevelConfigEntry(CsvReader csvReader)
+    static TargetConfigEntry CreateLevelConfigEntry(CsvReader csvReader)
     {
         CsvHelpers.SafeTryGetEnum(csvReader, "Type", out TargetInfo.TargetType type);
         if (!levelConfigEntryCreators.TryGetValue(type, out System.Func<CsvReader, TargetConfigEntry> creator)) {
             Debug.Log("Invalid target type defined " + type);
             return null;
         }
-        var entry = creator(csvReader);
-        return entry;
+        return creator(csvReader);
     }
     /// <summary>
     /// The asset must be assigned, because .bytes is read outside the try in the overload below.
