@@ -121,11 +121,11 @@ public class AssetBundleLoader : SyncInitializationBehaviour
 
     public void UnloadBundle(string bundleName)
     {
-        var cont = bundles.FirstOrDefault(x => x.bundleName.Equals(bundleName));
+        var container = bundles.FirstOrDefault(x => x.bundleName.Equals(bundleName));
 
-        if (cont != null)
+        if (container != null)
         {
-            cont.Unload();
+            container.Unload();
         }
     }
 
@@ -148,35 +148,35 @@ public class AssetBundleLoader : SyncInitializationBehaviour
     {
         // bundles is static, so a container created by any loader is reused here by exact name and
         // not loaded twice.
-        var f = bundles.FirstOrDefault(x => x.bundleName.Equals(bundleName));
+        var container = bundles.FirstOrDefault(x => x.bundleName.Equals(bundleName));
 
         // Find AssetBundle
-        if (f == null)
+        if (container == null)
         {
             // Create AssetBundle Container
             using (Initializer.Lock())
             {
                 // Container creation and registration happen under Initializer.Lock so the new
                 // container is in the list before its initialization starts.
-                f = gameObject.AddComponent<AssetBundleContainer>();
-                f.bundleName = bundleName;
-                f.allowCache = this.allowCache;
-                f.loadAsync = this.loadAsync;
-                f.showDebugLog = this.showDebugLog;
-                f.allowCachingObjects = this.allowCachingObjects;
+                container = gameObject.AddComponent<AssetBundleContainer>();
+                container.bundleName = bundleName;
+                container.allowCache = this.allowCache;
+                container.loadAsync = this.loadAsync;
+                container.showDebugLog = this.showDebugLog;
+                container.allowCachingObjects = this.allowCachingObjects;
 
-                bundles.Add(f);
+                bundles.Add(container);
             }
 
             // Returns immediately; callers must wait on the container with WaitForServiceSync
             // before using it.
-            Initializer.StartInitialization(f, true);
+            Initializer.StartInitialization(container, true);
 
             // Load AssetBundle
-            f.StartSyncronization(SyncMode.Parallel);
+            container.StartSyncronization(SyncMode.Parallel);
         }
 
-        return f;
+        return container;
     }
 
     protected override IEnumerable Sync(SyncMode mode)
