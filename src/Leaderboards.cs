@@ -19,9 +19,9 @@ public class Leaderboards : InitializationBehaviour
 		{
 			return score;
 		}
-		var thousand = score / 100 * 100;
-		var value = (long) (Mathf.Sqrt((float) thousand / 100f) % 1f * 100f);
+		var roundedScore = score / 100 * 100;
+		var fractionDigits = (long) (Mathf.Sqrt(roundedScore / 100f) % 1f * 100f);
 		
-		return thousand + value;
+		return roundedScore + fractionDigits;
 	}
 }
