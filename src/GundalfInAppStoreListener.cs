@@ -28,13 +28,13 @@ public class GundalfInAppStoreListener : InitializationBehaviour
         base.OnDestroyEx();
     }
 	
-	private void OnIAPPackagePurchased (IAPPackageConfiguration iAPPackageConfiguration, bool restorePurchase,
+	private void OnIAPPackagePurchased (IAPPackageConfiguration iapPackageConfiguration, bool restorePurchase,
                                         int revenueInCents, string itemId, string receipt, string signature)
 	{
-        switch (iAPPackageConfiguration.iapPackageType)
+        switch (iapPackageConfiguration.iapPackageType)
         {
             case IAPPackageConfiguration.IAPPackageType.COINS:
-                CoinPackagePurchased(iAPPackageConfiguration.amount);
+                CoinPackagePurchased(iapPackageConfiguration.amount);
                 break;
             
             case IAPPackageConfiguration.IAPPackageType.MENERGYBOOST:
