@@ -179,10 +179,10 @@ public class PuzzleManager : SingletonInitializationBehaviour<PuzzleManager>
     {
         // Expects exactly "puzzle_tile" with numeric parts, e.g. "3_1" gives puzzle 3 and tile 0;
         // other formats throw.
-        string[] tmp = rewardID.Split('_');
-        puzzle = Int32.Parse(tmp[0]);
+        string[] parts = rewardID.Split('_');
+        puzzle = Int32.Parse(parts[0]);
         // Reward ids count tiles from 1, stored ids from 0.
-        tileID = Int32.Parse(tmp[1]) - 1;
+        tileID = Int32.Parse(parts[1]) - 1;
     }
 
     public bool PuzzleExists(int puzzleId)
