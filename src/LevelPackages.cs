@@ -99,7 +99,6 @@ public class LevelPackages : SingletonInitializationBehaviour<LevelPackages>
                         level = levelInfo;
                         break;
                     case TargetInfo.TargetType.STORY:
-                        StoryTargetConfigEntry storyData = (StoryTargetConfigEntry)targetData;
                         level = new StoryTargetInfo(pac, targetData.name, preLevels, targetData.pathName, targetData.distanceBias);
                         indices[1]++;
                         break;
