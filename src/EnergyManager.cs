@@ -61,7 +61,7 @@ public class EnergyManager : SingletonInitializationBehaviour<EnergyManager>
                 return 1f;
             // Fraction of the current period already elapsed. Example: a 300 s period with 120 s
             // remaining gives 0.6.
-            return (float)(energyRegenerationDurationInSeconds - timeTillNextFreeEnergyInSeconds) / (float)energyRegenerationDurationInSeconds;
+            return (float)(energyRegenerationDurationInSeconds - timeTillNextFreeEnergyInSeconds) / energyRegenerationDurationInSeconds;
         }
     }
 

@@ -21,7 +21,7 @@ public class MiniGameManager : SingletonInitializationBehaviour<MiniGameManager>
 		// Each row shows the collected count, the configured probability and the observed rate,
 		// all as percentages; the observed rate is 0 before any play, which avoids dividing by
 		// zero.
-		return  "got: " + miniGameProfile.GetRewardCollectedCount(s) + "\t prob: " + roundTo2(configuration.miniGameRewardProbabilityList.Find((x) => x.data.reward.Equals(s)).normalizedProbability) + "%\t actual: " + roundTo2((miniGameProfile.GetPlayCount() == 0) ? 0 : (float)miniGameProfile.GetRewardCollectedCount(s) / (float)miniGameProfile.GetPlayCount()) + "%";
+		return  "got: " + miniGameProfile.GetRewardCollectedCount(s) + "\t prob: " + roundTo2(configuration.miniGameRewardProbabilityList.Find((x) => x.data.reward.Equals(s)).normalizedProbability) + "%\t actual: " + roundTo2((miniGameProfile.GetPlayCount() == 0) ? 0 : (float)miniGameProfile.GetRewardCollectedCount(s) / miniGameProfile.GetPlayCount()) + "%";
 	}
 	double roundTo2(double percent){
 		// Truncates to two decimal places of a percentage. Example: 0.12345 gives 1234, then
