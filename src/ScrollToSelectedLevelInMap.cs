@@ -74,16 +74,16 @@ public class ScrollToSelectedLevelInMap : SyncInitializationBehaviour
 			{
 				// The struct is a value type, so the entry is copied, changed and written back
 				// into the dictionary.
-				FirstAndLastLevelOfSpline kvp = firstAndLastTargetOfEachSpline[t.pathName];
-				kvp.first = t;
-				firstAndLastTargetOfEachSpline[t.pathName] = kvp;
+				FirstAndLastLevelOfSpline firstAndLast = firstAndLastTargetOfEachSpline[t.pathName];
+				firstAndLast.first = t;
+				firstAndLastTargetOfEachSpline[t.pathName] = firstAndLast;
 			}
 			else
 			if(t.assignedIdAtMap > firstAndLastTargetOfEachSpline[t.pathName].last.assignedIdAtMap)
 			{
-				FirstAndLastLevelOfSpline kvp = firstAndLastTargetOfEachSpline[t.pathName];
-				kvp.last = t;
-				firstAndLastTargetOfEachSpline[t.pathName] = kvp;
+				FirstAndLastLevelOfSpline firstAndLast = firstAndLastTargetOfEachSpline[t.pathName];
+				firstAndLast.last = t;
+				firstAndLastTargetOfEachSpline[t.pathName] = firstAndLast;
 			}
 		}
 
