@@ -194,7 +194,7 @@ public class TutorialManager : SingletonInitializationBehaviour<TutorialManager>
     /// Cheat gui output for the knowledge of tutorial states. 
     /// </summary>
     [CheatGuiCustomContent]
-    private Cursor DrawLevels(Cursor cursor, bool isRenderPass) {
+    private Cursor DrawTutorials(Cursor cursor, bool isRenderPass) {
         Dictionary<string, bool> tutorials = TutorialProfile.instance.completedTutorials;
 
         cursor.Indent(10);
