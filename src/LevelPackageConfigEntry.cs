@@ -9,10 +9,10 @@ public class LevelPackageConfigEntry {
 
     public LevelPackageConfigEntry(CsvReader reader) {
         reader.SafeTryGetField("name", out name);
-        string tmp;
-        reader.SafeTryGetField("prePackages", out tmp);
-        if(!string.IsNullOrEmpty(tmp)) {
-            prePackages = tmp.Split(';');
+        string prePackagesString;
+        reader.SafeTryGetField("prePackages", out prePackagesString);
+        if(!string.IsNullOrEmpty(prePackagesString)) {
+            prePackages = prePackagesString.Split(';');
         }
     }
 }

@@ -28,12 +28,12 @@ public class LevelTargetConfigEntry : TargetConfigEntry {
 
         reader.SafeTryGetField("Lums", ref lums);
 
-        string str;
-        reader.SafeTryGetField("EnergyCosts", out str);
+        string energyCostsString;
+        reader.SafeTryGetField("EnergyCosts", out energyCostsString);
 
-        if (!string.IsNullOrEmpty(str)) {
+        if (!string.IsNullOrEmpty(energyCostsString)) {
             // Semicolon-separated costs, "1;2;3" becomes {1, 2, 3}; a non-numeric entry throws.
-            energyCosts = System.Array.ConvertAll(str.Split(';'), int.Parse);
+            energyCosts = System.Array.ConvertAll(energyCostsString.Split(';'), int.Parse);
         }
 
         for (int i = 0; i < 4; i++) {

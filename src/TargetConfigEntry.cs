@@ -22,12 +22,12 @@ public abstract class TargetConfigEntry {
         distanceBias = Mathf.Clamp(distanceBias, -1.0f, 1.0f);
         reader.SafeTryGetField("Spline", out pathName);
         reader.SafeTryGetField("LevelPackage", out levelPackage);
-        string str;
-        reader.SafeTryGetField("PreLevels", out str);
+        string preLevelsString;
+        reader.SafeTryGetField("PreLevels", out preLevelsString);
         // An empty PreLevels cell yields an empty array instead of null, so callers can iterate
         // without checks.
-        if(!string.IsNullOrEmpty(str)) {
-            preLevels = str.Split(';');
+        if(!string.IsNullOrEmpty(preLevelsString)) {
+            preLevels = preLevelsString.Split(';');
         } else {
             preLevels = new string[0];
         }
