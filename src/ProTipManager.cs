@@ -55,8 +55,8 @@ public class ProTipManager : TordeRel.InitializationBehaviour
 	{
 		if (!playerLevelManager.IsMaxLevel())
 		{
-			XpLevelProTip item = new XpLevelProTip();
-			possibleProTips.Add(item);
+			XpLevelProTip xpLevelTip = new XpLevelProTip();
+			possibleProTips.Add(xpLevelTip);
 		}
 	}
 
@@ -116,11 +116,11 @@ public class ProTipManager : TordeRel.InitializationBehaviour
 	private void AddCharacterTip(Character character)
 	{
 		character.OnCharacterStateChanged += OnCharacterStateChanged;
-		CharacterProTip item = new CharacterProTip
+		CharacterProTip characterTip = new CharacterProTip
 		{
 			character = character
 		};
-		possibleProTips.Add(item);
+		possibleProTips.Add(characterTip);
 	}
 
 	private void RemoveCharacterTip(Character character)
