@@ -80,7 +80,7 @@ public class DisplayFPS : SingletonMonoBehaviour<DisplayFPS>
     /// <summary>
     /// Margin in pixels between the label and the screen edge.
     /// </summary>
-    float o = 2f;
+    float margin = 2f;
     /// <summary>
     /// oldPos starts as Disabled, so any other starting position builds rec on the first OnGUI.
     /// </summary>
@@ -117,27 +117,27 @@ public class DisplayFPS : SingletonMonoBehaviour<DisplayFPS>
             {
                 case Position.LeftTop:
                     _textStyle.alignment = TextAnchor.UpperLeft;
-                    rec = new Rect( o, o, w, h );
+                    rec = new Rect( margin, margin, w, h );
                     break;
                 case Position.LeftBottom:
                     _textStyle.alignment = TextAnchor.LowerLeft;
-                    rec = new Rect( o, Screen.height - o - h, w, h );
+                    rec = new Rect( margin, Screen.height - margin - h, w, h );
                     break;
                 case Position.CenterBottom:
                     _textStyle.alignment = TextAnchor.LowerCenter;
-                    rec = new Rect( Screen.width / 2 - w / 2f, Screen.height - o - h, w, h );
+                    rec = new Rect( Screen.width / 2 - w / 2f, Screen.height - margin - h, w, h );
                     break;
                 case Position.RightTop:
                     _textStyle.alignment = TextAnchor.UpperRight;
-                    rec = new Rect( Screen.width - o - w, o, w, h );
+                    rec = new Rect( Screen.width - margin - w, margin, w, h );
                     break;
                 case Position.CenterTop:
                     _textStyle.alignment = TextAnchor.UpperCenter;
-                    rec = new Rect( Screen.width / 2 - w / 2f, o, w, h );
+                    rec = new Rect( Screen.width / 2 - w / 2f, margin, w, h );
                     break;
                 case Position.RightBottom:
                     _textStyle.alignment = TextAnchor.LowerRight;
-                    rec = new Rect( Screen.width - o - w, Screen.height - o - h, w, h );
+                    rec = new Rect( Screen.width - margin - w, Screen.height - margin - h, w, h );
                     break;
                 default:
                     return;
