@@ -27,16 +27,16 @@ public class AnimationTimer : ASerializeWithLevelBase
     {
         yield return base.AwakeEx();
         RegisterOnIExternalAnimationTimerControllers(transform);
-        LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
     protected override void OnDestroyEx()
     {
         base.OnDestroyEx();
-        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
-    private void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+    private void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
     {
         // This saves the timer state so a checkpoint respawn can restore it.
         this.curTimeCP = this.curTime;

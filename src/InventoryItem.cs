@@ -84,17 +84,17 @@ public class InventoryItem : ASerializeWithLevelBase, IInventoryItem
         startRot = transform.rotation;
         itemCollider = GetComponent<Collider2D>();
 
-        LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
     protected override void OnDestroyEx()
     {
         base.OnDestroyEx();
-        LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+        LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
     }
 
 
-    void LevelEnergyHandler_OnCheckpointTriggered(int obj)
+    void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId)
     {
         _stateCP = _state;
     }

@@ -79,12 +79,12 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		// Applied after colliders exist, since the state setter touches them.
 		this.CurDoorState = startState;
 
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx() {
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	DoorState curDoorStateCP;
@@ -92,7 +92,7 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 	/// Snapshots the door state at checkpoint time so a checkpoint reset restores it; before any
 	/// checkpoint it holds the enum default CLOSED.
 	/// </summary>
-	void LevelEnergyHandler_OnCheckpointTriggered(int obj) {
+	void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId) {
 		this.curDoorStateCP = this._curDoorState;
 	}
 

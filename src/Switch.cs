@@ -49,15 +49,15 @@ public abstract class Switch : LevelStateListeningInitializationBehaviour {
 		// Registering calls OnSwitched at once with the current state, so maySwitch is correct
 		// before the first press.
 		switchSystem.RegisterOnSwitch(switchName, OnSwitched);
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx() {
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	protected virtual void LevelEnergyHandler_OnCheckpointTriggered(int obj) {
+	protected virtual void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId) {
 		maySwitchCP = maySwitch;
 		pressCountLeftCP = pressCountLeft;
 	}

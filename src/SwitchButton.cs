@@ -49,9 +49,9 @@ public class SwitchButton : Switch{
 		curTime = 0;
 	}
 
-	protected override void LevelEnergyHandler_OnCheckpointTriggered (int obj)
+	protected override void LevelCheckpointHandler_OnCheckpointTriggered (int checkpointId)
 	{
-		base.LevelEnergyHandler_OnCheckpointTriggered (obj);
+		base.LevelCheckpointHandler_OnCheckpointTriggered (checkpointId);
 		curTimeCP = curTime;
 	}
 

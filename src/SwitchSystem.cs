@@ -50,17 +50,17 @@ public class SwitchSystem: LevelStateListeningInitializationBehaviour {
 
 	protected override IEnumerable AwakeEx() {
 
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 
 		return base.AwakeEx();
 	}
 
 	protected override void OnDestroyEx() {
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
-	void LevelEnergyHandler_OnCheckpointTriggered(int obj){
+	void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId){
 		for (int i = 0; i < switches.Count; i++) {
 			switches[i].CheckpointTriggered();
 		}
