@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public class GameReadySetter : LevelStateListeningInitializationBehaviour
 {
-    CameraMover camPosition;
-    LevelCheckpointHandler levelEnergyHandler;
+    CameraMover cameraMover;
+    LevelCheckpointHandler levelCheckpointHandler;
     LevelRetries levelRetries;
     System.Func<IEnumerable> OnReset;
 
@@ -18,10 +18,10 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour
             WaitAll(
                 base.AwakeEx(),
                 GetService(out levelStateManager),
-                GetService(out levelEnergyHandler),
+                GetService(out levelCheckpointHandler),
                 GetService(out levelRetries)
             );
-        camPosition = GetComponent<CameraMover>();
+        cameraMover = GetComponent<CameraMover>();
         levelStateManager.StateChanged += OnLevelStateManagerStateChanged;
     }
 
@@ -55,7 +55,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour
     IEnumerable resetLevel()
     {
 
-        while (!camPosition.CharacterIsInCamFrustum())
+        while (!cameraMover.CharacterIsInCamFrustum())
         {
             yield return null; //wait until camera is in position
         }
@@ -73,10 +73,10 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour
         {
             // Energy is charged only when no retries are left and the energy suffices. Otherwise
             // animations start without resetting retries.
-            if (levelRetries.RetriesLeft <= 0 && levelEnergyHandler.HasEnoughEnergyToReset())
+            if (levelRetries.RetriesLeft <= 0 && levelCheckpointHandler.HasEnoughEnergyToReset())
             {
                 levelRetries.ResetRetries();
-                levelEnergyHandler.PayLevelCosts();
+                levelCheckpointHandler.PayLevelCosts();
 
             }
             levelStateManager.StartAnimations();
@@ -85,7 +85,7 @@ public class GameReadySetter : LevelStateListeningInitializationBehaviour
 
     IEnumerable ResetLevelFromCheckpoint()
     {
-        while (!camPosition.CharacterIsInCamFrustum())
+        while (!cameraMover.CharacterIsInCamFrustum())
         {
             yield return null; //wait until camera is in position
         }

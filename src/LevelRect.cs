@@ -27,7 +27,7 @@ public class LevelRect : InitializationBehaviour
     [SerializeFieldWithLevel(2)]
     public bool secret = false;
     
-    CameraMover camPosition;
+    CameraMover cameraMover;
     /// Character object we use to check if we are currently in a new camera zone
     CharacterPhysics charPhysics;
     
@@ -45,7 +45,7 @@ public class LevelRect : InitializationBehaviour
     {
         // The services are awaited together; CharacterPhysics is awaited on its own before Update
         // can read charPhysics.
-        yield return WaitAll(base.AwakeEx(), GetService(ref camPosition), GetService(ref selectedLevelBinding),
+        yield return WaitAll(base.AwakeEx(), GetService(ref cameraMover), GetService(ref selectedLevelBinding),
                              GetService(ref layerManager));
 
         yield return WaitForServiceAlive<CharacterPhysics>();
@@ -75,14 +75,14 @@ public class LevelRect : InitializationBehaviour
     {
         // The active rect skips the test, so the unlock logic runs once per entry, not every frame
         // inside it.
-        if ( camPosition.ActiveRect == this )
+        if ( cameraMover.ActiveRect == this )
             return;
 
         // When rects overlap, the active one keeps the character until it leaves that rect, so two
         // rects never take it from each other in turns.
-        if ( overlapRect( charPhysics.gameObject.transform.position ) && ( camPosition.ActiveRect == null || !camPosition.ActiveRect.overlapRect( charPhysics.gameObject.transform.position ) ) )
+        if ( overlapRect( charPhysics.gameObject.transform.position ) && ( cameraMover.ActiveRect == null || !cameraMover.ActiveRect.overlapRect( charPhysics.gameObject.transform.position ) ) )
         {
-            camPosition.ActiveRect = this;
+            cameraMover.ActiveRect = this;
 
             if (secret)
             {

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 public class StartLevelButton : CSButton
 {
 	LevelStateManager levelStateManager;
-	LevelCheckpointHandler levelEnergyHandler;
+	LevelCheckpointHandler levelCheckpointHandler;
 	LevelRetries levelRetries;
 
 	protected override IEnumerable AwakeEx ()
@@ -16,7 +16,7 @@ public class StartLevelButton : CSButton
 			(
 				base.AwakeEx (),
 				GetService (ref levelStateManager),
-				GetService (ref levelEnergyHandler),
+				GetService (ref levelCheckpointHandler),
 				GetService (ref levelRetries)
 			);
 	}
@@ -29,10 +29,10 @@ public class StartLevelButton : CSButton
 	{
 		// Retries are refilled and energy is paid only when retries are used up and energy
 		// suffices. Otherwise the level still starts.
-		if (levelRetries.RetriesLeft <= 0 && levelEnergyHandler.HasEnoughEnergyToReset ()) 
+		if (levelRetries.RetriesLeft <= 0 && levelCheckpointHandler.HasEnoughEnergyToReset ()) 
 		{
 			levelRetries.ResetRetries();
-			levelEnergyHandler.PayLevelCosts();
+			levelCheckpointHandler.PayLevelCosts();
 		}
 
 		levelStateManager.StartAnimations();
