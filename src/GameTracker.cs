@@ -301,28 +301,28 @@ public class GameTracker : InitializationBehaviour
 	private void TrackFirstLaunchInfo( string campaignName )
     {
 		appAlreadyStarted.value = true;
-		var trackingOrchestration = new Dictionary<string, string> {
+		var parameters = new Dictionary<string, string> {
 			{ "Version", versionParameterValue },
 		};
 		var calendarWeekString = CalendarWeek.GetCalendarWeekString();
 		firstLaunchCalendarWeek.value = calendarWeekString;
 		Debug.Log("CalendarWeekString: " + calendarWeekString);
-		trackingOrchestration.Add("CalendarWeek", calendarWeekString);
-		trackingOrchestration.Add("CampaignName", campaignName);
-		Tracker.TrackEvent("FirstAppLaunch", trackingOrchestration);
+		parameters.Add("CalendarWeek", calendarWeekString);
+		parameters.Add("CampaignName", campaignName);
+		Tracker.TrackEvent("FirstAppLaunch", parameters);
 	}
 
 	private void TrackGeneralInfos()
 	{
 		if (!Application.isEditor || TrackInEditor)
 		{
-			var trackingOrchestration = new Dictionary<string, string> {
+			var parameters = new Dictionary<string, string> {
 				{ "Version", versionParameterValue },
 				{ "TrackerVersion", versionParameterValue },
 				{ "SystemLanguage", Application.systemLanguage.ToString() },
 				{ "PackageInstaller", AndroidHelper.GetPackageInstaller() },
 			};
-			Tracker.TrackEvent("AppInfo", trackingOrchestration);
+			Tracker.TrackEvent("AppInfo", parameters);
 		}
 	}
 
@@ -384,27 +384,27 @@ public class GameTracker : InitializationBehaviour
 	private void TrackProductPurchased(int revenueInCents, string currencyCode, string itemType, string itemId,
 		string cartType, string receipt, string signature)
 	{
-		var trackingOrchestration = new Dictionary<string, string> { {highestSucceededLevelParameterName, highestSucceededLevelParameterValue} };
+		var parameters = new Dictionary<string, string> { {highestSucceededLevelParameterName, highestSucceededLevelParameterValue} };
 		var gameInAppStore = InAppStore.Instance as GameInAppStore;
 
 		// Payment provider value 0 takes the Google Play path, which also forwards the receipt and
 		// signature; every other provider sends the purchase without them.
 		if ((int) gameInAppStore.androidPaymentProvider == 0)
 			Tracker.TrackPurchase_GooglePlay(currencyCode, revenueInCents, itemType, itemId, cartType, receipt,
-				signature, trackingOrchestration);
+				signature, parameters);
 		else
-			Tracker.TrackPurchase(currencyCode, revenueInCents, itemType, itemId, cartType, trackingOrchestration);
+			Tracker.TrackPurchase(currencyCode, revenueInCents, itemType, itemId, cartType, parameters);
 	}
 
 	public void TrackFriendsInvited(int count, int totalCount)
 	{
 		var eventName = "FriendsInvited";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{"FriendInviteCount", count.ToString()},
 			{"TotalFriendInviteCount", totalCount.ToString()}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	private string FormattedCharacterId(Character character)
@@ -421,28 +421,28 @@ public class GameTracker : InitializationBehaviour
 			return;
 
 		var eventName = "Char" + FormattedCharacterId(character) + "Unlocked";
-		var trackingOrchestration =
+		var parameters =
 			new Dictionary<string, string> {{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
 
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackCharHatched(Character character)
 	{
 		var eventName = "Char" + FormattedCharacterId(character) + "Hatched";
-		var trackingOrchestration = new Dictionary<string, string>();
+		var parameters = new Dictionary<string, string>();
 
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackPirateDetected()
 	{
 		var eventName = "Pirate";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackLevelFirstSuccess(LevelTargetInfo levelInfo, List<Character> characters)
@@ -456,7 +456,7 @@ public class GameTracker : InitializationBehaviour
 		var checkpointUsed = LevelCheckpointHandler.checkpointUsed;
 		var playerLvl = PlayerLevelManager.instance.GetPlayerLevel().ToString();
 
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{"TotalNumberOfTrophies", totalCollectedTrophiesCount.ToString()},
 			{"NumberOfDeaths", deathsBucket.name},
@@ -476,36 +476,36 @@ public class GameTracker : InitializationBehaviour
 			var characterId = FormattedCharacterId(character);
 			stringBuilder.Append(characterId);
 			stringBuilder.Append("Lvl");
-			trackingOrchestration.Add(stringBuilder.ToString(), character.CharacterState.ToString());
+			parameters.Add(stringBuilder.ToString(), character.CharacterState.ToString());
 		}
 
 		// The level index is padded to three digits, e.g. level 7 gives "L007First".
 		var eventName = "L" + levelInfo.index.ToString("D3") + "First";
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackItemRewardCollected(LevelTargetInfo levelInfo, int rewardIdInLevel)
 	{
 		var eventName = "ItemRewardCollected";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{ "ID", "L" + levelInfo.index.ToString("D3") + "_" + rewardIdInLevel }
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackTrophyUnlocked(ATrophy trophy)
 	{
 		var eventName = "Trophy" + trophy.Id + "Unlocked";
-		var trackingOrchestration = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackCheckpointUsed(EnergyBarrier energyBarrier)
 	{
 		var eventName = "Checkpoint" + energyBarrier.id + "Used";
-		var trackingOrchestration = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	/// <summary>
@@ -517,9 +517,9 @@ public class GameTracker : InitializationBehaviour
 		if (statisticsProfile.totalTimesPremiumUsed == 1)
 		{
 			var eventName = "UsePremium1st";
-			var trackingOrchestration = new Dictionary<string, string>
+			var parameters = new Dictionary<string, string>
 				{{"PremiumSink", premiumSink.ToString()}, {highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 	}
 
@@ -530,16 +530,16 @@ public class GameTracker : InitializationBehaviour
 		var totalTimesPremiumUsedForEnergy = statisticsProfile.totalTimesPremiumUsedForEnergy;
 
 		var eventName = "UsePremiumForEnergy";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 			{{energyShopEnteredFromWhereParameterName, energyShopEnteredFromWhereParameterValue}, {"TotalTimesPremiumUsedForEnergy", totalTimesPremiumUsedForEnergy.ToString()}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 
 		if (totalTimesPremiumUsedForEnergy == 1)
 		{
 			eventName = "UsePremiumForEnergy1st";
-			trackingOrchestration = new Dictionary<string, string>
+			parameters = new Dictionary<string, string>
 				{{energyShopEnteredFromWhereParameterName, energyShopEnteredFromWhereParameterValue}, {highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		TrackUsePremium1st(PremiumSink.Energy);
@@ -551,16 +551,16 @@ public class GameTracker : InitializationBehaviour
 			statisticsProfile.totalTimesPremiumUsedForCheckpoints;
 
 		var eventName = "UsePremiumForCheckpoints";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 			{{currentLevelParameterName, currentLevelParameterValue}, {"TotalTimesPremiumUsedForCheckpoints", totalTimesPremiumUsedForCheckpoints.ToString()}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 
 		if (totalTimesPremiumUsedForCheckpoints == 1)
 		{
 			eventName = "UsePremiumForCheckpoints1st";
-			trackingOrchestration = new Dictionary<string, string>
+			parameters = new Dictionary<string, string>
 				{{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}, {currentLevelParameterName, currentLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		TrackUsePremium1st(PremiumSink.Checkpoints);
@@ -572,19 +572,19 @@ public class GameTracker : InitializationBehaviour
 			statisticsProfile.totalTimesPremiumUsedForPuzzleHints;
 
 		var eventName = "UsePremiumForPuzzleHints";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{"puzzleId", puzzleId.ToString()},
 			{"TotalTimesPremiumUsedForPuzzleHints", totalTimesPremiumUsedForPuzzleHints.ToString()}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 
 		if (totalTimesPremiumUsedForPuzzleHints == 1)
 		{
 			eventName = "UsePremiumForPuzzleHints1st";
-			trackingOrchestration = new Dictionary<string, string>
+			parameters = new Dictionary<string, string>
 				{{"puzzleId", puzzleId.ToString()}, {highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		TrackUsePremium1st(PremiumSink.PuzzleHints);
@@ -596,19 +596,19 @@ public class GameTracker : InitializationBehaviour
 			statisticsProfile.totalTimesPremiumUsedForInLevelHints;
 
 		var eventName = "UsePremiumForInLevelHints";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{currentLevelParameterName, currentLevelParameterValue},
 			{"TotalTimesPremiumUsedForInLevelHints", totalTimesPremiumUsedForInLevelHints.ToString()}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 
 		if (totalTimesPremiumUsedForInLevelHints == 1)
 		{
 			eventName = "UsePremiumForInLevelHints1st";
-			trackingOrchestration = new Dictionary<string, string>
+			parameters = new Dictionary<string, string>
 				{{currentLevelParameterName, currentLevelParameterValue}, {highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		TrackUsePremium1st(PremiumSink.InLevelHints);
@@ -620,18 +620,18 @@ public class GameTracker : InitializationBehaviour
 			statisticsProfile.totalTimesPremiumUsedForKeys;
 
 		var eventName = "UsePremiumForKeys";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{highestSucceededLevelParameterName, highestSucceededLevelParameterValue},
 			{"TotalTimesPremiumUsedForKeys", totalTimesPremiumUsedForPuzzleKeys.ToString()}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 
 		if (totalTimesPremiumUsedForPuzzleKeys == 1)
 		{
 			eventName = "UsePremiumForKeys1st";
-			trackingOrchestration = new Dictionary<string, string> {{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			parameters = new Dictionary<string, string> {{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		TrackUsePremium1st(PremiumSink.Keys);
@@ -643,29 +643,29 @@ public class GameTracker : InitializationBehaviour
 			TrophyManager.instance.getTotalCollectedTrophiesCount(specialTrophyClasses);
 		// Counts only Special trophies, unlike TrackLevelFirstSuccess which counts Normal and
 		// Special.
-		var s0 = "TotalNumberOfTrophy4";
-		var s1 = totalCollectedTrophiesCount.ToString();
+		var specialTrophiesParameterName = "TotalNumberOfTrophy4";
+		var specialTrophiesParameterValue = totalCollectedTrophiesCount.ToString();
 
 		{
 			var eventName = "BuyPremium" + iapPackageConfiguration.index;
-			var trackingOrchestration = new Dictionary<string, string>
+			var parameters = new Dictionary<string, string>
 			{
 				{premiumShopEnteredFromWhereParameterName, premiumShopEnteredFromWhereParameterValue},
-				{s0, s1}
+				{specialTrophiesParameterName, specialTrophiesParameterValue}
 			};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 		// Reads the counter already raised in TrackIapPackagePurchased, so 1 means this is the
 		// first purchase of this package.
 		if (statisticsProfile.GetTotalTimesPremiumPackageBought(iapPackageConfiguration) == 1)
 		{
 			var eventName = "BuyPremium" + iapPackageConfiguration.index + "First";
-			var trackingOrchestration = new Dictionary<string, string> {
+			var parameters = new Dictionary<string, string> {
 				{premiumShopEnteredFromWhereParameterName, premiumShopEnteredFromWhereParameterValue},
 				{highestSucceededLevelParameterName, highestSucceededLevelParameterValue},
-				{s0, s1}
+				{specialTrophiesParameterName, specialTrophiesParameterValue}
 			};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 	}
 
@@ -673,19 +673,19 @@ public class GameTracker : InitializationBehaviour
 	{
 		{
 			var eventName = "BuyMaxEnergyBoost";
-			var trackingOrchestration = new Dictionary<string, string>
+			var parameters = new Dictionary<string, string>
 			{
 				{highestSucceededLevelParameterName, highestSucceededLevelParameterValue},
 				{energyShopEnteredFromWhereParameterName, energyShopEnteredFromWhereParameterValue}
 			};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 	}
 
 	private void TrackBuyUnlimitedCheckpoints()
 	{
 		var eventName = "BuyUnlimitedCheckpoints";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{highestSucceededLevelParameterName, highestSucceededLevelParameterValue},
 			{energyShopEnteredFromWhereParameterName, energyShopEnteredFromWhereParameterValue},
@@ -693,26 +693,26 @@ public class GameTracker : InitializationBehaviour
 				"CheckpointsUsedBefore", statisticsProfile.totalTimesCheckpointUsed.ToString()
 			}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	private void TrackPremiumShopEntered()
 	{
 		{
 			var eventName = "PremiumShopEntered";
-			var trackingOrchestration = new Dictionary<string, string>
+			var parameters = new Dictionary<string, string>
 			{
 				{premiumShopEnteredFromWhereParameterName, premiumShopEnteredFromWhereParameterValue}
 			};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 
 		if (statisticsProfile.totalTimesPremiumShopEntered == 1)
 		{
 			var eventName = "PremiumShopEntered" + "1st";
-			var trackingOrchestration = new Dictionary<string, string>
+			var parameters = new Dictionary<string, string>
 				{{premiumShopEnteredFromWhereParameterName, premiumShopEnteredFromWhereParameterValue}, {highestSucceededLevelParameterName, highestSucceededLevelParameterValue}};
-			Tracker.TrackEvent(eventName, trackingOrchestration);
+			Tracker.TrackEvent(eventName, parameters);
 		}
 	}
 
@@ -732,54 +732,54 @@ public class GameTracker : InitializationBehaviour
   	public void TrackVideoForCheckpoints()
 	{
 		var eventName = "VideoForCheckpoints";
-		var trackingOrchestration = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackVideoForCheckpointsDeliv()
 	{
 		var eventName = "VideoForCheckpointsDeliv";
-		var trackingOrchestration = new Dictionary<string, string>();
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string>();
+		Tracker.TrackEvent(eventName, parameters);
 	}
 	public void TrackVideoForLevelStart()
 	{
 		var eventName = "VideoForLevelStart";
-		var trackingOrchestration = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string> {{currentLevelParameterName, currentLevelParameterValue}};
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackVideoForLevelStartDeliv()
 	{
 		var eventName = "VideoForLevelStartDeliv";
-		var trackingOrchestration = new Dictionary<string, string>();
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string>();
+		Tracker.TrackEvent(eventName, parameters);
 	}
 	public void TrackVideoForKeys()
 	{
 		var eventName = "VideoForKeys";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{"MinigameEnteredFromWhere", minigameEnterMethod.ToString()},
 			{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	public void TrackVideoForKeysDeliv()
 	{
 		var eventName = "VideoForKeysDeliv";
-		var trackingOrchestration = new Dictionary<string, string>();
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		var parameters = new Dictionary<string, string>();
+		Tracker.TrackEvent(eventName, parameters);
 	}
 	public void TrackUseKey()
 	{
 		var eventName = "UseKey";
-		var trackingOrchestration = new Dictionary<string, string>
+		var parameters = new Dictionary<string, string>
 		{
 			{highestSucceededLevelParameterName, highestSucceededLevelParameterValue}
 		};
-		Tracker.TrackEvent(eventName, trackingOrchestration);
+		Tracker.TrackEvent(eventName, parameters);
 	}
 
 	/// <summary>
