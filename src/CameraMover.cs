@@ -297,63 +297,63 @@ public class CameraMover : InitializationBehaviour
             float distance = (ActiveRect.Rect.width / 2.0f) / Mathf.Tan(angleX / 2 * Mathf.Deg2Rad);
             float xtan = Mathf.Tan(horizontalFov / 2) * distance;
 
-            float zPos1 = (cam.transform.position + new Vector3(0, -xtan, distance)).y;
-            float zPos2 = (cam.transform.position + new Vector3(0, xtan, distance)).y;
+            float bottomY = (cam.transform.position + new Vector3(0, -xtan, distance)).y;
+            float topY = (cam.transform.position + new Vector3(0, xtan, distance)).y;
 
             Gizmos.color = Color.blue;
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z));
             
             Gizmos.color = Color.yellow;
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos1, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, bottomY, 
                                           ActiveRect.transform.position.z), 0.05f);
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos2, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, topY, 
                                           ActiveRect.transform.position.z), 0.05f);
         }
         else
         {
             float oSize = cam.orthographicSize;
 
-            float zPos1 = (cam.transform.position + new Vector3(0, -oSize, nearClipPlaneOffsetFromPlane)).y;
-            float zPos2 = (cam.transform.position + new Vector3(0, oSize, nearClipPlaneOffsetFromPlane)).y;
+            float bottomY = (cam.transform.position + new Vector3(0, -oSize, nearClipPlaneOffsetFromPlane)).y;
+            float topY = (cam.transform.position + new Vector3(0, oSize, nearClipPlaneOffsetFromPlane)).y;
             
 
             Gizmos.color = Color.blue;
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z));
             
             Gizmos.color = Color.yellow;
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos1, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, bottomY, 
                                           ActiveRect.transform.position.z), 0.05f);
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos2, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, topY, 
                                           ActiveRect.transform.position.z), 0.05f);
         }
     }
