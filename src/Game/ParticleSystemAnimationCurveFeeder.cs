@@ -35,9 +35,9 @@ namespace Game
                     _particleSystem = GetComponent<ParticleSystem>();
 
                     _particleSystem.startSpeed = 0f;
-                    var rate = _particleSystem.velocityOverLifetime;
-                    rate.enabled = true;
-                    rate.space = ParticleSystemSimulationSpace.Local;
+                    var velocityOverLifetime = _particleSystem.velocityOverLifetime;
+                    velocityOverLifetime.enabled = true;
+                    velocityOverLifetime.space = ParticleSystemSimulationSpace.Local;
                 }
                 return _particleSystem;
             }
@@ -55,9 +55,9 @@ namespace Game
         /// </summary>
         void ILevelDeserializationListener.OnObjectDeserialized()
         {
-            var rate = particleSystem.velocityOverLifetime;
-            rate.x = xVelocityCurve;
-            rate.y = yVelocityCurve;
+            var velocityOverLifetime = particleSystem.velocityOverLifetime;
+            velocityOverLifetime.x = xVelocityCurve;
+            velocityOverLifetime.y = yVelocityCurve;
         }
 
         private void SetPath()
@@ -92,22 +92,22 @@ namespace Game
                 Vector2 currentVelocity = GetVelocity(i);
                 // Per axis sign of the change between segments, scaled to float.MaxValue to make
                 // the curve step rather than blend.
-                Vector2 inOutPending = new Vector2(-previousVelocity.x.CompareTo(currentVelocity.x), -previousVelocity.y.CompareTo(currentVelocity.y));
-                inOutPending *= float.MaxValue;
+                Vector2 inOutTangent = new Vector2(-previousVelocity.x.CompareTo(currentVelocity.x), -previousVelocity.y.CompareTo(currentVelocity.y));
+                inOutTangent *= float.MaxValue;
 
                 // At a direction change a second key at the previous time gives the step; equal
                 // velocities need no extra key.
                 if (previousVelocity != currentVelocity)
                 {
-                    Keyframe keyframeX = new Keyframe(previousTime, currentVelocity.x, inOutPending.x, 0);
-                    Keyframe keyframeY = new Keyframe(previousTime, currentVelocity.y, inOutPending.y, 0);
+                    Keyframe keyframeX = new Keyframe(previousTime, currentVelocity.x, inOutTangent.x, 0);
+                    Keyframe keyframeY = new Keyframe(previousTime, currentVelocity.y, inOutTangent.y, 0);
                     keyframesX.Add(keyframeX);
                     keyframesY.Add(keyframeY);
                 }
 
                 // Time is the fraction of path length covered, 0 at start and 1 at the end.
-                Keyframe keyframe2X = new Keyframe(newT, currentVelocity.x, 0, inOutPending.x);
-                Keyframe keyframe2Y = new Keyframe(newT, currentVelocity.y, 0, inOutPending.y);
+                Keyframe keyframe2X = new Keyframe(newT, currentVelocity.x, 0, inOutTangent.x);
+                Keyframe keyframe2Y = new Keyframe(newT, currentVelocity.y, 0, inOutTangent.y);
                 keyframesX.Add(keyframe2X);
                 keyframesY.Add(keyframe2Y);
 
