@@ -94,10 +94,10 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 	/// Returns 0 when no timer has a curve.
 	/// </summary>
 	protected float GetLongestTimerCurveTime() {
-		var ianimTween = this.timers.Select(x => x.GetComponent<ITimedAnimation>()).Where(x => x != null).ToList();
-		float val = 0.0f;
-		for (int i = 0; i < ianimTween.Count; i++) {
-			var curve = ianimTween[i].getAnimationCurve();
+		var timedAnimations = this.timers.Select(x => x.GetComponent<ITimedAnimation>()).Where(x => x != null).ToList();
+		float longestTime = 0.0f;
+		for (int i = 0; i < timedAnimations.Count; i++) {
+			var curve = timedAnimations[i].getAnimationCurve();
 			//curve returns null for non animation tweens.
 			if (curve == null) {
 				continue;
@@ -106,10 +106,10 @@ public class ExternalAnimationTimerController : LevelStateListeningInitializatio
 			if (curve.postWrapMode != WrapMode.ClampForever && curve.postWrapMode != WrapMode.Once) {
 				return -1;
 			}
-			var time = (curve.keys[curve.keys.Length - 1].time/ianimTween[i].getAnimationSpeedFactor()) - ianimTween[i].getStartTimeOffset();
-			val = time > val ? time : val;
+			var time = (curve.keys[curve.keys.Length - 1].time/timedAnimations[i].getAnimationSpeedFactor()) - timedAnimations[i].getStartTimeOffset();
+			longestTime = time > longestTime ? time : longestTime;
 		}
-		return val;
+		return longestTime;
 	}
 	#endregion
 }
