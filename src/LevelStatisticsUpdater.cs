@@ -48,36 +48,36 @@ public class LevelStatisticsUpdater : InitializationBehaviour
         levelStateManager.StateChanged -= LevelStateManager_StateChanged;
     }
 
-    private void OnAirTimeChanged(float obj)
+    private void OnAirTimeChanged(float airTime)
     {
         // Receives an air-time increment, not a running total.
-        statisticsProfile.airTime += obj;
+        statisticsProfile.airTime += airTime;
     }
 
-    private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+    private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
     {
-        if (obj == LevelStateManager.LevelState.Dead)
+        if (state == LevelStateManager.LevelState.Dead)
         {
             statisticsProfile.characterDeaths++;
         }
     }
 
-    private void RewardManager_OnRewardGathered(Reward obj)
+    private void RewardManager_OnRewardGathered(Reward reward)
     {
         // Every in-game reward counts as one secret, whatever its kind.
         statisticsProfile.collectedSecrets++;
     }
 
-    private void Data_NewTrophiesUnlocked(List<ATrophy> obj)
+    private void Data_NewTrophiesUnlocked(List<ATrophy> trophies)
     {
         // Only Regular and Special trophies are counted; any other class is ignored.
-        for (int i = 0; i < obj.Count; i++)
+        for (int i = 0; i < trophies.Count; i++)
         {
-            if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Normal)
+            if (trophies[i].getTrophyClass() == ATrophy.TrophyClass.Normal)
             {
                 statisticsProfile.trophies++;
             }
-            else if (obj[i].getTrophyClass() == ATrophy.TrophyClass.Special)
+            else if (trophies[i].getTrophyClass() == ATrophy.TrophyClass.Special)
             {
                 statisticsProfile.specialTrophies++;
             }
@@ -94,8 +94,8 @@ public class LevelStatisticsUpdater : InitializationBehaviour
         statisticsProfile.enteredSecretRooms++;
     }
 
-    private void OnJelliesGathered(int val)
+    private void OnJelliesGathered(int jellies)
     {
-        statisticsProfile.levelJellies += val;
+        statisticsProfile.levelJellies += jellies;
     }
 }

@@ -16,9 +16,9 @@ public class TimeScaler : LevelStateListeningInitializationBehaviour
         levelStateManager.StateChanged += LevelStateManager_StateChanged;
     }
 
-    private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+    private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
     {
-        if (obj == LevelStateManager.LevelState.SpecialAttack)
+        if (state == LevelStateManager.LevelState.SpecialAttack)
         {
             // Only the factor is zeroed here; Time.timeScale is left unchanged.
             LevelStatePropertySetter.SetTimeScaleFactor(0f);
