@@ -93,10 +93,10 @@ public abstract class AbstractCollisionHandler : LevelStateListeningInitializati
         }
     }
 
-    private void OnHardImpact(CollisionInfo coll, float b)
+    private void OnHardImpact(CollisionInfo coll, float impact)
     {
         if(ResponsibleForCollisionHandling(coll)) {
-            CallActionMethod(SurfaceAction.OnImpact, coll, b);
+            CallActionMethod(SurfaceAction.OnImpact, coll, impact);
         }
     }
 
@@ -107,10 +107,10 @@ public abstract class AbstractCollisionHandler : LevelStateListeningInitializati
     /// OnImpact and 0 otherwise.
     /// </summary>
     public Action<SurfaceType, SurfaceAction, CollisionInfo, float> OnAction;
-    private void CallActionMethod(SurfaceAction action, CollisionInfo collision, float x = 0)
+    private void CallActionMethod(SurfaceAction action, CollisionInfo collision, float impact = 0)
     {
         if(OnAction != null) {
-            OnAction(Surface, action, collision, x);
+            OnAction(Surface, action, collision, impact);
         }
     }
 
