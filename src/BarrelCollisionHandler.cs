@@ -64,16 +64,16 @@ public class BarrelCollisionHandler : AbstractCollisionHandler
         if(currentBarrel.barrelType == Barrel.BarrelType.TRIGGER) {
             LevelAnalytic.BarrelShoot();
         }
-        Vector2 jumping;
-        Vector2 impluse;
+        Vector2 rigidBodyVelocity;
+        Vector2 impulse;
 
-        GetJumpProperties(out jumping, out impluse);
+        GetJumpProperties(out rigidBodyVelocity, out impulse);
             // Physics is restored and the body placed at the barrel centre before velocity and
             // force, so the shot starts from the barrel.
             charPhysics.RigidBody2D.SetKinematicResetVelocities(false);
             charPhysics.RigidBody2D.position = currentBarrel.transform.position;
-            charPhysics.RigidBody2D.velocity = jumping;
-            charPhysics.RigidBody2D.AddForce(impluse, charPhysics.jumpForceMode);
+            charPhysics.RigidBody2D.velocity = rigidBodyVelocity;
+            charPhysics.RigidBody2D.AddForce(impulse, charPhysics.jumpForceMode);
 
         if(InstantiateOnJump != null) {
             InstantiateOnJump.Instantiate(null, currentBarrel.transform.position, currentBarrel.transform.rotation);
