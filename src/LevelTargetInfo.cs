@@ -433,11 +433,11 @@ public class LevelTargetInfo : TargetInfo
         if (trophies.First(x => x.getTrophyClass() == ATrophy.TrophyClass.Special).GetTrophyGoalReached(-1) == true)
         {
             // Example: 12347 ms is truncated to 12340 ms, i.e. stored in hundredths of a second.
-            long levelDesignedTime = (LevelAnalytic.timeAnalyticBinding.Data.TimeThisRoundMS / 10) * 10;
+            long specialLevelTime = (LevelAnalytic.timeAnalyticBinding.Data.TimeThisRoundMS / 10) * 10;
             // -1 means no stored special best time yet.
-            if (levelDesignedTime < GetBestTime(BestTimeType.SpecialTrophy) || GetBestTime(BestTimeType.SpecialTrophy) == -1)
+            if (specialLevelTime < GetBestTime(BestTimeType.SpecialTrophy) || GetBestTime(BestTimeType.SpecialTrophy) == -1)
             {
-                SetBestTime(BestTimeType.SpecialTrophy, levelDesignedTime);
+                SetBestTime(BestTimeType.SpecialTrophy, specialLevelTime);
             }
         }
     }
