@@ -197,8 +197,7 @@ public class LevelStateManager : SingletonInitializationBehaviour<LevelStateMana
         }
         else if ((Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began) || Input.GetMouseButtonDown(0))
         {
-            EventSystem current = EventSystem.current;
-            PointerEventData pointerData = new PointerEventData(current);
+            PointerEventData pointerData = new PointerEventData(EventSystem.current);
             // With a mouse click and a touch in the same frame, the mouse position wins.
             pointerData.position = Input.GetMouseButtonDown(0) ? Input.mousePosition.XY() : Input.touches[0].position;
             raycastHits.Clear();

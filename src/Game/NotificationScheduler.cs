@@ -85,8 +85,7 @@ namespace Game
 				// Example: 6 missing at 300 seconds each gives 1800 seconds.
 				int sec = missingEnergy * energyManager.energyRegenerationDurationInSeconds;
 
-				string message = energyMessage;
-				Schedule (title, message, sec);
+				Schedule (title, energyMessage, sec);
 			}
 
 			// The comeback reminder is scheduled on every pause, whatever the energy level.
