@@ -31,7 +31,7 @@ public class DeathEffectsSpawner : LevelStateListeningInitializationBehaviour
 		if(deathEffect != null)
 		{
 			var rotationOfDec = Quaternion.LookRotation(Vector3.forward, levelStateManager.lastDeathInformation.deathNormal);
-			GameObjectHelper.Instantiate(deathEffect.prefab, null, (Vector3)levelStateManager.lastDeathInformation.deathPosition, rotationOfDec);
+			GameObjectHelper.Instantiate(deathEffect.prefab, null, levelStateManager.lastDeathInformation.deathPosition, rotationOfDec);
 			// Buzzsaw deaths play an extra cut sound on top of the hit and poof that every matched
 			// death gets.
 			if(deathEffect.typeOfDeath == CharacterDeathInformation.TypeOfDeath.Buzzsaw)

@@ -29,7 +29,7 @@ public class VanishOnOverlap : LevelStateListeningInitializationBehaviour
 		
 		// Copies the first material so that changing its alpha affects only this renderer. The
 		// copy is destroyed in OnDestroyEx.
-		material = MonoBehaviour.Instantiate(render.sharedMaterial) as Material;
+		material = MonoBehaviour.Instantiate(render.sharedMaterial);
 		render.material = material;
 		col = Color.white;
 		material.color = col;
