@@ -146,10 +146,10 @@ public class LevelDataSerialization : AGundalfLoadingManagerSyncIniBehaviour
             }));
     }
 
-    public void InstantiateLevelObject(GameObject tmp, InstantiatedPrefab pref, Transform parent, AssetBundleLoader loader)
+    public void InstantiateLevelObject(GameObject prefab, InstantiatedPrefab pref, Transform parent, AssetBundleLoader loader)
     {
         //Rejoin prefab
-        GameObject currentlyLoadedObject = tmp.Instantiate(parent, pref.slp.position, Quaternion.Euler(pref.slp.rotation), pref.slp.scale);
+        GameObject currentlyLoadedObject = prefab.Instantiate(parent, pref.slp.position, Quaternion.Euler(pref.slp.rotation), pref.slp.scale);
 
         if (pref.slp.prefabName.Contains("/"))
         {

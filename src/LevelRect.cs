@@ -40,7 +40,7 @@ public class LevelRect : InitializationBehaviour
 
     bool secretHintAvailable;
 
-    LayerState ls = new LayerState("Windows", "SecretRoomOpened");
+    LayerState secretRoomOpenedState = new LayerState("Windows", "SecretRoomOpened");
     protected override IEnumerable AwakeEx()
     {
         // The services are awaited together; CharacterPhysics is awaited on its own before Update
@@ -92,7 +92,7 @@ public class LevelRect : InitializationBehaviour
 
                     // Opening the secret room layer only happens on the first unlock, not on later
                     // entries.
-                    layerManager.Set(ls.layer, ls.state);
+                    layerManager.Set(secretRoomOpenedState.layer, secretRoomOpenedState.state);
                 }
 
                 if (secretHintAvailable && !selectedLevelBinding.Data.IsLevelSecretHintUnlocked(id))

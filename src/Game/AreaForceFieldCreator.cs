@@ -49,8 +49,8 @@ namespace Game
                 DestroyImmediate(existing.gameObject);
             }
 
-            Transform newGo = new GameObject("ForceFieldsCreated").transform;
-            newGo.transform.parent = base.transform;
+            Transform forceFieldsContainer = new GameObject("ForceFieldsCreated").transform;
+            forceFieldsContainer.transform.parent = base.transform;
 
             int forceFieldLayer = LayerMask.NameToLayer("AreaForceField");
             // One quad per pair of neighbouring nodes; a path with fewer than two nodes creates
@@ -59,7 +59,7 @@ namespace Game
             {
                 GameObject child = new GameObject();
                 child.layer = forceFieldLayer;
-                child.transform.parent = newGo;
+                child.transform.parent = forceFieldsContainer;
                 PolygonCollider2D polyCollider = child.AddComponent<PolygonCollider2D>();
                 polyCollider.isTrigger = true;
                 AreaForceFieldTrigger trigger = child.AddComponent<AreaForceFieldTrigger>();
