@@ -31,7 +31,7 @@ using TordeRel;
         /// Cheat-menu entry that shows the current track name and offers a button to switch tracks.
         /// </summary>
         [TordeRel.CheatGui.CheatGuiCustomContent]
-        TordeRel.CheatGui.Cursor ChangeLanguage(TordeRel.CheatGui.Cursor cursor)
+        TordeRel.CheatGui.Cursor DrawLevelMusic(TordeRel.CheatGui.Cursor cursor)
         {
             UnityEngine.Rect rect;
 
