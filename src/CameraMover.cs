@@ -211,8 +211,8 @@ public class CameraMover : InitializationBehaviour
             float horizontalFov = cam.fieldOfView * Mathf.Deg2Rad;
             // Treats cam.fieldOfView as horizontal and widens it by the aspect; at 60 degrees and
             // aspect 16/9 this gives about 91.5 degrees.
-            float cameraRight = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
-            float angleX = Mathf.Rad2Deg * cameraRight;
+            float angleXInRadians = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
+            float angleX = Mathf.Rad2Deg * angleXInRadians;
             // Distance at which the view spans the rect width: width 10 with an 90 degree angle
             // needs 5 / tan(45) = 5 units.
             float distance = (ActiveRect.Rect.width / 2.0f) / Mathf.Tan(angleX / 2 * Mathf.Deg2Rad);
@@ -292,8 +292,8 @@ public class CameraMover : InitializationBehaviour
         {
             // http://forum.unity3d.com/threads/45997-Vertical-FOV-finding
             float horizontalFov = cam.fieldOfView * Mathf.Deg2Rad;
-            float cameraRight = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
-            float angleX = Mathf.Rad2Deg * cameraRight;
+            float angleXInRadians = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
+            float angleX = Mathf.Rad2Deg * angleXInRadians;
             float distance = (ActiveRect.Rect.width / 2.0f) / Mathf.Tan(angleX / 2 * Mathf.Deg2Rad);
             float xtan = Mathf.Tan(horizontalFov / 2) * distance;
 
