@@ -61,10 +61,10 @@ public class AnimationTimer : ASerializeWithLevelBase
             // A child with its own AnimationTimer is skipped along with its whole subtree, so
             // those controllers register with that nearer timer.
             if (child.GetComponent<AnimationTimer>() != null) continue;
-            var cs = child.GetComponents<IExternalAnimationTimerController>();
-            if (cs != null && cs.Length > 0)
+            var controllers = child.GetComponents<IExternalAnimationTimerController>();
+            if (controllers != null && controllers.Length > 0)
             {
-                cs.ToList().ForEach((x)=>x.RegisterAnimationTimer(this));
+                controllers.ToList().ForEach((x)=>x.RegisterAnimationTimer(this));
             }
             RegisterOnIExternalAnimationTimerControllers(child);
         }

@@ -4,12 +4,12 @@ using UnityEngine;
 using TordeRel;
 
 public class SetToTapToStartOnEmergeAnimationFinished : LevelStateListeningInitializationBehaviour {
-    private EmergeVisibilityAnimator eva;
+    private EmergeVisibilityAnimator emergeVisibilityAnimator;
 
     protected override IEnumerable AwakeEx() {
         yield return WaitAll(
             base.AwakeEx(),
-            GetService(out eva)
+            GetService(out emergeVisibilityAnimator)
         );
         levelStateManager.StateChanged += LevelStateManager_StateChanged;
         // The handler is called once with the current state, so a start state reached before
@@ -21,11 +21,11 @@ public class SetToTapToStartOnEmergeAnimationFinished : LevelStateListeningIniti
         if (state == LevelStateManager.LevelState.StartAnimations) {
             // A checkpoint continue goes through the no-retry-cost path; a normal start goes
             // through the plain TapToStart.
-            eva.OnNextAnimationEnded += () => {
+            emergeVisibilityAnimator.OnNextAnimationEnded += () => {
                 levelStateManager.TapToStart();
             };
         } else if (state == LevelStateManager.LevelState.ContinueFromCheckpointStartAnimations) {
-            eva.OnNextAnimationEnded += () => {
+            emergeVisibilityAnimator.OnNextAnimationEnded += () => {
                 levelStateManager.TapToStartWithoutRetryCost();
             };
         }
