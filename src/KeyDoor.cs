@@ -69,8 +69,8 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		this.colliders = this.GetComponentsInChildren<Collider2D>(true).ToList();
 		// The key is consumed only after the state changes to OPEN; OPEN disables the colliders so
 		// this cannot fire again.
-		this.colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterTrigger((b) => {
-			if (b && this.inventory.hasItem(this.doorKeyName)) {
+		this.colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterTrigger((entered) => {
+			if (entered && this.inventory.hasItem(this.doorKeyName)) {
 				this.CurDoorState = DoorState.OPEN;
 				this.inventory.itemUsed(this.doorKeyName);
 			}

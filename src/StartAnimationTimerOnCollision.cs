@@ -21,8 +21,8 @@ public class StartAnimationTimerOnCollision : ExternalAnimationTimerController {
 		}
 		var colliders = this.GetComponentsInChildren<Collider2D>(true).ToList();
 		// Entering starts the animations; leaving applies the AsLongAs behaviour of controlType.
-		colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterCollision((b) => {
-			if (b) {
+		colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterCollision((collided) => {
+			if (collided) {
 				this.StartAnimations();
 			}
 			else {
