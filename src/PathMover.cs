@@ -34,9 +34,9 @@ public class PathMover : ASerializeWithLevelBase, ITimedAnimation
 
         // Child RigidBodyOffset services must be ready before the bodies are collected and the
         // first position is applied.
-        foreach (RigidBodyOffset c in GetComponentsInChildren<RigidBodyOffset>(true))
+        foreach (RigidBodyOffset bodyOffset in GetComponentsInChildren<RigidBodyOffset>(true))
         {
-            yield return WaitForServiceSync(c);
+            yield return WaitForServiceSync(bodyOffset);
         }
         FindBodies();
 
@@ -67,17 +67,17 @@ public class PathMover : ASerializeWithLevelBase, ITimedAnimation
         for (int i = 0; i < transform.childCount; i++)
         {
 
-            List<Rigidbody2D> r = transform.GetChild(i).GetComponentsInChildren<Rigidbody2D>(true).ToList();
+            List<Rigidbody2D> bodies = transform.GetChild(i).GetComponentsInChildren<Rigidbody2D>(true).ToList();
 
-            if (r == null || r.Count == 0)
+            if (bodies == null || bodies.Count == 0)
             {
                 continue;
             }
 
-            AnimationTimerStartOffset off = transform.GetChild(i).GetComponent<AnimationTimerStartOffset>();
+            AnimationTimerStartOffset startOffset = transform.GetChild(i).GetComponent<AnimationTimerStartOffset>();
             // Every body under a child shares that child's AnimationTimerStartOffset, or 0 when
             // the child has none.
-            r.ForEach(x => offsetAnimations.Add(new OffsetAnimation(x, off == null ? 0 : off.offset)));
+            bodies.ForEach(x => offsetAnimations.Add(new OffsetAnimation(x, startOffset == null ? 0 : startOffset.offset)));
         }
     }
 
