@@ -211,8 +211,8 @@ public class CameraMover : InitializationBehaviour
             float horizontalFov = cam.fieldOfView * Mathf.Deg2Rad;
             // Treats cam.fieldOfView as horizontal and widens it by the aspect; at 60 degrees and
             // aspect 16/9 this gives about 91.5 degrees.
-            float cameraRight = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
-            float angleX = Mathf.Rad2Deg * cameraRight;
+            float angleXInRadians = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
+            float angleX = Mathf.Rad2Deg * angleXInRadians;
             // Distance at which the view spans the rect width: width 10 with an 90 degree angle
             // needs 5 / tan(45) = 5 units.
             float distance = (ActiveRect.Rect.width / 2.0f) / Mathf.Tan(angleX / 2 * Mathf.Deg2Rad);
@@ -292,68 +292,68 @@ public class CameraMover : InitializationBehaviour
         {
             // http://forum.unity3d.com/threads/45997-Vertical-FOV-finding
             float horizontalFov = cam.fieldOfView * Mathf.Deg2Rad;
-            float cameraRight = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
-            float angleX = Mathf.Rad2Deg * cameraRight;
+            float angleXInRadians = 2.0f * Mathf.Atan(Mathf.Tan(horizontalFov / 2.0f) * cam.aspect);
+            float angleX = Mathf.Rad2Deg * angleXInRadians;
             float distance = (ActiveRect.Rect.width / 2.0f) / Mathf.Tan(angleX / 2 * Mathf.Deg2Rad);
             float xtan = Mathf.Tan(horizontalFov / 2) * distance;
 
-            float zPos1 = (cam.transform.position + new Vector3(0, -xtan, distance)).y;
-            float zPos2 = (cam.transform.position + new Vector3(0, xtan, distance)).y;
+            float bottomY = (cam.transform.position + new Vector3(0, -xtan, distance)).y;
+            float topY = (cam.transform.position + new Vector3(0, xtan, distance)).y;
 
             Gizmos.color = Color.blue;
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z));
             
             Gizmos.color = Color.yellow;
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos1, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, bottomY, 
                                           ActiveRect.transform.position.z), 0.05f);
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos2, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, topY, 
                                           ActiveRect.transform.position.z), 0.05f);
         }
         else
         {
             float oSize = cam.orthographicSize;
 
-            float zPos1 = (cam.transform.position + new Vector3(0, -oSize, nearClipPlaneOffsetFromPlane)).y;
-            float zPos2 = (cam.transform.position + new Vector3(0, oSize, nearClipPlaneOffsetFromPlane)).y;
+            float bottomY = (cam.transform.position + new Vector3(0, -oSize, nearClipPlaneOffsetFromPlane)).y;
+            float topY = (cam.transform.position + new Vector3(0, oSize, nearClipPlaneOffsetFromPlane)).y;
             
 
             Gizmos.color = Color.blue;
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos2, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, topY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMax, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z));
-            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos1, 
+            Gizmos.DrawLine(new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, bottomY, 
                                         ActiveRect.transform.position.z), 
-                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, zPos2, 
+                            new Vector3(ActiveRect.transform.position.x + ActiveRect.Rect.xMin, topY, 
                                         ActiveRect.transform.position.z));
             
             Gizmos.color = Color.yellow;
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos1, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, bottomY, 
                                           ActiveRect.transform.position.z), 0.05f);
-            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, zPos2, 
+            Gizmos.DrawSphere(new Vector3(ActiveRect.transform.position.x, topY, 
                                           ActiveRect.transform.position.z), 0.05f);
         }
     }

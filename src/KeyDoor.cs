@@ -69,8 +69,8 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		this.colliders = this.GetComponentsInChildren<Collider2D>(true).ToList();
 		// The key is consumed only after the state changes to OPEN; OPEN disables the colliders so
 		// this cannot fire again.
-		this.colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterTrigger((b) => {
-			if (b && this.inventory.hasItem(this.doorKeyName)) {
+		this.colliders.ForEach(x => x.gameObject.AddComponent<CharacterCollisionTrigger>().AddOnCharacterTrigger((entered) => {
+			if (entered && this.inventory.hasItem(this.doorKeyName)) {
 				this.CurDoorState = DoorState.OPEN;
 				this.inventory.itemUsed(this.doorKeyName);
 			}
@@ -79,12 +79,12 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 		// Applied after colliders exist, since the state setter touches them.
 		this.CurDoorState = startState;
 
-		LevelCheckpointHandler.OnCheckpointTriggered += LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered += LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	protected override void OnDestroyEx() {
 		base.OnDestroyEx();
-		LevelCheckpointHandler.OnCheckpointTriggered -= LevelEnergyHandler_OnCheckpointTriggered;
+		LevelCheckpointHandler.OnCheckpointTriggered -= LevelCheckpointHandler_OnCheckpointTriggered;
 	}
 
 	DoorState curDoorStateCP;
@@ -92,7 +92,7 @@ public class KeyDoor : LevelStateListeningInitializationBehaviour {
 	/// Snapshots the door state at checkpoint time so a checkpoint reset restores it; before any
 	/// checkpoint it holds the enum default CLOSED.
 	/// </summary>
-	void LevelEnergyHandler_OnCheckpointTriggered(int obj) {
+	void LevelCheckpointHandler_OnCheckpointTriggered(int checkpointId) {
 		this.curDoorStateCP = this._curDoorState;
 	}
 
