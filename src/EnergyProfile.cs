@@ -114,17 +114,17 @@ public class EnergyProfile : SingletonInitializationBehaviour<EnergyProfile>
 			{
 				throw new ArgumentException();
 			}
-			int num = energy;
-			int num2 = (!clampToMax) ? (energy + amount) : Mathf.Min(energy + amount, maximumEnergy);
-			if (num2 > num)
+			int oldEnergy = energy;
+			int newEnergy = (!clampToMax) ? (energy + amount) : Mathf.Min(energy + amount, maximumEnergy);
+			if (newEnergy > oldEnergy)
 			{
-				serializedEnergy.energy.Set(num2);
-				int num3 = num2 - num;
+				serializedEnergy.energy.Set(newEnergy);
+				int delta = newEnergy - oldEnergy;
 				if (this.EnergyOffset != null)
 				{
-					this.EnergyOffset(num3);
+					this.EnergyOffset(delta);
 				}
-				gameTracker.TrackResourceReceived(GameTracker.ResourceType.Energy, num3, resourceLocation);
+				gameTracker.TrackResourceReceived(GameTracker.ResourceType.Energy, delta, resourceLocation);
 				SetChanged();
 			}
 		}
@@ -151,16 +151,16 @@ public class EnergyProfile : SingletonInitializationBehaviour<EnergyProfile>
 		{
 			energyTimestamp = DateTime.UtcNow;
 		}
-		int num = energy;
-		int num2 = Mathf.Max(num - amount, 0);
-		serializedEnergy.energy.Set(num2);
+		int oldEnergy = energy;
+		int newEnergy = Mathf.Max(oldEnergy - amount, 0);
+		serializedEnergy.energy.Set(newEnergy);
 		// The offset is negative here, while analytics receive its absolute value.
-		int num3 = num2 - num;
+		int delta = newEnergy - oldEnergy;
 		if (this.EnergyOffset != null)
 		{
-			this.EnergyOffset(num3);
+			this.EnergyOffset(delta);
 		}
-		gameTracker.TrackResourceSpent(GameTracker.ResourceType.Energy, Mathf.Abs(num3), resourceLocation);
+		gameTracker.TrackResourceSpent(GameTracker.ResourceType.Energy, Mathf.Abs(delta), resourceLocation);
 		SetChanged();
 		return true;
 	}
