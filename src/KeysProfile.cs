@@ -84,15 +84,15 @@ public class KeysProfile : SingletonInitializationBehaviour<KeysProfile>
 			{
 				throw new ArgumentException();
 			}
-			int num = keys;
-			int num2 = Mathf.Max(num - amount, 0);
-			keys = num2;
-			int num3 = num2 - num;
+			int oldKeys = keys;
+			int newKeys = Mathf.Max(oldKeys - amount, 0);
+			keys = newKeys;
+			int delta = newKeys - oldKeys;
 			if (this.KeysOffset != null)
 			{
-				this.KeysOffset(num3);
+				this.KeysOffset(delta);
 			}
-			gameTracker.TrackResourceSpent(GameTracker.ResourceType.Keys, Mathf.Abs(num3), resourceLocation);
+			gameTracker.TrackResourceSpent(GameTracker.ResourceType.Keys, Mathf.Abs(delta), resourceLocation);
 			SetChanged();
 		}
 	}
@@ -104,30 +104,30 @@ public class KeysProfile : SingletonInitializationBehaviour<KeysProfile>
 	[CheatGuiCustomContent]
 	private Cursor DrawValueButtons(Cursor cursor, bool isRenderPass)
 	{
-		int[] array = new int[3]
+		int[] amounts = new int[3]
 		{
 			1,
 			10,
 			100
 		};
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < amounts.Length; i++)
 		{
 			Rect rect = cursor.Allocate(CheatGui.buttonHeight);
 			rect.width /= 2f;
 			if (isRenderPass)
 			{
-				int num = array[i];
-				string text = num.ToString();
+				int amount = amounts[i];
+				string text = amount.ToString();
 				if (UnityEngine.GUI.Button(rect, "-" + text, CheatGui.buttonStyle))
 				{
 					// Clamped to the current keys so the button never trips the overspend
 					// exception; at 0 keys it becomes a no-op.
-					DecreaseKeys(Mathf.Min(num, keys), GameTracker.ResourceLocation.CheatGuiSink);
+					DecreaseKeys(Mathf.Min(amount, keys), GameTracker.ResourceLocation.CheatGuiSink);
 				}
 				rect.x += rect.width;
 				if (UnityEngine.GUI.Button(rect, "+" + text, CheatGui.buttonStyle))
 				{
-					IncreaseKeys(num, GameTracker.ResourceLocation.CheatGuiSource);
+					IncreaseKeys(amount, GameTracker.ResourceLocation.CheatGuiSource);
 				}
 			}
 		}
