@@ -48,8 +48,7 @@ public class CharacterProfile : SingletonInitializationBehaviour<CharacterProfil
 
 	public SerializedCharacter.CharacterState GetCharacterState(int id)
 	{
-		SerializedCharacter orCreateSerializedCharacter = GetOrCreateSerializedCharacter(id);
-		return orCreateSerializedCharacter.characterState;
+		return GetOrCreateSerializedCharacter(id).characterState;
 	}
 
 	/// <summary>
@@ -68,14 +67,12 @@ public class CharacterProfile : SingletonInitializationBehaviour<CharacterProfil
 
 	public bool IsNewAndUnvisited(int id)
 	{
-		SerializedCharacter orCreateSerializedCharacter = GetOrCreateSerializedCharacter(id);
-		return !orCreateSerializedCharacter.onceVisitedFlag;
+		return !GetOrCreateSerializedCharacter(id).onceVisitedFlag;
 	}
 
 	public void SetNewVisitedFlag(int id)
 	{
-		SerializedCharacter orCreateSerializedCharacter = GetOrCreateSerializedCharacter(id);
-		orCreateSerializedCharacter.onceVisitedFlag = true;
+		GetOrCreateSerializedCharacter(id).onceVisitedFlag = true;
 		SetChanged();
 	}
 
