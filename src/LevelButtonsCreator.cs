@@ -88,16 +88,16 @@ public class LevelButtonsCreator : AGundalfLoadingManagerSyncIniBehaviour {
 				path.NodeCount++;
 			}
 		}
-		Dictionary<string, PathNodeCount> paths2 = new Dictionary<string, PathNodeCount>();
+		Dictionary<string, PathNodeCount> pathsByName = new Dictionary<string, PathNodeCount>();
 		for (int j = 0; j < paths.Count; j++) {
 			paths[j].curCnt = 0;
-			paths2.Add(paths[j].path.gameObject.name, paths[j]);
+			pathsByName.Add(paths[j].path.gameObject.name, paths[j]);
 		}
 
 		// The keys are copied because assigning values while enumerating the dictionary itself
 		// would throw.
 		foreach(var targetInfo in nodePositions.Keys.ToList()) {
-			var path = paths2[targetInfo.pathName];
+			var path = pathsByName[targetInfo.pathName];
 
 			// Even spacing along the path: a length of 100 with 5 nodes gives 25 per step, so the
 			// third node (curCnt 2) with bias 0.5 sits at 62.5. A lone node takes the whole length as
