@@ -34,9 +34,9 @@ public class RefillEnergyButton : CSButton
 			this.coinProfile.DecreasePremium(cost, GameTracker.ResourceLocation.EnergyShop);
 			// The clamp keeps the amount at zero or more. For example, maximum 5 and energy 2 give
 			// "ENERGY_3".
-			int num = Mathf.Clamp(this.energyManager.maximumEnergy - this.energyManager.energy, 0, int.MaxValue);
+			int missingEnergy = Mathf.Clamp(this.energyManager.maximumEnergy - this.energyManager.energy, 0, int.MaxValue);
 			this.layerManager.SetFromStack("Windows");
-			new Reward("ENERGY_" + num).Collect(RewardManager.RewardContainerType.RewardedVids, GameTracker.ResourceLocation.EnergyShop, SerializedUngatheredReward.CollectionRequirementType.None, false);
+			new Reward("ENERGY_" + missingEnergy).Collect(RewardManager.RewardContainerType.RewardedVids, GameTracker.ResourceLocation.EnergyShop, SerializedUngatheredReward.CollectionRequirementType.None, false);
 			this.statisticsProfile.totalTimesPremiumUsedForEnergy++;
 			this.gameTracker.TrackUsePremiumForEnergy();
 			return;
