@@ -39,8 +39,7 @@ public abstract class VolumeSlider : CSSlider
 	private void UpdateVolumeFromOptions()
 	{
 		float option = GetOption();
-		string[] array = categoryNames;
-		foreach (string category in array)
+		foreach (string category in categoryNames)
 		{
 			AudioController.SetCategoryVolume(category, option);
 		}
@@ -54,8 +53,7 @@ public abstract class VolumeSlider : CSSlider
 	public override void OnSliderValueChanged(float value)
 	{
 		SetOption(value);
-		string[] array = categoryNames;
-		foreach (string category in array)
+		foreach (string category in categoryNames)
 		{
 			AudioController.SetCategoryVolume(category, value);
 		}
