@@ -18,13 +18,12 @@ public class LevelSecretCounterText : InitializationBehaviour
 		if (base.HasChanged(this.selectedLevelBinding) && this.selectedLevelBinding.Data != null)
 		{
 			// Gathered over total rewards; for example, 2 of 3 gathered gives "2/3".
-			string text = string.Concat(new object[]
+			this.text.text = string.Concat(new object[]
 			{
 				this.selectedLevelBinding.Data.GetGatheredRewardCount(),
 				"/",
 				this.selectedLevelBinding.Data.GetRewardCount()
 			});
-			this.text.text = text;
 		}
 	}
 
