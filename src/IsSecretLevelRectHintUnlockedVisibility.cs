@@ -26,7 +26,7 @@ public class IsSecretLevelRectHintUnlockedVisibility : Visibility
         levelStateManager.StateChanged -= LevelStateManager_StateChanged;
     }
 
-    private void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+    private void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
     {
         base.OnServiceChanged();
 

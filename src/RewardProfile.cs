@@ -29,10 +29,10 @@ public class RewardProfile : SingletonInitializationBehaviour<RewardProfile> {
         SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
     }
 
-    private void SceneManager_activeSceneChanged(Scene arg0, Scene arg1) {
+    private void SceneManager_activeSceneChanged(Scene previousScene, Scene activeScene) {
         // Saved rewards are restored only once, on the first switch to the MainMenu scene; later
         // scene switches skip this.
-        if (savedRewardsLoaded || !arg1.name.Equals("MainMenu")) {
+        if (savedRewardsLoaded || !activeScene.name.Equals("MainMenu")) {
             return;
         }
         for (int i = 0; i < profile.serializedProfile.ungatheredRewards.Count; i++) {

@@ -38,7 +38,7 @@ public class SelectedLevelBinding : BindingToBinding<TargetInfo, LevelTargetInfo
 		SceneManager.sceneLoaded += SceneManager_sceneLoaded;
 	}
 
-	private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+	private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
 	{
 		SpecialTrophyUnlockTrigger = false;
 		// Unsubscribes after clearing, so one trigger covers only one load.
