@@ -18,19 +18,19 @@ public class VanishVisibilityAnimatorDeactivateAllColliders : VanishVisibilityAn
 	protected override IEnumerable AwakeEx()
 	{
 		yield return WaitAll(base.AwakeEx(), GetService(ref levelStateManager));
-		this.levelStateManager.StateChanged += new Action<LevelStateManager.LevelState>(this.LevelStateManager_StateChanged);
+		this.levelStateManager.StateChanged += this.LevelStateManager_StateChanged;
 	}
 
 	protected override void OnDestroyEx()
 	{
-		this.levelStateManager.StateChanged -= new Action<LevelStateManager.LevelState>(this.LevelStateManager_StateChanged);
+		this.levelStateManager.StateChanged -= this.LevelStateManager_StateChanged;
 	}
 
-	void LevelStateManager_StateChanged(LevelStateManager.LevelState obj)
+	void LevelStateManager_StateChanged(LevelStateManager.LevelState state)
 	{
 		// A reset can cut the animation short before OnAnimationFinished runs, so colliders are
 		// switched back on here as well.
-		if (obj == LevelStateManager.LevelState.Reset || obj == LevelStateManager.LevelState.ResetFromCheckpoint)
+		if (state == LevelStateManager.LevelState.Reset || state == LevelStateManager.LevelState.ResetFromCheckpoint)
 		{
 			this.setColliders(true);
 		}
