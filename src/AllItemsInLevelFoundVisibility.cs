@@ -13,7 +13,7 @@ public class AllItemsInLevelFoundVisibility : Visibility
 	{
 		base.OnServiceChanged();
 		// Hidden while no level is bound; shown once the level has no ungathered rewards left.
-		this.SetVisible(new bool?(this.levelTargetInfoBinding.Data != null && this.levelTargetInfoBinding.Data.GetUngatheredRewardCount() == 0));
+		this.SetVisible(this.levelTargetInfoBinding.Data != null && this.levelTargetInfoBinding.Data.GetUngatheredRewardCount() == 0);
 	}
 
 	private IBinding<LevelTargetInfo> levelTargetInfoBinding;

@@ -15,13 +15,13 @@ public class IsLevelDone100PercentVisibility : Visibility
 		bool? visible;
 		if (this.levelBinding.Data == null)
 		{
-			visible = new bool?(false);
+			visible = false;
 		}
 		else
 		{
 			// Visible only when both trophy classes together total exactly four and every reward
 			// is gathered. Any other trophy total hides it.
-			visible = new bool?(this.levelBinding.Data.GetCollectedTrophiesCount(ATrophy.TrophyClass.Normal) + this.levelBinding.Data.GetCollectedTrophiesCount(ATrophy.TrophyClass.Special) == 4 && this.levelBinding.Data.GetGatheredRewardCount() == this.levelBinding.Data.GetRewardCount());
+			visible = this.levelBinding.Data.GetCollectedTrophiesCount(ATrophy.TrophyClass.Normal) + this.levelBinding.Data.GetCollectedTrophiesCount(ATrophy.TrophyClass.Special) == 4 && this.levelBinding.Data.GetGatheredRewardCount() == this.levelBinding.Data.GetRewardCount();
 		}
 		this.SetVisible(visible);
 	}

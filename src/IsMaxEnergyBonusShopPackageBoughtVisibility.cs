@@ -14,7 +14,7 @@ public class IsMaxEnergyBonusShopPackageBoughtVisibility : Visibility
 		base.OnServiceChanged();
 		// Shown only while the max energy bonus package is bought; rechecked on every service
 		// change.
-		this.SetVisible(new bool?(this.energyManager.IsMaxEnergyBonusShopPackageBought()));
+		this.SetVisible(this.energyManager.IsMaxEnergyBonusShopPackageBought());
 	}
 
 	private EnergyManager energyManager;

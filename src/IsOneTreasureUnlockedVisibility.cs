@@ -14,6 +14,6 @@ public class IsOneTreasureUnlockedVisibility : Visibility
     {
         base.OnServiceChanged();
         // Visible once any treasure is unlocked. This is re-checked on every service change.
-        this.SetVisible(new bool?(this.treasureManager.IsAnyTreasureUnlocked()));
+        this.SetVisible(this.treasureManager.IsAnyTreasureUnlocked());
     }
 }

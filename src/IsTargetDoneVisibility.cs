@@ -13,7 +13,7 @@ public class IsTargetDoneVisibility : Visibility
 	{
 		base.OnServiceChanged();
 		// Visibility follows the bound target's done state on every service change.
-		this.SetVisible(new bool?(this.binding.Data.IsTargetDone()));
+		this.SetVisible(this.binding.Data.IsTargetDone());
 	}
 
 	private IBinding<TargetInfo> binding;

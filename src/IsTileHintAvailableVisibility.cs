@@ -20,7 +20,7 @@ public class IsTileHintAvailableVisibility : Visibility
         // visibility as it is. Hidden while no puzzle is selected.
         if (base.HasChanged(this.binding))
         {
-            this.SetVisible(new bool?(this.binding.Data != null && this.binding.Data.IsTileHintAvailable(this.tileBinding.Data.tileId)));
+            this.SetVisible(this.binding.Data != null && this.binding.Data.IsTileHintAvailable(this.tileBinding.Data.tileId));
         }
     }
 }

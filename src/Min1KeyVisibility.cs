@@ -13,7 +13,7 @@ public class Min1KeyVisibility : Visibility
 	{
 		base.OnServiceChanged();
 		// Hidden at zero keys; any positive count shows it.
-		this.SetVisible(new bool?(this.profile.keys > 0));
+		this.SetVisible(this.profile.keys > 0);
 	}
 
 	private KeysProfile profile;

@@ -14,6 +14,6 @@ public class PuzzleHintsAvailableVisibility : Visibility
     {
         base.OnServiceChanged();
         // Hidden while no puzzle is bound. Otherwise shown while locked hints remain available.
-        this.SetVisible(new bool?(this.puzzleBinding.Data != null && this.puzzleBinding.Data.LockedHintsAvailable()));
+        this.SetVisible(this.puzzleBinding.Data != null && this.puzzleBinding.Data.LockedHintsAvailable());
     }
 }
