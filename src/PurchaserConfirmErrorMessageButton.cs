@@ -14,14 +14,14 @@ public class PurchaserConfirmErrorMessageButton : CSButton
 		yield return InitializationBehaviour.WaitAll(base.AwakeEx(), base.GetService(ref this.androidBackButton, null, false, true), base.GetService(ref this.purchaser, null, false, true));
 		// Unsubscribed only in OnDestroyEx, so the back key confirms purchase errors for this
 		// object's whole lifetime.
-		this.androidBackButton.onButtonPress += new Action(this.OnClicked);
+		this.androidBackButton.onButtonPress += this.OnClicked;
 		yield break;
 	}
 
 	protected override void OnDestroyEx()
 	{
 		base.OnDestroyEx();
-		this.androidBackButton.onButtonPress -= new Action(this.OnClicked);
+		this.androidBackButton.onButtonPress -= this.OnClicked;
 	}
 
 	protected override void OnClicked()
