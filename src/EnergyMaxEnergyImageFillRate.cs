@@ -23,6 +23,6 @@ public class EnergyMaxEnergyImageFillRate : InitializationBehaviour
         base.OnServiceChanged();
         // Float division keeps the fraction, and Clamp01 caps overfull energy: 3 of 5 fills 0.6, 7
         // of 5 fills 1.
-        image.fillAmount = Mathf.Clamp01((float)eManager.energy / (float)eManager.maximumEnergy);
+        image.fillAmount = Mathf.Clamp01((float)eManager.energy / eManager.maximumEnergy);
     }
 }
