@@ -157,9 +157,9 @@ public class StatisticsProfile : SingletonInitializationBehaviour<StatisticsProf
     [CheatGuiDisplayable(true, true)]
     public int coinPackagesPurchased {
         get {
-            int coins = 0;
-            if (serializedStatistics.premiumPackagesPurchased.Get(ref coins)) {
-                return coins;
+            int packages = 0;
+            if (serializedStatistics.premiumPackagesPurchased.Get(ref packages)) {
+                return packages;
             }
             return 0;
         }
@@ -306,14 +306,13 @@ public class StatisticsProfile : SingletonInitializationBehaviour<StatisticsProf
     }
 
     protected override IEnumerable AwakeEx() {
-        Profile prof;
+        Profile profile;
         yield return WaitAll(
             base.AwakeEx()
-            , GetService(out prof)
+            , GetService(out profile)
             , GetService(out purchaser)
         );
-        SerializedProfile profile = prof.serializedProfile;
-        serializedStatistics = profile.serializedStatistics;
+        serializedStatistics = profile.serializedProfile.serializedStatistics;
         // Subscribed only after the purchaser service has resolved.
         purchaser.IAPPackagePurchased += OnIapPackagePurchased;
     }
