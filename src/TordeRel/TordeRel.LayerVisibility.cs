@@ -26,7 +26,7 @@ namespace TordeRel
         {
             this.layersOR.ForEach(delegate(LayerState x)
             {
-                if (x.state == "Auto")
+                if (x.state == autoState)
                 {
                     x.state = base.gameObject.name;
                 }
