@@ -358,23 +358,23 @@ public class GameTracker : InitializationBehaviour
 				break;
 
 			case IAPPackageConfiguration.IAPPackageType.MENERGYBOOST:
-				var currencyCode5 = iapPackageConfiguration.cost.currencyCode;
+				var maxEnergyBoostCurrencyCode = iapPackageConfiguration.cost.currencyCode;
 
-				if (revenueInCents > 0 && !string.IsNullOrEmpty(currencyCode5))
+				if (revenueInCents > 0 && !string.IsNullOrEmpty(maxEnergyBoostCurrencyCode))
 				{
 					TrackBuyMaxEnergyBoost();
-					TrackProductPurchased(revenueInCents, currencyCode5, "MaxEnergyBoost", itemId, "Shop",
+					TrackProductPurchased(revenueInCents, maxEnergyBoostCurrencyCode, "MaxEnergyBoost", itemId, "Shop",
 						receipt, signature);
 				}
 				break;
 
 			case IAPPackageConfiguration.IAPPackageType.UNLIMITED_CHECKPOINTS:
-				var currencyCode6 = iapPackageConfiguration.cost.currencyCode;
+				var checkpointsCurrencyCode = iapPackageConfiguration.cost.currencyCode;
 
-				if (revenueInCents > 0 && !string.IsNullOrEmpty(currencyCode6))
+				if (revenueInCents > 0 && !string.IsNullOrEmpty(checkpointsCurrencyCode))
 				{
 					TrackBuyUnlimitedCheckpoints();
-					TrackProductPurchased(revenueInCents, currencyCode6, "Checkpoints", itemId, "Shop",
+					TrackProductPurchased(revenueInCents, checkpointsCurrencyCode, "Checkpoints", itemId, "Shop",
 						receipt, signature);
 				}
 				break;
@@ -387,9 +387,9 @@ public class GameTracker : InitializationBehaviour
 		var parameters = new Dictionary<string, string> { {highestSucceededLevelParameterName, highestSucceededLevelParameterValue} };
 		var gameInAppStore = InAppStore.Instance as GameInAppStore;
 
-		// Payment provider value 0 takes the Google Play path, which also forwards the receipt and
+		// The Google payment provider takes the Google Play path, which also forwards the receipt and
 		// signature; every other provider sends the purchase without them.
-		if ((int) gameInAppStore.androidPaymentProvider == 0)
+		if (gameInAppStore.androidPaymentProvider == GameInAppStore.AndroidPaymentProvider.Google)
 			Tracker.TrackPurchase_GooglePlay(currencyCode, revenueInCents, itemType, itemId, cartType, receipt,
 				signature, parameters);
 		else
